@@ -1,0 +1,13 @@
+using DevExpress.Blazor;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Routing;
+using VECTONX.Library.GPD.Sale;
+
+namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components
+{
+    [Authorize]
+    public partial class OrderOutFlowOpenedByWebShop : OrderOutFlowOpenedByWebShopBase
+    {
+    }
+}

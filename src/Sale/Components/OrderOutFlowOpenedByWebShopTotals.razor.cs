@@ -1,0 +1,39 @@
+using AvalancheX.WasmClient.Components;
+using Microsoft.AspNetCore.Components;
+using VECTONX.ViewModels.GPD.Sale;
+
+namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
+
+public partial class OrderOutFlowOpenedByWebShopTotalsBase :
+    FormBase {
+    #region Properties
+
+    [CascadingParameter]
+    public SaleBoardViewModel ViewModel { get; set; }
+
+    #endregion
+
+    #region Methods
+    protected override void OnParametersSet() {
+        // The handler is added on every parameter set and never removed, so repeated sets stack
+        // subscriptions.
+        base.OnParametersSet();
+
+        ViewModel.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ViewModel_PropertyChanged);
+    }
+
+    #region Misc. methods
+
+    private void ViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) {
+        switch (e.PropertyName) {
+            // Only IsBusy changes cause a re-render of these totals.
+            case "IsBusy":
+                StateHasChanged();
+                break;
+        }
+    }
+
+    #endregion
+
+    #endregion
+}

@@ -1,0 +1,11 @@
+using Microsoft.AspNetCore.Authorization;
+
+namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
+
+/// <summary>
+/// Only authorized users can render this tile; all behavior comes from the base.
+/// </summary>
+[Authorize()]
+public class OrderOutOpenedByFlagTotals : OrderOutOpenedByFlagTotalsBase
+{
+}

@@ -1,0 +1,20 @@
+using AvalancheX.Client.LanguageResources;
+using AvalancheX.WasmClient.IoC;
+
+using DevExpress.Blazor;
+
+using Microsoft.AspNetCore.Authorization;
+
+using BRATEREX.WebClient.Views;
+using BRATEREX.WebClient.Views.BELSADEX.Areas.Store.Components;
+using VECTONX.Library.Store;
+using VECTONX.ViewModels.GPD.Store;
+using VECTONX.ViewModels.Store;
+
+namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Store.Pages
+{
+	[Authorize]
+	public partial class VehicleWheelStoreBrowser : VehicleWheelStoreBrowserBase
+	{
+	}
+}
