@@ -1,6 +1,3 @@
-using AvalancheX.Client.LanguageResources;
-using AvalancheX.WasmClient.IoC;
-
 using DevExpress.Blazor;
 
 using Microsoft.AspNetCore.Authorization;
@@ -9,7 +6,6 @@ using BRATEREX.WebClient.Views;
 using BRATEREX.WebClient.Views.BELSADEX.Areas.Store.Components;
 using VECTONX.Library.Store;
 using VECTONX.ViewModels.GPD.Store;
-using VECTONX.ViewModels.Store;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Store.Pages
 {

@@ -23,7 +23,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Properties {
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("BRATEREX.WebClient.Views.GPD.Properties.Resources", typeof(Resources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("BRATEREX.WebClient.Views.BELSADEX.Properties.Resources", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
@@ -515,6 +515,60 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Properties {
         public static string WorkPlanTitle {
             get {
                 return ResourceManager.GetString("WorkPlanTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Work type.
+        /// </summary>
+        public static string WorkPlanType {
+            get {
+                return ResourceManager.GetString("WorkPlanType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Licence plate.
+        /// </summary>
+        public static string SPZFull {
+            get {
+                return ResourceManager.GetString("SPZFull", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Stored wheels.
+        /// </summary>
+        public static string StoreLocationSummaryFull {
+            get {
+                return ResourceManager.GetString("StoreLocationSummaryFull", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Customer.
+        /// </summary>
+        public static string Customer {
+            get {
+                return ResourceManager.GetString("Customer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Driver.
+        /// </summary>
+        public static string VehicleDriverName {
+            get {
+                return ResourceManager.GetString("VehicleDriverName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Driver's phone.
+        /// </summary>
+        public static string VehicleDriverPhone {
+            get {
+                return ResourceManager.GetString("VehicleDriverPhone", resourceCulture);
             }
         }
     }

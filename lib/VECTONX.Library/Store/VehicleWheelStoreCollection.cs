@@ -1,0 +1,29 @@
+using AvalancheX.Business;
+using Server;
+
+namespace VECTONX.Library.Store;
+
+public class VehicleWheelStoreCollection : BusinessListBase<VehicleWheelStore>
+{
+	private VehicleWheelStoreCollection(IEnumerable<VehicleWheelStore> items) : base(items) => IsReadOnly = true;
+
+	public static VehicleWheelStoreCollection Empty() => new(Enumerable.Empty<VehicleWheelStore>());
+
+	/// <summary>The stored sets that match the browser's filter: plate and owner name contain the
+	/// filter texts (case and spaces ignored), tread depth below the limit when one is set.</summary>
+	public static Task<VehicleWheelStoreCollection> GetAsync(VehicleWheelStoreBrowser filter)
+	{
+		var db = Database.Current;
+		var items = db["VehicleWheelStore"].Rows.Select(r => VehicleWheelStore.Fetch(db, r))
+			.Where(i => Contains(i.VehicleSPZ, filter.SPZFilter)
+				&& Contains(i.VehicleOwnerName, filter.VehicleOwnerName)
+				&& (filter.TreadDepthLessThen == int.MinValue || i.TreadDepth != decimal.MinValue && i.TreadDepth < filter.TreadDepthLessThen))
+			.OrderBy(i => i.VehicleSPZ).ThenBy(i => i.StoreDate);
+		return Task.FromResult(new VehicleWheelStoreCollection(items));
+	}
+
+	private static bool Contains(string value, string filter) =>
+		string.IsNullOrWhiteSpace(filter) || Normalize(value).Contains(Normalize(filter), StringComparison.OrdinalIgnoreCase);
+
+	private static string Normalize(string text) => (text ?? string.Empty).Replace(" ", string.Empty);
+}

@@ -1,0 +1,10 @@
+// Stand-in for the AvalancheX framework: the MinValue convention (MinValue = no value) for editors.
+namespace AvalancheX.Extensions;
+
+public static class ValueExtensions
+{
+	public static int? ToNullable(this int value) => value == int.MinValue ? null : value;
+	public static int ToValue(this int? value) => value ?? int.MinValue;
+	public static decimal? ToNullable(this decimal value) => value == decimal.MinValue ? null : value;
+	public static decimal ToValue(this decimal? value) => value ?? decimal.MinValue;
+}

@@ -1,0 +1,8 @@
+// Stand-in for the DevExpress Blazor UI suite: the enumerations its callers name.
+namespace DevExpress.Blazor;
+
+public enum BindValueMode { OnLostFocus, OnInput }
+public enum GridFilterMenuButtonDisplayMode { Default, Never, Always, CheckedItemsAndButton }
+public enum GridUnboundColumnType { Object, String, Integer, Decimal, DateTime, Boolean }
+public enum GridElementType { HeaderRow, DataRow, DataCell, GroupRow }
+public enum GridSelectionMode { Single, Multiple }
