@@ -1,5 +1,6 @@
 using BRATEREX.WebClient;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 using Server;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -21,6 +22,15 @@ public abstract class TestBase : BunitContext
 	}
 
 	protected static Database Db => Database.Current;
+
+	/// <summary>Opens a view through the app's view service in a rendered dialog host.</summary>
+	protected (IRenderedComponent<AvalancheX.WasmClient.Components.ViewHost> Host, Task<object> Result) ShowView(string viewName, AvalancheX.ParameterMap parameters)
+	{
+		var host = Render<AvalancheX.WasmClient.Components.ViewHost>();
+		var result = Services.GetRequiredService<AvalancheX.Client.Interfaces.IViewService>().ShowView(new(viewName, parameters));
+		host.WaitForElement(".av-view");
+		return (host, result);
+	}
 
 	protected static int Insert(string table, object values)
 	{

@@ -21,6 +21,11 @@ public partial class DxGrid
 	[Parameter] public Action<GridCustomizeElementEventArgs> CustomizeElement { get; set; }
 	[Parameter] public Action<GridCustomizeFilterMenuEventArgs> CustomizeFilterMenu { get; set; }
 	[Parameter] public Action<GridUnboundColumnDataEventArgs> UnboundColumnData { get; set; }
+	[Parameter] public Action<GridCustomizeGroupValueDisplayTextEventArgs> CustomizeGroupValueDisplayText { get; set; }
+	[Parameter] public object SelectedDataItem { get; set; }
+	[Parameter] public EventCallback<object> SelectedDataItemChanged { get; set; }
+	[Parameter] public bool AllowSelectRowByClick { get; set; }
+	[Parameter] public GridSelectionMode SelectionMode { get; set; }
 
 	private sealed class GridRow
 	{
@@ -70,11 +75,14 @@ public partial class DxGrid
 			return;
 		}
 		var column = groupColumns[level];
-		foreach (var group in items.GroupBy(i => ValueOf(i, column)).OrderBy(g => g.Key, ValueComparer.Instance))
+		var groups = items.GroupBy(i => ValueOf(i, column));
+		foreach (var group in column.SortOrder == GridColumnSortOrder.Descending ? groups.OrderByDescending(g => g.Key, ValueComparer.Instance) : groups.OrderBy(g => g.Key, ValueComparer.Instance))
 		{
 			var key = parentKey + "/" + group.Key;
 			var first = group.First();
-			rows.Add(new GridRow { IsGroup = true, Level = level, Key = key, Column = column, Value = group.Key, DataItem = first, DisplayText = DisplayText(first, -1, column, group.Key) });
+			var e = new GridCustomizeGroupValueDisplayTextEventArgs { DataItem = first, FieldName = column.FieldName, Value = group.Key, DisplayText = DisplayText(first, -1, column, group.Key) };
+			CustomizeGroupValueDisplayText?.Invoke(e);
+			rows.Add(new GridRow { IsGroup = true, Level = level, Key = key, Column = column, Value = group.Key, DataItem = first, DisplayText = e.DisplayText });
 			if (IsExpanded(key)) AddRows(group.ToList(), level + 1, key);
 		}
 	}
@@ -106,6 +114,13 @@ public partial class DxGrid
 	private void Toggle(string key)
 	{
 		if (!toggledGroups.Remove(key)) toggledGroups.Add(key);
+	}
+
+	private async Task SelectRowAsync(object item)
+	{
+		if (!AllowSelectRowByClick || Equals(item, SelectedDataItem)) return;
+		SelectedDataItem = item;
+		await SelectedDataItemChanged.InvokeAsync(item);
 	}
 
 	private void Sort(DxGridDataColumn column)

@@ -14,6 +14,8 @@ public class DxGridDataColumn : ComponentBase, IDisposable
 	[Parameter] public string Width { get; set; }
 	[Parameter] public string DisplayFormat { get; set; }
 	[Parameter] public GridUnboundColumnType UnboundType { get; set; }
+	/// <summary>The order of the column's groups.</summary>
+	[Parameter] public GridColumnSortOrder SortOrder { get; set; }
 	[Parameter] public RenderFragment<GridDataColumnGroupRowTemplateContext> GroupRowTemplate { get; set; }
 	[Parameter] public RenderFragment<GridDataColumnCellDisplayTemplateContext> CellDisplayTemplate { get; set; }
 
@@ -32,7 +34,7 @@ public class DxGridDataColumn : ComponentBase, IDisposable
 	protected override void OnParametersSet()
 	{
 		// The grid draws again only when a setting that changes its table changed.
-		var now = string.Join("|", Caption, FieldName, GroupIndex, Visible, Width, DisplayFormat, IsUnbound);
+		var now = string.Join("|", Caption, FieldName, GroupIndex, Visible, Width, DisplayFormat, IsUnbound, SortOrder);
 		if (snapshot != null && snapshot != now) Grid.ColumnChanged();
 		snapshot = now;
 	}

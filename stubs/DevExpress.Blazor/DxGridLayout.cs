@@ -75,12 +75,16 @@ public class DxGridLayoutItem : ComponentBase
 {
 	[Parameter] public int Column { get; set; }
 	[Parameter] public int Row { get; set; }
+	[Parameter] public int ColumnSpan { get; set; } = 1;
+	[Parameter] public int RowSpan { get; set; } = 1;
+	[Parameter] public bool Visible { get; set; } = true;
 	[Parameter] public RenderFragment Template { get; set; }
 
 	protected override void BuildRenderTree(RenderTreeBuilder builder)
 	{
+		if (!Visible) return;
 		builder.OpenElement(0, "div");
-		builder.AddAttribute(1, "style", $"grid-column:{Column + 1};grid-row:{Row + 1};min-width:0;min-height:0");
+		builder.AddAttribute(1, "style", $"grid-column:{Column + 1} / span {ColumnSpan};grid-row:{Row + 1} / span {RowSpan};min-width:0;min-height:0");
 		builder.AddContent(2, Template);
 		builder.CloseElement();
 	}

@@ -6,3 +6,7 @@ public enum GridFilterMenuButtonDisplayMode { Default, Never, Always, CheckedIte
 public enum GridUnboundColumnType { Object, String, Integer, Decimal, DateTime, Boolean }
 public enum GridElementType { HeaderRow, DataRow, DataCell, GroupRow }
 public enum GridSelectionMode { Single, Multiple }
+public enum Orientation { Horizontal, Vertical }
+public enum GridColumnSortOrder { None, Ascending, Descending }
+public enum DropDownWidthMode { ContentOrEditorWidth, EditorWidth, ContentWidth }
+public enum ListBoxSelectionMode { None, Single, Multiple }

@@ -44,6 +44,17 @@ public class GridCustomizeElementEventArgs
 	public string CssClass { get; set; }
 }
 
+public class GridCustomizeGroupValueDisplayTextEventArgs
+{
+	internal object DataItem { get; init; }
+	public string FieldName { get; init; }
+	public object Value { get; init; }
+	public string DisplayText { get; set; }
+
+	/// <summary>A field of the group's first row.</summary>
+	public object GetRowValue(string fieldName) => Support.GetValue(DataItem, fieldName);
+}
+
 public class GridFilterMenuDataItem
 {
 	public object Value { get; init; }
@@ -62,3 +73,6 @@ public class GridUnboundColumnDataEventArgs
 	public object DataItem { get; init; }
 	public object Value { get; set; }
 }
+
+/// <summary>What a toolbar item's click hands its handler.</summary>
+public class ToolbarItemClickEventArgs { }

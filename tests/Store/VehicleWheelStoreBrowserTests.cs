@@ -7,14 +7,11 @@ public class VehicleWheelStoreBrowserTests : TestBase
 {
 	public VehicleWheelStoreBrowserTests()
 	{
-		Insert("VehicleBrandX", new { ID = 1, Name = "Skoda" });
-		Insert("VehicleModelSerieX", new { ID = 1, Name = "Octavia" });
 		Insert("Contact", new { ID = 1, Name = "Jan Novak" });
-		Insert("Contact", new { ID = 2, Name = "Petra Svobodova" });
 		Insert("Contact", new { ID = 3, Name = "Auto Trans" });
-		Insert("Vehicle", new { ID = 10, SPZ = "1AB 2345", IDContactOwner = 1, IDContactDriver = 2, IDVehicleBrand = 1, IDVehicleModelSerie = 1, Model = "Combi", KMState = 123456 });
+		Insert("Vehicle", new { ID = 10, SPZ = "1AB 2345", IDContactOwner = 1, DriverName = "Petra Svobodova", IDVehicleBrand = 1, IDVehicleModelSerie = 2, Model = "Combi", KMState = 123456 });
 		Insert("Vehicle", new { ID = 11, SPZ = "2XY 9876", IDContactOwner = 3 });
-		Insert("Doc", new { ID = 100, Number = "ZK-1" });
+		Insert("Doc", new { ID = 100, DocNumber = "ZK-1" });
 		Insert("VehicleWheelStore", new { IDVehicle = 10, IDDoc = 100, StoreDate = "2026-04-02", AmountFree = 4m, PneuDimension = "205/55 R16", IDSeason = 2, DiscTypeCode = "A", TreadDepth = 6.5m, IDContactLocation = 1 });
 		Insert("VehicleWheelStore", new { IDVehicle = 10, IDDoc = 100, StoreDate = "2026-10-20", AmountFree = 0m, PneuDimension = "205/55 R16", IDSeason = 1, DiscTypeCode = "S", TreadDepth = 3.2m, IDContactLocation = 2 });
 		Insert("VehicleWheelStore", new { IDVehicle = 11, IDDoc = 100, StoreDate = "2026-10-21", AmountFree = 4m, PneuDimension = "225/45 R17", IDSeason = 2, DiscTypeCode = "A", IDContactLocation = 3 });

@@ -4,7 +4,7 @@ using Server;
 namespace VECTONX.Library.Store;
 
 /// <summary>A stored wheel set of a vehicle, with the vehicle's data.</summary>
-public class VehicleWheelStore : BusinessBase<VehicleWheelStore>
+public class VehicleWheelStore : BusinessBase
 {
 	public int ID { get; private set; }
 	public int IDVehicle { get; private set; }
@@ -39,13 +39,13 @@ public class VehicleWheelStore : BusinessBase<VehicleWheelStore>
 			IDVehicle = row.GetInt("IDVehicle"),
 			VehicleSPZ = vehicle.GetString("SPZ"),
 			VehicleOwnerName = db["Contact"].Get(vehicle.GetInt("IDContactOwner"))?.GetString("Name"),
-			VehicleDriverName = db["Contact"].Get(vehicle.GetInt("IDContactDriver"))?.GetString("Name"),
+			VehicleDriverName = vehicle.GetString("DriverName"),
 			VehicleBrand = db["VehicleBrandX"].Get(vehicle.GetInt("IDVehicleBrand"))?.GetString("Name"),
 			VehicleModelSerie = db["VehicleModelSerieX"].Get(vehicle.GetInt("IDVehicleModelSerie"))?.GetString("Name"),
 			VehicleModel = vehicle.GetString("Model"),
 			VehicleKMState = vehicle.GetInt("KMState"),
 			IDDoc = row.GetInt("IDDoc"),
-			DocNumber = db["Doc"].Get(row.GetInt("IDDoc"))?.GetString("Number"),
+			DocNumber = db["Doc"].Get(row.GetInt("IDDoc"))?.GetString("DocNumber"),
 			StoreDate = row.GetDateTime("StoreDate"),
 			AmountFree = row.GetDecimal("AmountFree"),
 			PneuDimension = row.GetString("PneuDimension"),

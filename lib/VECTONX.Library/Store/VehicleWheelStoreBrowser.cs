@@ -3,7 +3,7 @@ using AvalancheX.Business;
 namespace VECTONX.Library.Store;
 
 /// <summary>The filter of the stored-wheels browser and the sets it found.</summary>
-public class VehicleWheelStoreBrowser : BusinessBase<VehicleWheelStoreBrowser>
+public class VehicleWheelStoreBrowser : BusinessBase
 {
 	private string _spzFilter;
 	private int _treadDepthLessThen = int.MinValue;

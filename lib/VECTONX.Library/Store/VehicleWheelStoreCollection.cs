@@ -22,6 +22,15 @@ public class VehicleWheelStoreCollection : BusinessListBase<VehicleWheelStore>
 		return Task.FromResult(new VehicleWheelStoreCollection(items));
 	}
 
+	/// <summary>The stored sets of one vehicle, newest first.</summary>
+	public static Task<VehicleWheelStoreCollection> GetByVehicleAsync(int idVehicle)
+	{
+		var db = Database.Current;
+		var items = db["VehicleWheelStore"].Rows.Where(r => r.GetInt("IDVehicle") == idVehicle)
+			.Select(r => VehicleWheelStore.Fetch(db, r)).OrderByDescending(i => i.StoreDate);
+		return Task.FromResult(new VehicleWheelStoreCollection(items));
+	}
+
 	private static bool Contains(string value, string filter) =>
 		string.IsNullOrWhiteSpace(filter) || Normalize(value).Contains(Normalize(filter), StringComparison.OrdinalIgnoreCase);
 

@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Web;
-using BRATEREX.WebClient.Views.Shared.Components;
 using ContactVehicleModel = VECTONX.Library.Contact.ContactVehicle;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Components;

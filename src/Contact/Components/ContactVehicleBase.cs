@@ -12,7 +12,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Components;
 
 public partial class ContactVehicleBase : FormBase<ContactVehicleViewModel>
 {
-   [Parameter] public ContactVehicle ContactVehicle { get; set; } = null!;
+   [Parameter] public VECTONX.Library.Contact.ContactVehicle ContactVehicle { get; set; } = null!;
    [Parameter] public EventCallback<int> IDRegistrationCountryChanged { get; set; }
    [Parameter] public Orientation Orientation { get; set; }
 
@@ -86,7 +86,7 @@ public partial class ContactVehicleBase : FormBase<ContactVehicleViewModel>
    /// Exposes the vehicle's unset numbers as nulls so editors show an empty box, and converts nulls
    /// back when the user clears a field.
    /// </summary>
-   protected sealed class ContactVehicleBinder(ContactVehicle source) : BinderBase<ContactVehicle>(source)
+   protected sealed class ContactVehicleBinder(VECTONX.Library.Contact.ContactVehicle source) : BinderBase<VECTONX.Library.Contact.ContactVehicle>(source)
    {
       public int? EngineMaxPower
       {

@@ -20,7 +20,7 @@ public class ContactVehicleRegister : ContactVehicleRegisterBase
 	{
 		// Both checks are needed: the pattern match guards against a null or other-typed vehicle,
 		// and the flag keeps the layout hidden while the register data is still loading.
-		if(ContactVehicle is ContactVehicle contactVehicle && IsContactVehicleInitialized)
+		if(ContactVehicle is VECTONX.Library.Contact.ContactVehicle contactVehicle && IsContactVehicleInitialized)
 		{
 			__builder.OpenComponent<DxGridLayout>(0);
 			// Sequence numbers passed to the builder must stay fixed per call site, because Blazor

@@ -58,6 +58,8 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Components
 						groupBuilder.AddAttribute(21, "href", "/sale/orderout/" + i.IDDoc.ToString());
 						groupBuilder.AddContent(22, i.DocNumber);
 						groupBuilder.CloseElement();
+						// The rest of the group text from the handler follows the link, which shows the number.
+						groupBuilder.AddContent(23, context.GroupValueDisplayText?.Substring(Math.Min(i.DocNumber?.Length ?? 0, context.GroupValueDisplayText.Length)));
 					}));
 					columnsBuilder.CloseComponent();
 

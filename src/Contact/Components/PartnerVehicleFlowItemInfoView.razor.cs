@@ -13,7 +13,7 @@ public partial class PartnerVehicleFlowItemInfoBase : FormBase
 
    protected void PartnerVehicleFlowItemInfoGrid_CustomizeGroupValueDisplayText(GridCustomizeGroupValueDisplayTextEventArgs e)
    {
-      if (e.FieldName == nameof(PartnerVehicleFlowItemInfo.IDDoc))
+      if (e.FieldName == nameof(VECTONX.Library.BELSADEX.Contact.PartnerVehicleFlowItemInfo.IDDoc))
       {
          var collection = PartnerVehicleFlowItemInfoCollection;
 
@@ -21,10 +21,10 @@ public partial class PartnerVehicleFlowItemInfoBase : FormBase
          // Note: x; Internal note: y; KM: 12,345", with labels taken from the collection's
          // friendly names.
          e.DisplayText =
-            $"{e.GetRowValue(nameof(PartnerVehicleFlowItemInfo.DocNumber))}; " +
-            $"{collection.GetFriendlyName(nameof(PartnerVehicleFlowItemInfo.DocNote))}: {e.GetRowValue(nameof(PartnerVehicleFlowItemInfo.DocNote))}; " +
-            $"{collection.GetFriendlyName(nameof(PartnerVehicleFlowItemInfo.DocNoteInternal))}: {e.GetRowValue(nameof(PartnerVehicleFlowItemInfo.DocNoteInternal))}; " +
-            $"{collection.GetFriendlyName(nameof(PartnerVehicleFlowItemInfo.DocKMState))}: {((int)e.GetRowValue(nameof(PartnerVehicleFlowItemInfo.DocKMState))).ToSafeString("N0")}";
+            $"{e.GetRowValue(nameof(VECTONX.Library.BELSADEX.Contact.PartnerVehicleFlowItemInfo.DocNumber))}; " +
+            $"{collection.GetFriendlyName(nameof(VECTONX.Library.BELSADEX.Contact.PartnerVehicleFlowItemInfo.DocNote))}: {e.GetRowValue(nameof(VECTONX.Library.BELSADEX.Contact.PartnerVehicleFlowItemInfo.DocNote))}; " +
+            $"{collection.GetFriendlyName(nameof(VECTONX.Library.BELSADEX.Contact.PartnerVehicleFlowItemInfo.DocNoteInternal))}: {e.GetRowValue(nameof(VECTONX.Library.BELSADEX.Contact.PartnerVehicleFlowItemInfo.DocNoteInternal))}; " +
+            $"{collection.GetFriendlyName(nameof(VECTONX.Library.BELSADEX.Contact.PartnerVehicleFlowItemInfo.DocKMState))}: {((int)e.GetRowValue(nameof(VECTONX.Library.BELSADEX.Contact.PartnerVehicleFlowItemInfo.DocKMState))).ToSafeString("N0")}";
       }
    }
 }

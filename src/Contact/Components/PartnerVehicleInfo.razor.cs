@@ -1,7 +1,6 @@
 using AvalancheX.Client;
 using AvalancheX.WasmClient.Components;
 using DevExpress.Blazor;
-using DevExpress.Blazor.Reporting;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using VECTONX.Library.Contact;

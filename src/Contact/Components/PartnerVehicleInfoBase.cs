@@ -22,7 +22,7 @@ public partial class PartnerVehicleInfoBase : FormBase<PartnerVehicleInfoViewMod
    [Inject]
    private IViewService ViewService { get; set; } = null!;
 
-   protected ContactVehicle? ContactVehicle;
+   protected VECTONX.Library.Contact.ContactVehicle? ContactVehicle;
 
    protected override async Task OnInitializedAsync()
    {
@@ -55,7 +55,7 @@ public partial class PartnerVehicleInfoBase : FormBase<PartnerVehicleInfoViewMod
 
    protected async Task PartnerVehicleInfoCollectionGrid_SelectedDataItemChanged(object obj)
    {
-      var partnerVehicleInfo = (PartnerVehicleInfo)obj;
+      var partnerVehicleInfo = (VECTONX.Library.GPD.Contact.PartnerVehicleInfo)obj;
 
       ViewModel.CurrentPartnerVehicleInfo = partnerVehicleInfo;
       ContactVehicle = await partnerVehicleInfo.EnsureContactLoaded();
@@ -67,15 +67,15 @@ public partial class PartnerVehicleInfoBase : FormBase<PartnerVehicleInfoViewMod
       {
          // VehicleKindName is not a field of the row and is looked up from the kind id for
          // display.
-         e.Value = ViewModel.GetVehicleKindName(((PartnerVehicleInfo)e.DataItem).IDVehicleKind);
+         e.Value = ViewModel.GetVehicleKindName(((VECTONX.Library.GPD.Contact.PartnerVehicleInfo)e.DataItem).IDVehicleKind);
       }
    }
 
-   protected async Task VehicleFound((int IDVehicle, string VehicleNumberPlate, int IDVehicleKind, int IDOwner, string OwnerName) vehicle)
+   protected async Task VehicleFound((int IDContact, string SPZ, int IDContactOwner, int IDContactTypeOwner, string OwnerName) vehicle)
    {
-      // A single vehicle hit is looked up by id and kind, and the view closes at once with that
+      // A single vehicle hit is looked up by id and owner, and the view closes at once with that
       // row, or with null if the lookup returns no row.
-      var partnerVehicleInfo = (await PartnerVehicleInfoCollection.GetAsync([vehicle.IDVehicle], vehicle.IDVehicleKind)).FirstOrDefault();
+      var partnerVehicleInfo = (await VECTONX.Library.GPD.Contact.PartnerVehicleInfoCollection.GetAsync([vehicle.IDContact], vehicle.IDContactOwner)).FirstOrDefault();
       ViewService.SetResult(partnerVehicleInfo);
    }
 

@@ -1,8 +1,6 @@
 using AvalancheX.Business;
-using AvalancheX.Library.Reporting.Extensions;
 using AvalancheX.WasmClient.Components.Forms;
 using DevExpress.Blazor;
-using DevExpress.Blazor.Reporting;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.Forms;
@@ -10,8 +8,6 @@ using Microsoft.JSInterop;
 using BRATEREX.WebClient.Views.BELSADEX.Data;
 using VECTONX.Library.GPD.Contact;
 using BRATEREX.WebClient.Views.BELSADEX.Properties;
-using VECTONX.Library.GPD.Seasonality;
-using VECTONX.ViewModelGPD.Contact;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Components
 {
@@ -20,7 +16,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Components
 	/// All behaviour comes from PartnerVehicleLinkBase, since this class adds no members.
 	/// </summary>
 	[Authorize]
-	public class PartnerVehicleLink : PartnerVehicleLinkBase
+	public partial class PartnerVehicleLink : PartnerVehicleLinkBase
 	{
     }
 }

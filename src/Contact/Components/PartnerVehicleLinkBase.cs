@@ -16,7 +16,7 @@ public partial class PartnerVehicleLinkBase : FormBase<PartnerVehicleLinkViewMod
    public int IDCountry { get; set; } = int.MinValue;
 
    [Parameter]
-   public PartnerVehicleLink PartnerVehicleLink { get; set; } = null!;
+   public VECTONX.Library.GPD.Contact.PartnerVehicleLink PartnerVehicleLink { get; set; } = null!;
 
    protected string DriverPhoneNullText = string.Empty;
 

@@ -9,11 +9,7 @@ using System;
 using System.ComponentModel;
 using BRATEREX;
 using BRATEREX.WebClient.Views.BELSADEX;
-using BRATEREX.WebClient.Views.BELSADEX.Base;
-using BRATEREX.Web.Client.Library;
 using BRATEREX.WebClient.Views.BELSADEX.Properties;
-using VECTONX.ViewModels.GPD.Contact.PartnerVehicleQuickSearchViewModel;
-using VECTONX.ViewModels.GPD.LongStorageCase;
 
 
 

@@ -1,3 +1,4 @@
+using AvalancheX;
 using AvalancheX.Client;
 using AvalancheX.WasmClient.Components;
 using DevExpress.Blazor;

@@ -13,9 +13,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Pages
     using VECTONX.Library.Store;
     using VECTONX.Library.Contact;
     using VECTONX.Library.BELSADEX.Contact;
-    using VECTONX.Library.BELSADEX.Commercial;
     using BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Components;
-    using BRATEREX.WebClient.Views.BELSADEX.Extensions;
     using BRATEREX.WebClient.Views.BELSADEX.Areas.Store.Components;
 
     [Authorize]

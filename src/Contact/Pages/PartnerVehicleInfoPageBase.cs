@@ -1,3 +1,4 @@
+using AvalancheX;
 using AvalancheX.Client;
 using AvalancheX.WasmClient.Components;
 using DevExpress.Blazor;
@@ -6,7 +7,6 @@ using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using VECTONX.Library.GPD.Contact;
-using VECTONX.Library.GPD.Core;
 using VECTONX.ViewModels.GPD.Contact;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Pages

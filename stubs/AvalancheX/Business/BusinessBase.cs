@@ -37,9 +37,10 @@ public static class FriendlyNames
 	}
 }
 
-public abstract class BusinessBase<T> : INotifyPropertyChanged, INotifyDataErrorInfo where T : BusinessBase<T>
+public abstract class BusinessBase : INotifyPropertyChanged, INotifyDataErrorInfo
 {
 	private readonly Dictionary<string, List<string>> _errors = new();
+	private readonly Dictionary<string, object> _values = new(StringComparer.OrdinalIgnoreCase);
 
 	public event PropertyChangedEventHandler PropertyChanged;
 	public event EventHandler<DataErrorsChangedEventArgs> ErrorsChanged;
@@ -50,7 +51,7 @@ public abstract class BusinessBase<T> : INotifyPropertyChanged, INotifyDataError
 	public bool IsValid => _errors.Count == 0;
 	public bool HasErrors => !IsValid;
 
-	public string GetFriendlyName(string propertyName) => FriendlyNames.Get(typeof(T), propertyName);
+	public string GetFriendlyName(string propertyName) => FriendlyNames.Get(GetType(), propertyName);
 
 	/// <summary>Whether the user may change that property; a read-only object allows none.</summary>
 	public virtual bool CanWriteProperty(string propertyName) => !IsReadOnly;
@@ -82,11 +83,65 @@ public abstract class BusinessBase<T> : INotifyPropertyChanged, INotifyDataError
 		PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 	}
 
+	/// <summary>A property kept in the object's value store; fallback while it holds none.</summary>
+	protected T GetProperty<T>(T fallback = default, [CallerMemberName] string propertyName = null) =>
+		_values.TryGetValue(propertyName, out var value) ? ValueConverter.To<T>(value) : fallback;
+
+	protected void SetProperty<T>(T value, [CallerMemberName] string propertyName = null)
+	{
+		if (_values.TryGetValue(propertyName, out var old) && Equals(ValueConverter.To<T>(old), value)) return;
+		_values[propertyName] = value;
+		IsDirty = true;
+		OnPropertyChanged(propertyName);
+	}
+
+	/// <summary>The value store, as stored values by property name.</summary>
+	protected IReadOnlyDictionary<string, object> StoredValues => _values;
+
+	/// <summary>Fills the value store from stored values, without marking the object changed.</summary>
+	protected void LoadValues(IEnumerable<KeyValuePair<string, object>> values)
+	{
+		foreach (var (name, value) in values) _values[name] = value;
+	}
+
+	/// <summary>Checks the rules of every property, as after a fetch or for a new object.</summary>
+	protected void CheckRules()
+	{
+		foreach (var property in GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0))
+		{
+			var errors = ValidateProperty(property.Name).ToList();
+			if (errors.Count == 0 && !_errors.Remove(property.Name)) continue;
+			if (errors.Count > 0) _errors[property.Name] = errors;
+			ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs(property.Name));
+		}
+	}
+
 	/// <summary>Marks a fetched object as stored and unchanged.</summary>
 	protected void MarkOld()
 	{
 		IsNew = false;
 		IsDirty = false;
+	}
+}
+
+/// <summary>Converts stored values (numbers, texts, arrays) to a property's type.</summary>
+public static class ValueConverter
+{
+	public static T To<T>(object value)
+	{
+		if (value is T t) return t;
+		if (value == null) return default;
+		var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+		if (type.IsArray && value is System.Collections.IEnumerable items)
+		{
+			var element = type.GetElementType();
+			var list = items.Cast<object>().Select(i => Convert.ChangeType(i, element, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+			var array = Array.CreateInstance(element, list.Length);
+			Array.Copy(list, array, list.Length);
+			return (T)(object)array;
+		}
+		if (type == typeof(DateTime) && value is string text) return (T)(object)DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+		return (T)Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
 	}
 }
 

@@ -2,6 +2,8 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
+using AvalancheX.Client.Components;
+
 namespace AvalancheX.Client;
 
 /// <summary>Tells commands to read their state again.</summary>

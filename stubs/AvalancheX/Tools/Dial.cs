@@ -9,10 +9,10 @@ namespace AvalancheX.Tools
 	/// <summary>One entry of a code list.</summary>
 	public class DialEntry
 	{
-		public int ID { get; init; }
-		public string Code { get; init; }
-		public string Name { get; init; }
-		public string DisplayText { get; init; }
+		public int ID { get; set; }
+		public string Code { get; set; }
+		public string Name { get; set; }
+		public string DisplayText { get; set; }
 	}
 
 	public class Dial : List<DialEntry>, IDial

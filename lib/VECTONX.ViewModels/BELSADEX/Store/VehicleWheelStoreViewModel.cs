@@ -1,5 +1,6 @@
 using AvalancheX;
 using AvalancheX.Client;
+using AvalancheX.Client.Components;
 using AvalancheX.Client.Interfaces;
 using AvalancheX.Components;
 using AvalancheX.Tools;

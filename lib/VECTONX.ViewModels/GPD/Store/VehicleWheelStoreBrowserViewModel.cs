@@ -1,5 +1,6 @@
 using AvalancheX;
 using AvalancheX.Client;
+using AvalancheX.Client.Components;
 using VECTONX.Library.Store;
 
 namespace VECTONX.ViewModels.GPD.Store;

@@ -11,14 +11,21 @@ public abstract class FormBase : ComponentBase
 	private string _text;
 	private bool _isAcceptButtonVisible = true, _isAcceptButtonEnabled = true, _isCancelButtonVisible = true;
 
-	/// <summary>The dialog frame that hosts this form, when it was opened as a view.</summary>
-	[CascadingParameter] public ViewFrame ViewFrame { get; set; }
+	/// <summary>The dialog or page frame that hosts this form, if any.</summary>
+	[CascadingParameter] public FormHost Host { get; set; }
 
 	public object Result { get; set; }
 	public string Text { get => _text; set => Set(ref _text, value); }
 	public bool IsAcceptButtonVisible { get => _isAcceptButtonVisible; set => Set(ref _isAcceptButtonVisible, value); }
 	public bool IsAcceptButtonEnabled { get => _isAcceptButtonEnabled; set => Set(ref _isAcceptButtonEnabled, value); }
 	public bool IsCancelButtonVisible { get => _isCancelButtonVisible; set => Set(ref _isCancelButtonVisible, value); }
+
+	public override Task SetParametersAsync(ParameterView parameters)
+	{
+		parameters.SetParameterProperties(this);
+		Host?.Attach(this);
+		return base.SetParametersAsync(parameters);
+	}
 
 	/// <summary>Runs when Accept is pressed; true closes the dialog with Result.</summary>
 	public virtual Task<bool> OnAcceptButtonClickAsync() => Task.FromResult(true);
@@ -27,7 +34,7 @@ public abstract class FormBase : ComponentBase
 	{
 		if (EqualityComparer<T>.Default.Equals(field, value)) return;
 		field = value;
-		ViewFrame?.Refresh();
+		Host?.Refresh();
 	}
 }
 

@@ -1,7 +1,7 @@
 // Stand-in for the AvalancheX framework: commands a view exposes and buttons run.
 using System.Windows.Input;
 
-namespace AvalancheX;
+namespace AvalancheX.Client.Components;
 
 public abstract class CommandBase : ICommand
 {
