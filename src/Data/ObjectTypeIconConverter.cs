@@ -3,9 +3,9 @@ using AvalancheX.Data;
 using BRATEREX.Enumerations;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Data {
-    internal sealed class ObjectTypeIconConverter : DataConverterBase<ObjectTypeIconConverter, ObjectType, string> {
-        public override string ConvertSource(ObjectType source) {
-            switch (source) {
+    internal sealed class ObjectTypeIconConverter : DataConverterBase<ObjectTypeIconConverter, int, string> {
+        public override string ConvertSource(int source) {
+            switch ((ObjectType)source) {
                 case ObjectType.ContactCompany:
                 case ObjectType.ContactCompanyLite:
                     // Full and lite variants share one icon, so both forms of a company or person
@@ -22,7 +22,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Data {
                     return string.Empty;
             }
         }
-        public override ObjectType ConvertTarget(string target) {
+        public override int ConvertTarget(string target) {
             // One-way converter: an icon class cannot be mapped back to an object type.
             throw new NotSupportedException();
         }

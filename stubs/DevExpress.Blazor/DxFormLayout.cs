@@ -49,12 +49,28 @@ public class DxFormLayoutGroup : ComponentBase
 	}
 }
 
+/// <summary>A captioned cell: its template, its content, or, given only Field, a text box for that property of the layout's Data.</summary>
 public class DxFormLayoutItem : ComponentBase
 {
+	[CascadingParameter] private DxFormLayout Layout { get; set; }
 	[Parameter] public string Caption { get; set; }
 	[Parameter] public int ColSpanMd { get; set; } = 6;
 	[Parameter] public bool BeginRow { get; set; }
+	[Parameter] public string Field { get; set; }
+	[Parameter] public bool ReadOnly { get; set; }
+	[Parameter] public RenderFragment<object> Template { get; set; }
 	[Parameter] public RenderFragment<object> ChildContent { get; set; }
+
+	private RenderFragment FieldEditor => builder =>
+	{
+		var data = Layout?.Data;
+		var property = data?.GetType().GetProperty(Field);
+		builder.OpenComponent<DxTextBox>(0);
+		builder.AddComponentParameter(1, nameof(DxTextBox.Text), property?.GetValue(data)?.ToString());
+		builder.AddComponentParameter(2, nameof(DxTextBox.ReadOnly), ReadOnly || property?.PropertyType != typeof(string) || !property.CanWrite);
+		builder.AddComponentParameter(3, nameof(DxTextBox.TextChanged), EventCallback.Factory.Create<string>(this, text => property?.SetValue(data, text)));
+		builder.CloseComponent();
+	};
 
 	protected override void BuildRenderTree(RenderTreeBuilder builder)
 	{
@@ -73,7 +89,7 @@ public class DxFormLayoutItem : ComponentBase
 			builder.AddContent(6, Caption);
 			builder.CloseElement();
 		}
-		builder.AddContent(7, ChildContent?.Invoke(null));
+		builder.AddContent(7, Template?.Invoke(null) ?? ChildContent?.Invoke(null) ?? (Field != null ? FieldEditor : null));
 		builder.CloseElement();
 	}
 }

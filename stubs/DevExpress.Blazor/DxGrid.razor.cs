@@ -43,6 +43,8 @@ public partial class DxGrid
 	private List<DxGridDataColumn> groupColumns = new();
 	private List<DxGridDataColumn> dataColumns = new();
 	private List<GridRow> rows = new();
+	private readonly Dictionary<DxGridDataColumn, HashSet<object>> filters = new();
+	private DxGridDataColumn filterMenuColumn;
 	private DxGridDataColumn sortColumn;
 	private bool sortAscending = true;
 	private string searchText;
@@ -57,7 +59,7 @@ public partial class DxGrid
 	{
 		groupColumns = columns.Where(c => c.GroupIndex >= 0).OrderBy(c => c.GroupIndex).ToList();
 		dataColumns = columns.Where(c => c.Visible && c.GroupIndex < 0).ToList();
-		var items = (Data as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>();
+		var items = AllItems.Where(item => filters.All(f => f.Value.Count == 0 || f.Value.Contains(ValueOf(item, f.Key))));
 		if (!string.IsNullOrWhiteSpace(searchText))
 			items = items.Where(item => dataColumns.Concat(groupColumns).Any(c =>
 				DisplayText(item, -1, c, ValueOf(item, c)).Contains(searchText.Trim(), StringComparison.CurrentCultureIgnoreCase)));
@@ -87,6 +89,24 @@ public partial class DxGrid
 		}
 	}
 
+	private IEnumerable<object> AllItems => (Data as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>();
+
+	/// <summary>The column's distinct values with their texts, as the filter menu offers them.</summary>
+	private List<GridFilterMenuDataItem> FilterMenuItems(DxGridDataColumn column)
+	{
+		var items = AllItems.GroupBy(i => ValueOf(i, column))
+			.Select(g => new GridFilterMenuDataItem { Value = g.Key, DisplayText = DisplayText(g.First(), -1, column, g.Key) })
+			.OrderBy(i => i.DisplayText, StringComparer.CurrentCulture).ToList();
+		CustomizeFilterMenu?.Invoke(new GridCustomizeFilterMenuEventArgs { DataColumn = column, DataItems = items });
+		return items;
+	}
+
+	private void ToggleFilter(DxGridDataColumn column, object value)
+	{
+		if (!filters.TryGetValue(column, out var set)) filters[column] = set = new HashSet<object>();
+		if (!set.Remove(value)) set.Add(value);
+	}
+
 	private object ValueOf(object item, DxGridDataColumn column)
 	{
 		if (!column.IsUnbound) return Support.GetValue(item, column.FieldName);
@@ -108,6 +128,14 @@ public partial class DxGrid
 		CustomizeElement?.Invoke(e);
 		return e.CssClass;
 	}
+
+	private static string AlignmentCss(DxGridDataColumn column) => column.TextAlignment switch
+	{
+		GridTextAlignment.Left => "text-start",
+		GridTextAlignment.Center => "text-center",
+		GridTextAlignment.Right => "text-end",
+		_ => null,
+	};
 
 	private bool IsExpanded(string key) => AutoExpandAllGroupRows != toggledGroups.Contains(key);
 

@@ -14,6 +14,7 @@ public class DxGridDataColumn : ComponentBase, IDisposable
 	[Parameter] public string Width { get; set; }
 	[Parameter] public string DisplayFormat { get; set; }
 	[Parameter] public GridUnboundColumnType UnboundType { get; set; }
+	[Parameter] public GridTextAlignment TextAlignment { get; set; }
 	/// <summary>The order of the column's groups.</summary>
 	[Parameter] public GridColumnSortOrder SortOrder { get; set; }
 	[Parameter] public RenderFragment<GridDataColumnGroupRowTemplateContext> GroupRowTemplate { get; set; }

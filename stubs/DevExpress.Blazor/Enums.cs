@@ -10,3 +10,5 @@ public enum Orientation { Horizontal, Vertical }
 public enum GridColumnSortOrder { None, Ascending, Descending }
 public enum DropDownWidthMode { ContentOrEditorWidth, EditorWidth, ContentWidth }
 public enum ListBoxSelectionMode { None, Single, Multiple }
+public enum GridTextAlignment { Auto, Left, Center, Right }
+public enum MaskMode { Auto, RegEx }

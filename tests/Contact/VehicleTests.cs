@@ -46,14 +46,14 @@ public class VehicleTests : TestBase
 	}
 
 	[Fact]
-	public void InfoPageAsSelectorReturnsTheSelectedRow()
+	public async Task InfoPageAsSelectorReturnsTheSelectedRow()
 	{
 		var (host, result) = ShowView("PartnerVehicleInfoPage", new() { { "IDContactList", new[] { 10, 11 } } });
 		Assert.True(host.Find(".av-accept").HasAttribute("disabled"));
 		host.FindAll(".dx-grid tbody tr")[1].Click();
 		host.Find(".av-accept").Click();
 
-		Assert.Equal(11, Assert.IsType<Vehicles.PartnerVehicleInfo>(result.Result).IDContact);
+		Assert.Equal(11, Assert.IsType<Vehicles.PartnerVehicleInfo>(await result).IDContact);
 	}
 
 	[Fact]
@@ -122,7 +122,7 @@ public class VehicleTests : TestBase
 	}
 
 	[Fact]
-	public void EditorSavesANewVehicleWithItsOwnerAndReturnsIt()
+	public async Task EditorSavesANewVehicleWithItsOwnerAndReturnsIt()
 	{
 		var (host, result) = ShowView("PartnerVehicleEdit", new()
 		{
@@ -144,7 +144,7 @@ public class VehicleTests : TestBase
 		Assert.False(accept().HasAttribute("disabled"));
 		accept().Click();
 
-		var saved = Assert.IsType<Vehicles.PartnerVehicleEdit>(result.Result);
+		var saved = Assert.IsType<Vehicles.PartnerVehicleEdit>(await result);
 		var row = Db["Vehicle"].Get(saved.IDContact);
 		Assert.Equal("9Z9 9999", row.GetString("SPZ"));
 		Assert.Equal(1, row.GetInt("IDVehicleBrand"));
@@ -153,17 +153,17 @@ public class VehicleTests : TestBase
 	}
 
 	[Fact]
-	public void SelectorClosesAtOnceWithASingleHitAndOtherwiseReturnsTheSelectedRow()
+	public async Task SelectorClosesAtOnceWithASingleHitAndOtherwiseReturnsTheSelectedRow()
 	{
 		var (host, single) = ShowView("PartnerVehicleInfo", new() { { "IDContactList", new[] { 10, 11, 12 } } });
 		host.Find(".av-view .dx-editor input").Input("7xy");
 		host.Find(".av-view button.dx-editor-button").Click();
-		Assert.Equal(12, Assert.IsType<Vehicles.PartnerVehicleInfo>(single.Result).IDContact);
+		Assert.Equal(12, Assert.IsType<Vehicles.PartnerVehicleInfo>(await single).IDContact);
 
 		var (host2, chosen) = ShowView("PartnerVehicleInfo", new() { { "IDContactList", new[] { 10, 11 } } });
 		host2.FindAll(".av-view .dx-grid tbody tr")[0].Click();
 		host2.Find(".av-accept").Click();
-		Assert.Equal(10, Assert.IsType<Vehicles.PartnerVehicleInfo>(chosen.Result).IDContact);
+		Assert.Equal(10, Assert.IsType<Vehicles.PartnerVehicleInfo>(await chosen).IDContact);
 	}
 
 	[Fact]

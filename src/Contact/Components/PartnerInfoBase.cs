@@ -51,7 +51,7 @@ public partial class PartnerInfoBase : FormBase<PartnerInfoViewModel>
 
    protected void PartnerInfoCollectionGrid_CustomizeFilterMenu(GridCustomizeFilterMenuEventArgs e)
    {
-      if (e.DataColumn.FieldName == nameof(PartnerInfo.IDObjectType))
+      if (e.DataColumn.FieldName == nameof(VECTONX.Library.Contact.PartnerInfo.IDObjectType))
       {
          foreach (GridFilterMenuDataItem dataItem in e.DataItems)
          {
@@ -70,7 +70,7 @@ public partial class PartnerInfoBase : FormBase<PartnerInfoViewModel>
 
    protected async Task PartnerInfoCollectionGrid_SelectedItemChanged(object obj)
    {
-      var partnerInfo = (PartnerInfo)obj;
+      var partnerInfo = (VECTONX.Library.Contact.PartnerInfo)obj;
 
       ViewModel.CurrentPartnerInfo = partnerInfo;
       // The row is selected before its contact is loaded, so the grid selection updates even while

@@ -1,5 +1,5 @@
-using VECTONX.Library.GPD;
-using VECTONX.ViewModels.GPD;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Components;
 using VECTONX.ViewModels.GPD.Contact;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Pages
@@ -54,4 +54,17 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Pages
 		/// </summary>
 		private void CommandManager_RequerySuggested(object sender, System.EventArgs e) => IsAcceptButtonEnabled = ViewModel.CanSaveModel() || !ViewModel.Model.IsDirty;
     }
+
+    /// <summary>
+    /// Implementation of the <see cref="PartnerCompanyEdit"/> page.
+    /// </summary>
+    /// <note>
+    /// If you create multiple pages for the same <see cref="Model"/> type, please create a <em>&lt;ModelName&gt;Editor.razor.cs</em> class manually and move the code that is not page-specific into it.
+    /// </note>
+    [Authorize]
+	[Route("/contact/partnercompanyedit/{IDContact:int}")]
+	public partial class PartnerCompanyEdit : PartnerCompanyEditBase
+	{
+		
+	}
 }

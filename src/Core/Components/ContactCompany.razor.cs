@@ -15,7 +15,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Core.Components
 		/// </summary>
 		private const string DefaultMask = @"(\S{0,50})?";
 
-		[Parameter] public ContactCompany ContactCompany { get; set; }
+		[Parameter] public VECTONX.Library.Core.ContactCompany ContactCompany { get; set; }
 
 		protected override async Task OnInitializedAsync()
 		{

@@ -1,0 +1,14 @@
+namespace VECTONX.Library.Sale;
+
+/// <summary>Partner types, as stored in IDPartnerType.</summary>
+public enum ObjectTypeEnum
+{
+	Client = 1001,
+	Lead = 1003,
+}
+
+/// <summary>Roles a partner holds, as stored in IDRoleList.</summary>
+public enum ContactRoleEnum
+{
+	Customer = 3010,
+}
