@@ -1,5 +1,6 @@
 using AvalancheX;
 using AvalancheX.Client;
+using AvalancheX.Client.Components;
 using AvalancheX.Client.Interfaces;
 using BRATEREX.WebClient.Views.BELSADEX.Areas.Store.Pages;
 using Microsoft.AspNetCore.Authentication;
@@ -25,6 +26,8 @@ public static class ServiceRegistration
 		services.AddCascadingAuthenticationState();
 		services.AddScoped<AuthenticationStateProvider, SignInStandInStateProvider>();
 
+		services.AddSingleton(new ResourceManagerEnumerator(BRATEREX.Library.Properties.Resources.ResourceManager, BRATEREX.Library.BELSADEX.Properties.Resources.ResourceManager));
+		services.AddScoped<AvalancheX.WasmClient.Services.DxDateEditLocalizer>();
 		services.AddSingleton(new ViewRegistry().Register(typeof(VehicleWheelStoreBrowser).Assembly));
 		services.AddScoped<ViewService>();
 		services.AddScoped<IViewService>(sp => sp.GetRequiredService<ViewService>());

@@ -12,3 +12,4 @@ public enum DropDownWidthMode { ContentOrEditorWidth, EditorWidth, ContentWidth 
 public enum ListBoxSelectionMode { None, Single, Multiple }
 public enum GridTextAlignment { Auto, Left, Center, Right }
 public enum MaskMode { Auto, RegEx }
+public enum ToolbarItemAlignment { Left, Right }

@@ -38,12 +38,12 @@ public sealed class Table
 
 	public Row Get(int id) { lock (_rows) return _rows.TryGetValue(id, out var r) ? r.Copy() : null; }
 
-	/// <summary>Stores a new row; an ID is allocated when the row has none. Returns the ID.</summary>
+	/// <summary>Stores a new row; an ID is allocated when the row has none (or int.MinValue). Returns the ID.</summary>
 	public int Insert(Row row)
 	{
 		lock (_rows)
 		{
-			int id = row.ContainsKey("ID") && row.ID > 0 ? row.ID : _lastID + 1;
+			int id = row.ID != int.MinValue ? row.ID : _lastID + 1;
 			if (_rows.ContainsKey(id)) throw new InvalidOperationException($"{Name}: row {id} exists already.");
 			_lastID = Math.Max(_lastID, id);
 			var copy = row.Copy();

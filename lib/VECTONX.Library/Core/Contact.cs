@@ -1,4 +1,3 @@
-using AvalancheX.Business;
 using BRATEREX.Enumerations;
 using Server;
 using VECTONX.Library.Sale;
@@ -6,9 +5,9 @@ using VECTONX.Library.Sale;
 namespace VECTONX.Library.Core;
 
 /// <summary>A contact: a company, a person or a vehicle.</summary>
-public abstract class Contact : BusinessBase
+public abstract class Contact : StoredObject
 {
-	public int IDContact => GetProperty(int.MinValue, "ID");
+	public int IDContact => StoredID;
 	public int IDObjectType { get => GetProperty(int.MinValue); protected set => SetProperty(value); }
 	public string Name { get => GetProperty<string>(); set => SetProperty(value); }
 	public string AltName { get => GetProperty<string>(); set => SetProperty(value); }
@@ -30,9 +29,6 @@ public abstract class Contact : BusinessBase
 	/// <summary>Whether the partner holds the customer role.</summary>
 	public bool IsCustomer => IDRoleList.Contains((int)ContactRoleEnum.Customer);
 
-	/// <summary>The stored values of the properties this type declares, for a row of the server's tables.</summary>
-	protected Row ToRow() => new(StoredValues.Where(v => GetType().GetProperty(v.Key) != null || v.Key == "ID").ToDictionary(v => v.Key, v => v.Value));
-
 	/// <summary>Reads the company or the person of a partner.</summary>
 	public static async Task<Contact> GetPartnerAsync(int idContact)
 	{
@@ -42,20 +38,6 @@ public abstract class Contact : BusinessBase
 			: await ContactCompany.GetAsync(row);
 	}
 
-	/// <summary>Takes the stored values of a row as the object's own.</summary>
-	protected void Load(Row row)
-	{
-		LoadValues(row);
-		MarkOld();
-		CheckRules();
-	}
-
 	/// <summary>Stores the contact in the server's contact table; a new one gets its ID.</summary>
-	protected void Store(Row row)
-	{
-		var table = Database.Current["Contact"];
-		if (IsNew) LoadValues(new Dictionary<string, object> { ["ID"] = table.Insert(row) });
-		else table.Update(row);
-		MarkOld();
-	}
+	protected void Store(Row row) => Store(Database.Current["Contact"], row);
 }

@@ -12,3 +12,9 @@ public enum ContactRoleEnum
 {
 	Customer = 3010,
 }
+
+/// <summary>Attributes of an order, as stored in IDAttribute.</summary>
+public enum OrderOutIDAttribute
+{
+	Pickup = 1,
+}

@@ -31,6 +31,10 @@ public class VehicleWheelStoreCollection : BusinessListBase<VehicleWheelStore>
 		return Task.FromResult(new VehicleWheelStoreCollection(items));
 	}
 
+	/// <summary>The sets still in store, one per line: location, dimension, amount.</summary>
+	public string GetStoreLocationSummary() => string.Join(Environment.NewLine, this.Where(i => i.AmountFree > 0)
+		.Select(i => $"{Database.Current["ContactLocationX"].Get(i.IDContactLocation)?.GetString("Code")}: {i.PneuDimension}: {i.AmountFree:N0}x"));
+
 	private static bool Contains(string value, string filter) =>
 		string.IsNullOrWhiteSpace(filter) || Normalize(value).Contains(Normalize(filter), StringComparison.OrdinalIgnoreCase);
 

@@ -12,8 +12,6 @@ using DevExpress.Blazor;
 using VECTONX.Library.Doc;
 using VECTONX.Library.BELSADEX.Contact;
 using VECTONX.Library.Sale;
-using VECTONX.WebClient.Tools;
-using VECTONX.WebClient.Tools.Interfaces;
 using BRATEREX.WebClient.Views.BELSADEX.Areas.Common.Components;
 using BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Components;
 using static AvalancheX.WasmClient.Components.ToolbarCommandItem;
@@ -468,8 +466,10 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
 
                 RenderFragment flowTemplate = builder =>
                 {
+#if ORDER_OUT_FLOW // The order lines join with their own issue.
                     builder.OpenComponent<BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components.OrderOutFlow>(0);
                     builder.CloseComponent();
+#endif
                 };
 
                 __builder.OpenComponent<AvalancheX.WasmClient.Components.MainToolbarItems>(2);

@@ -85,7 +85,7 @@ public abstract class BusinessBase : INotifyPropertyChanged, INotifyDataErrorInf
 
 	/// <summary>A property kept in the object's value store; fallback while it holds none.</summary>
 	protected T GetProperty<T>(T fallback = default, [CallerMemberName] string propertyName = null) =>
-		_values.TryGetValue(propertyName, out var value) ? ValueConverter.To<T>(value) : fallback;
+		_values.TryGetValue(propertyName, out var value) && value != null ? ValueConverter.To<T>(value) : fallback;
 
 	protected void SetProperty<T>(T value, [CallerMemberName] string propertyName = null)
 	{

@@ -15,16 +15,38 @@ namespace AvalancheX.Tools
 		public string DisplayText { get; set; }
 	}
 
-	public class Dial : List<DialEntry>, IDial
+	/// <summary>A code list of typed entries.</summary>
+	public class Dial<T> : List<T>, IDial where T : DialEntry
 	{
-		public Dial(IEnumerable<DialEntry> entries) : base(entries) { }
+		public Dial(IEnumerable<T> entries) : base(entries) { }
 
-		/// <summary>The first entry whose field (ID, Code, Name or DisplayText) equals value, else null.</summary>
-		public DialEntry GetEntry(string field, object value)
+		/// <summary>The first entry whose field (ID, Code, Name or another field of the entry) equals value, else null.</summary>
+		public T GetEntry(string field, object value)
 		{
-			var property = typeof(DialEntry).GetProperty(field) ?? throw new ArgumentException($"A dial entry has no field {field}.", nameof(field));
+			var property = typeof(T).GetProperty(field) ?? throw new ArgumentException($"A dial entry has no field {field}.", nameof(field));
 			return this.FirstOrDefault(e => Equals(property.GetValue(e), value));
 		}
+	}
+
+	public class Dial : Dial<DialEntry>
+	{
+		public Dial(IEnumerable<DialEntry> entries) : base(entries) { }
+	}
+
+	/// <summary>A print template of an object type.</summary>
+	public class ObjectTypePrintDialEntry
+	{
+		public int IDObjectType { get; init; }
+		public string Code { get; init; }
+		/// <summary>The template's name; "ID:x" stands for the resource text "tx".</summary>
+		public string Name { get; init; }
+		public bool IsDefault { get; init; }
+	}
+
+	/// <summary>The print templates of all object types (code list "ObjectTypePrintX").</summary>
+	public class ObjectTypePrintDial : List<ObjectTypePrintDialEntry>, IDial
+	{
+		public ObjectTypePrintDial(IEnumerable<ObjectTypePrintDialEntry> entries) : base(entries) { }
 	}
 }
 
@@ -35,8 +57,15 @@ namespace AvalancheX.Components
 	public static class ToolSupport
 	{
 		/// <summary>Loads the code list of that code from the server's code table of the same name.</summary>
-		public static Task<IDial> GetDialAsync(string code) =>
-			Task.FromResult<IDial>(new Dial(Database.Current[code].Rows.Select(r => new DialEntry
+		public static Task<IDial> GetDialAsync(string code) => Task.FromResult<IDial>(code == "ObjectTypePrintX"
+			? new ObjectTypePrintDial(Database.Current[code].Rows.Select(r => new ObjectTypePrintDialEntry
+			{
+				IDObjectType = r.GetInt("IDObjectType"),
+				Code = r.GetString("Code"),
+				Name = r.GetString("Name"),
+				IsDefault = r.GetBool("IsDefault"),
+			}))
+			: new Dial(Database.Current[code].Rows.Select(r => new DialEntry
 			{
 				ID = r.ID,
 				Code = r.GetString("Code"),

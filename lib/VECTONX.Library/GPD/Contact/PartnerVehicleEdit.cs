@@ -46,10 +46,7 @@ public class PartnerVehicleEdit : VECTONX.Library.Contact.ContactVehicle
 	{
 		var row = ToRow();
 		foreach (var (name, value) in PartnerVehicleLink.Values) row[name] = value;
-		var table = Database.Current["Vehicle"];
-		if (IsNew) LoadValues(new Dictionary<string, object> { ["ID"] = table.Insert(row) });
-		else table.Update(row);
-		MarkOld();
+		Store(Database.Current["Vehicle"], row);
 		return Task.FromResult(this);
 	}
 }

@@ -1,0 +1,17 @@
+namespace BRATEREX.Library.BELSADEX.Doc;
+
+/// <summary>The work flag of an order, as the work flag code list (OrderOutWorkFlagX) numbers it.</summary>
+public enum DocFlag
+{
+	OrderOutWorkUnchecked = 1,
+	OrderOutWorkReady = 2,
+	OrderOutWorkStarted = 3,
+	OrderOutWorkFinished = 4,
+	OrderOutWorkDeferred = 5,
+}
+
+public static class DocFlagExtensions
+{
+	/// <summary>The work flag a stored flag value stands for.</summary>
+	public static DocFlag GetWorkFlag(this int value) => (DocFlag)value;
+}
