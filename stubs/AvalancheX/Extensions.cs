@@ -13,4 +13,5 @@ public static class ValueExtensions
 	/// <summary>The value in that format; no value gives an empty text.</summary>
 	public static string ToSafeString(this int value, string format) => value == int.MinValue ? string.Empty : value.ToString(format);
 	public static string ToSafeString(this DateTime value, string format) => value == DateTime.MinValue ? string.Empty : value.ToString(format);
+	public static string ToSafeString(this decimal value, string format) => value == decimal.MinValue ? string.Empty : value.ToString(format);
 }

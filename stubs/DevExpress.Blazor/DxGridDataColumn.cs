@@ -7,6 +7,7 @@ public class DxGridDataColumn : ComponentBase, IDisposable
 {
 	[CascadingParameter] internal DxGrid Grid { get; set; }
 
+	[Parameter] public string Name { get; set; }
 	[Parameter] public string Caption { get; set; }
 	[Parameter] public string FieldName { get; set; }
 	[Parameter] public int GroupIndex { get; set; } = -1;
@@ -17,11 +18,18 @@ public class DxGridDataColumn : ComponentBase, IDisposable
 	[Parameter] public GridTextAlignment TextAlignment { get; set; }
 	/// <summary>The order of the column's groups.</summary>
 	[Parameter] public GridColumnSortOrder SortOrder { get; set; }
+	[Parameter] public GridFilterMenuButtonDisplayMode FilterMenuButtonDisplayMode { get; set; }
+	[Parameter] public bool ReadOnly { get; set; }
+	[Parameter] public bool DataRowEditorVisible { get; set; } = true;
+	/// <summary>The editor's settings (DxSpinEditSettings) for cell editing.</summary>
+	[Parameter] public RenderFragment EditSettings { get; set; }
 	[Parameter] public RenderFragment<GridDataColumnGroupRowTemplateContext> GroupRowTemplate { get; set; }
 	[Parameter] public RenderFragment<GridDataColumnCellDisplayTemplateContext> CellDisplayTemplate { get; set; }
 
 	/// <summary>True when UnboundType was given: the values come from the grid's UnboundColumnData.</summary>
 	internal bool IsUnbound { get; private set; }
+	/// <summary>The lowest value the cell editor takes, from the edit settings.</summary>
+	internal object MinValue { get; set; }
 	private string snapshot;
 
 	public override Task SetParametersAsync(ParameterView parameters)
@@ -40,7 +48,15 @@ public class DxGridDataColumn : ComponentBase, IDisposable
 		snapshot = now;
 	}
 
-	protected override bool ShouldRender() => false;
+	/// <summary>Renders only the edit settings, which hand their values to the column.</summary>
+	protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
+	{
+		builder.OpenComponent<CascadingValue<DxGridDataColumn>>(0);
+		builder.AddComponentParameter(1, "Value", this);
+		builder.AddComponentParameter(2, "IsFixed", true);
+		builder.AddComponentParameter(3, "ChildContent", EditSettings);
+		builder.CloseComponent();
+	}
 
 	public void Dispose() => Grid.RemoveColumn(this);
 }

@@ -10,6 +10,21 @@ public interface IToolbarItemInfo
 	string Text { get; }
 }
 
+public class DxToolbar : ComponentBase
+{
+	[Parameter] public ToolbarRenderStyleMode ItemRenderStyleMode { get; set; }
+	[Parameter] public SizeMode? SizeMode { get; set; }
+	[Parameter] public RenderFragment Items { get; set; }
+
+	protected override void BuildRenderTree(RenderTreeBuilder builder)
+	{
+		builder.OpenElement(0, "div");
+		builder.AddAttribute(1, "class", "dx-toolbar d-flex flex-wrap gap-1 align-items-center");
+		builder.AddContent(2, Items);
+		builder.CloseElement();
+	}
+}
+
 public class DxToolbarItem : ComponentBase, IToolbarItemInfo
 {
 	[Parameter] public string Text { get; set; }

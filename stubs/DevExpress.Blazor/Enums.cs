@@ -13,3 +13,10 @@ public enum ListBoxSelectionMode { None, Single, Multiple }
 public enum GridTextAlignment { Auto, Left, Center, Right }
 public enum MaskMode { Auto, RegEx }
 public enum ToolbarItemAlignment { Left, Right }
+public enum GridEditMode { EditForm, EditRow, EditCell }
+public enum GridSummaryItemType { Sum, Min, Max, Avg, Count, Custom }
+public enum GridCustomSummaryStage { Start, Calculate, Finalize }
+public enum ToolbarRenderStyleMode { Contained, Plain }
+public enum SizeMode { Small, Medium, Large }
+public enum ButtonRenderStyle { Primary, Secondary, Danger, Tertiary }
+public enum ButtonRenderStyleMode { Contained, Outline }

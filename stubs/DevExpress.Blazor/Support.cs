@@ -19,16 +19,22 @@ internal static class Support
 	/// <summary>Parses input text into T (string, numbers, dates, nullable or not); false when it does not parse.</summary>
 	public static bool TryParse<T>(string text, out T value)
 	{
-		value = default;
-		var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+		var ok = TryParse(text, typeof(T), out var parsed);
+		value = ok && parsed != null ? (T)parsed : default;
+		return ok;
+	}
+
+	public static bool TryParse(string text, Type target, out object value)
+	{
+		value = null;
+		var type = Nullable.GetUnderlyingType(target) ?? target;
 		if (string.IsNullOrWhiteSpace(text))
-			return typeof(T) == typeof(string) || Nullable.GetUnderlyingType(typeof(T)) != null;
+			return target == typeof(string) || Nullable.GetUnderlyingType(target) != null;
 		try
 		{
-			object parsed = type == typeof(string) ? text
+			value = type == typeof(string) ? text
 				: type == typeof(DateTime) ? DateTime.Parse(text, CultureInfo.InvariantCulture)
 				: Convert.ChangeType(text.Trim(), type, CultureInfo.InvariantCulture);
-			value = (T)parsed;
 			return true;
 		}
 		catch (Exception ex) when (ex is FormatException or OverflowException or InvalidCastException)

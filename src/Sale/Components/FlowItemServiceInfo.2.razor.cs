@@ -8,7 +8,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using System.Linq.Expressions;
-using BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.ViewModels;
 using BRATEREX.WebClient.Views.BELSADEX.Properties;
 using VECTONX.Library.GPD.Sale;
 using VECTONX.ViewModels.GPD.Sale;

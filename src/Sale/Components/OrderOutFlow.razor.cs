@@ -2,8 +2,7 @@ using AvalancheX.Business;
 using AvalancheX.WasmClient.Components;
 using DevExpress.Blazor;
 using Microsoft.AspNetCore.Components;
-using VECTONX.Library.GPD.Sale;
-using VECTONX.ViewModels.GPD.Sale;
+using VECTONX.ViewModels.BELSADEX.Sale;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 

@@ -1,6 +1,10 @@
 using AvalancheX.WasmClient.Components;
 using Microsoft.AspNetCore.Components;
-using VECTONX.Library.GPD.Sale;
+using VECTONX.Library.BELSADEX.Sale;
+using AvalancheX.WasmClient.Components.Forms;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 
@@ -29,4 +33,9 @@ public partial class OrderOutFlowItemDescrAltBase :
     //        #endregion
 
     //    #endregion
+}
+
+[Authorize]
+public partial class OrderOutFlowItemDescrAlt: OrderOutFlowItemDescrAltBase
+{
 }

@@ -466,10 +466,8 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
 
                 RenderFragment flowTemplate = builder =>
                 {
-#if ORDER_OUT_FLOW // The order lines join with their own issue.
                     builder.OpenComponent<BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components.OrderOutFlow>(0);
                     builder.CloseComponent();
-#endif
                 };
 
                 __builder.OpenComponent<AvalancheX.WasmClient.Components.MainToolbarItems>(2);

@@ -6,6 +6,13 @@ namespace AvalancheX.Tools
 {
 	public interface IDial : IEnumerable { }
 
+	/// <summary>Items of a tree, each found by its ID.</summary>
+	public interface ITreeCollection : IEnumerable
+	{
+		/// <summary>The item of that ID, or null (above the root).</summary>
+		object GetItem(int id);
+	}
+
 	/// <summary>One entry of a code list.</summary>
 	public class DialEntry
 	{

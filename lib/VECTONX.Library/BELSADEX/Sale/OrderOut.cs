@@ -90,7 +90,45 @@ public class OrderOut : StoredObject
 			order.FlowWorkCollection.Add(order.Track(Loaded(new FlowWork { Parent = order }, work)));
 		foreach (var line in db["OrderOutFlow"].Rows.Where(r => r.GetInt(nameof(OrderOutFlow.IDDoc)) == idDoc))
 			order.FlowCollection.Add(order.Track(Loaded(new OrderOutFlow(), line)));
+		order.SetLinesReadOnly();
 		return Task.FromResult(order);
+	}
+
+	/// <summary>Adds a line to the order.</summary>
+	public OrderOutFlow AddFlow(OrderOutFlow flow)
+	{
+		flow.IsReadOnly = IDState != StateOpen;
+		FlowCollection.Add(Track(flow));
+		IsDirty = true;
+		return flow;
+	}
+
+	/// <summary>Removes a line from the order.</summary>
+	public void RemoveFlow(OrderOutFlow flow)
+	{
+		FlowCollection.Remove(flow);
+		IsDirty = true;
+	}
+
+	/// <summary>The B2C state of a line received in the store.</summary>
+	public const string StoredInStateCode = "ST";
+
+	/// <summary>Records the store receipt of a line from a supplier's store; the line is then received.</summary>
+	public void ReceiveInStore(OrderOutFlow flow)
+	{
+		Database.Current["StoreReceipt"].Insert(new Row
+		{
+			[nameof(IDDoc)] = IDDoc, ["IDOrderOutFlow"] = flow.ID, [nameof(OrderOutFlow.IDStore)] = flow.IDStore, [nameof(OrderOutFlow.Amount)] = flow.Amount, ["ReceiptDate"] = DateTime.Now,
+		});
+		flow.B2CFlowStateCode = StoredInStateCode;
+	}
+
+	/// <summary>The alternative name and code of a main line can be set while the order can be changed.</summary>
+	public bool CanItemDescrAlt(OrderOutFlow flow) => flow.IsMainFlow && CanWriteProperty(nameof(FlowCollection));
+
+	private void SetLinesReadOnly()
+	{
+		foreach (var line in FlowCollection) line.IsReadOnly = IDState != StateOpen;
 	}
 
 	/// <summary>Makes the contact the order's customer.</summary>
@@ -126,8 +164,8 @@ public class OrderOut : StoredObject
 			CreateUserName = ApplicationContext.User?.Identity.Name;
 		}
 		ModifyTime = now;
-		PriceTotalExclVAT = FlowCollection.Sum(f => f.PriceTotalExclVAT);
-		PriceTotalInclVAT = FlowCollection.Sum(f => f.PriceTotalInclVAT);
+		PriceTotalExclVAT = FlowCollection.SummablePriceTotalExclVAT;
+		PriceTotalInclVAT = FlowCollection.SummablePriceTotalInclVAT;
 		if (VehicleData != null && KMState != int.MinValue && (VehicleData.KM == int.MinValue || KMState > VehicleData.KM))
 		{
 			VehicleData.KM = KMState;
@@ -146,6 +184,8 @@ public class OrderOut : StoredObject
 			line.IDDoc = IDDoc;
 			line.Save(db["OrderOutFlow"]);
 		}
+		foreach (var line in FlowCollection.Removed) db["OrderOutFlow"].Delete(line.ID);
+		FlowCollection.Removed.Clear();
 		if (VehicleData?.IsDirty == true) VehicleData.Save();
 		// The parts took the order's ID above; that is no change of the stored order.
 		MarkOld();
@@ -161,6 +201,7 @@ public class OrderOut : StoredObject
 	private Task<OrderOut> ChangeStateAsync(int idState)
 	{
 		IDState = idState;
+		SetLinesReadOnly();
 		return SaveAsync();
 	}
 
@@ -214,8 +255,20 @@ public class OrderOut : StoredObject
 	public record BizCond(int IDCurrency);
 }
 
-/// <summary>The lines of an order.</summary>
+/// <summary>The lines of an order; removed lines are deleted from the store on saving.</summary>
 public class OrderOutFlowCollection : AvalancheX.Business.BusinessListBase<OrderOutFlow>
 {
 	internal OrderOutFlowCollection(IEnumerable<OrderOutFlow> items) : base(items) { }
+
+	internal List<OrderOutFlow> Removed { get; } = new();
+
+	/// <summary>The totals of the lines that add up into the order's total.</summary>
+	public decimal SummablePriceTotalExclVAT => this.Where(f => f.IsMainFlow).Sum(f => f.PriceTotalExclVAT);
+	public decimal SummablePriceTotalInclVAT => this.Where(f => f.IsMainFlow).Sum(f => f.PriceTotalInclVAT);
+
+	protected override void RemoveItem(int index)
+	{
+		if (!this[index].IsNew) Removed.Add(this[index]);
+		base.RemoveItem(index);
+	}
 }

@@ -25,7 +25,7 @@ public class PartnerVehicleFlowItemInfoCollection : BusinessListBase<PartnerVehi
 				DocKMState = d.GetInt("KMState"),
 				ItemName = f.GetString("ItemName"),
 				ItemCode = f.GetString("ItemCode"),
-				UnitCode = f.GetString("UnitCode"),
+				UnitCode = f.GetString("UnitName"),
 				Amount = f.GetDecimal("Amount"),
 				PriceTotalExclVAT = f.GetDecimal("PriceTotalExclVAT"),
 			}));

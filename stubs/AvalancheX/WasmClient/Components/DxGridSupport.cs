@@ -11,6 +11,12 @@ public static class DxGridSupport
 		if (IsBlank(e.Value)) e.DisplayText = string.Empty;
 	}
 
+	/// <summary>A cell's editor may change only a property the row allows to be written.</summary>
+	public static void CustomizeDataRowEditor(GridCustomizeDataRowEditorEventArgs e)
+	{
+		if (e.DataItem is AvalancheX.Business.BusinessBase item && !item.CanWriteProperty(e.FieldName)) e.ReadOnly = true;
+	}
+
 	/// <summary>A blank value is offered in the filter menu under the blanks text.</summary>
 	public static void CustomizeFilterMenu(GridCustomizeFilterMenuEventArgs e)
 	{

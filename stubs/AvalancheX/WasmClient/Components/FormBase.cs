@@ -19,6 +19,9 @@ public abstract class FormBase : ComponentBase
 	public bool IsAcceptButtonVisible { get => _isAcceptButtonVisible; set => Set(ref _isAcceptButtonVisible, value); }
 	public bool IsAcceptButtonEnabled { get => _isAcceptButtonEnabled; set => Set(ref _isAcceptButtonEnabled, value); }
 	public bool IsCancelButtonVisible { get => _isCancelButtonVisible; set => Set(ref _isCancelButtonVisible, value); }
+	public string AcceptButtonIconCssClass { get; set; } = "fa-solid fa-check";
+	public string CancelButtonIconCssClass { get; set; } = "fa-solid fa-xmark";
+	public string CancelButtonText { get; set; } = Properties.Resources.Cancel;
 
 	public override Task SetParametersAsync(ParameterView parameters)
 	{

@@ -1,0 +1,20 @@
+using AvalancheX.Business;
+using AvalancheX.Tools;
+
+namespace VECTONX.Library.Contact;
+
+/// <summary>A work source (a bay, the workshop) with the work types it does; IsSelected marks a choice.</summary>
+public class WorkSourceEntry : DialEntry
+{
+	public int IDWorkSourceType { get; set; }
+	public int[] IDWorkTypeList { get; set; } = Array.Empty<int>();
+	public bool IsSelected { get; set; }
+}
+
+/// <summary>The work sources to choose from; read-only when nothing may be chosen.</summary>
+public class WorkSourceDial : BusinessListBase<WorkSourceEntry>
+{
+	public WorkSourceDial(IEnumerable<WorkSourceEntry> entries) : base(entries) { }
+
+	public WorkSourceEntry GetEntry(string field, object value) => this.FirstOrDefault(e => Equals(typeof(WorkSourceEntry).GetProperty(field).GetValue(e), value));
+}
