@@ -199,6 +199,8 @@ public partial class DxGrid
 		await CustomizeEditModel.InvokeAsync(customize);
 		(editingItem, editingColumn, editModel) = (item, column, customize.EditModel ?? item);
 		editContext = new EditContext(editModel);
+		// A cell's own editor commits through the edit context.
+		if (column.CellEditTemplate != null) editContext.OnFieldChanged += (_, _) => _ = SaveEditAsync();
 	}
 
 	private RenderFragment CellEditor(object item, DxGridDataColumn column) => builder =>
@@ -213,6 +215,14 @@ public partial class DxGrid
 		builder.AddComponentParameter(2, "ChildContent", (RenderFragment)(b =>
 		{
 			b.AddContent(0, CustomValidators);
+			if (column.CellEditTemplate != null)
+			{
+				b.OpenElement(11, "div");
+				b.AddEventStopPropagationAttribute(12, "onclick", true);
+				b.AddContent(13, column.CellEditTemplate(new GridDataColumnCellEditTemplateContext { DataItem = item, EditModel = editModel }));
+				b.CloseElement();
+				return;
+			}
 			b.OpenElement(1, "input");
 			b.AddAttribute(2, "class", "form-control form-control-sm dx-grid-cell-editor" + (editContext.GetValidationMessages(field).Any() ? " is-invalid" : null));
 			b.AddAttribute(3, "type", numeric ? "number" : "text");
@@ -236,7 +246,13 @@ public partial class DxGrid
 			value = Convert.ChangeType(editingColumn.MinValue, value.GetType());
 		property.SetValue(editModel, value);
 		editContext.NotifyFieldChanged(new FieldIdentifier(editModel, property.Name));
-		if (editContext.GetValidationMessages().Any()) return;
+		await SaveEditAsync();
+	}
+
+	/// <summary>A valid edit ends with EditModelSaving.</summary>
+	private async Task SaveEditAsync()
+	{
+		if (editContext == null || editContext.GetValidationMessages().Any() || editModel is System.ComponentModel.INotifyDataErrorInfo { HasErrors: true }) return;
 		var saving = new GridEditModelSavingEventArgs { DataItem = editingItem, EditModel = editModel };
 		EndEdit();
 		await EditModelSaving.InvokeAsync(saving);

@@ -25,6 +25,8 @@ public class DxGridDataColumn : ComponentBase, IDisposable
 	[Parameter] public RenderFragment EditSettings { get; set; }
 	[Parameter] public RenderFragment<GridDataColumnGroupRowTemplateContext> GroupRowTemplate { get; set; }
 	[Parameter] public RenderFragment<GridDataColumnCellDisplayTemplateContext> CellDisplayTemplate { get; set; }
+	/// <summary>The cell's own editor, bound to the edit model.</summary>
+	[Parameter] public RenderFragment<GridDataColumnCellEditTemplateContext> CellEditTemplate { get; set; }
 
 	/// <summary>True when UnboundType was given: the values come from the grid's UnboundColumnData.</summary>
 	internal bool IsUnbound { get; private set; }

@@ -1,4 +1,4 @@
-// Stand-in for the DevExpress Blazor UI suite: the enumerations its callers name.
+// Stand-in for the DevExpress Blazor UI suite: the enumerations (and the popup context) its callers name.
 namespace DevExpress.Blazor;
 
 public enum BindValueMode { OnLostFocus, OnInput }
@@ -20,3 +20,7 @@ public enum ToolbarRenderStyleMode { Contained, Plain }
 public enum SizeMode { Small, Medium, Large }
 public enum ButtonRenderStyle { Primary, Secondary, Danger, Tertiary }
 public enum ButtonRenderStyleMode { Contained, Outline }
+public enum ListSearchMode { Default, AutoSearch }
+
+/// <summary>What a popup hands the templates of its parts.</summary>
+public interface IPopupElementInfo { }

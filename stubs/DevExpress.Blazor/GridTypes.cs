@@ -92,6 +92,12 @@ public class GridDataColumnCellDisplayTemplateContext
 	public string DisplayText { get; init; }
 }
 
+public class GridDataColumnCellEditTemplateContext
+{
+	public object DataItem { get; init; }
+	public object EditModel { get; init; }
+}
+
 public class GridCustomizeCellDisplayTextEventArgs
 {
 	public IGrid Grid { get; init; }

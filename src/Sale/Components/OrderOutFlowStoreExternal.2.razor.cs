@@ -3,13 +3,11 @@ using AvalancheX.Client.Interfaces;
 using AvalancheX.Tools;
 using DevExpress.Blazor;
 using AvalancheX.WasmClient.Components;
-using AvalancheX.WasmClient.Tools;
 using Microsoft.AspNetCore.Authorization;
 
 using VECTONX.Library.Core;
 using VECTONX.Library.Sale;
 using VECTONX.ViewModels.BELSADEX.Sale;
-using VECTONX.Library.Properties;
 using VECTONX.ViewModels.BELSADEX.Properties;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components

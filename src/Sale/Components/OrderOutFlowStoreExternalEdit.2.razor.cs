@@ -1,8 +1,4 @@
 using AvalancheX.WasmClient;
-using AvalancheX.WasmClient.ApplicationComponents.Authentication;
-using AvalancheX.WasmClient.Components.Browser;
-using AvalancheX.WasmClient.Components.Core;
-using AvalancheX.WasmClient.ViewModels;
 using DevExpress.Blazor;
 using DevExpress.Blazor.Reporting;
 using Microsoft.AspNetCore.Authorization;

@@ -27,7 +27,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 
 public partial class OrderOutFlowStoreExternalEdit
 {
-	protected RenderFragment<EditContext> EditFormTemplate(OrderOutFlowStoreExternal obj, OrderOutViewModel vm, Func<string, string> GetLabel) =>
+	protected RenderFragment<EditContext> EditFormTemplate(VECTONX.Library.Sale.OrderOutFlowStoreExternal obj, OrderOutViewModel vm, Func<string, string> GetLabel) =>
 		EditFormContext => __builder2 =>
 		{
 			// The validator comes first inside the edit context so it can pick up data-error

@@ -18,6 +18,13 @@ public class OrderOut : StoredObject
 	{
 		FlowWorkCollection = new FlowWorkCollection(Array.Empty<FlowWork>()) { Parent = this };
 		FlowCollection = new OrderOutFlowCollection(Array.Empty<OrderOutFlow>());
+		var store = Database.Current["StoreX"].Rows.FirstOrDefault(r => !r.GetBool("IsSupplierExternal"));
+		OrderOutFlowStoreExternalCollection = new OrderOutFlowStoreExternalCollection(Array.Empty<OrderOutFlowStoreExternal>(), store?.ID ?? int.MinValue);
+		OrderOutFlowStoreExternalCollection.CollectionChanged += (_, _) =>
+		{
+			IsDirty = true;
+			OnPropertyChanged(nameof(IsDirty));
+		};
 	}
 
 	public int IDDoc => StoredID;
@@ -55,6 +62,8 @@ public class OrderOut : StoredObject
 	public FlowWorkCollection FlowWorkCollection { get; private set; }
 	public FlowWork FirstFlowWork => FlowWorkCollection.FirstOrDefault();
 	public OrderOutFlowCollection FlowCollection { get; private set; }
+	/// <summary>The customer's tyres and wheels the order puts in store.</summary>
+	public OrderOutFlowStoreExternalCollection OrderOutFlowStoreExternalCollection { get; }
 	public DocNumberCollection DocNumberCollection => new(!CanWriteProperty(nameof(ReceivedNumber)));
 	/// <summary>A company customer's own order number can be kept on the order.</summary>
 	public bool IsReceivedNumberEnabled => (ObjectType)Customer.IDObjectType is ObjectType.ContactCompany or ObjectType.ContactCompanyLite;
@@ -63,7 +72,8 @@ public class OrderOut : StoredObject
 	/// <summary>The wheel sets the order's vehicle has in store.</summary>
 	public string VehicleFlowStoreSummary => HasDocContactRoleVehicle ? VECTONX.Library.Store.VehicleWheelStoreCollection.GetByVehicleAsync(IDContactVehicle).Result.GetStoreLocationSummary() : null;
 	/// <summary>The wheel sets the order puts in store.</summary>
-	public string StoreFlowStoreLocationSummary => null;
+	public string StoreFlowStoreLocationSummary => string.Join(Environment.NewLine, OrderOutFlowStoreExternalCollection.GroupBy(i => (i.IDContactLocation, i.PneuDimension))
+		.Select(g => $"{Database.Current["ContactLocationX"].Get(g.Key.IDContactLocation)?.GetString("Code")}: {g.Key.PneuDimension}: {g.Count():N0}x"));
 
 	/// <summary>Only an open order can be changed; its number is given on saving.</summary>
 	public override bool CanWriteProperty(string propertyName) => IDState == StateOpen && propertyName != nameof(DocNumber) && base.CanWriteProperty(propertyName);
@@ -90,7 +100,10 @@ public class OrderOut : StoredObject
 			order.FlowWorkCollection.Add(order.Track(Loaded(new FlowWork { Parent = order }, work)));
 		foreach (var line in db["OrderOutFlow"].Rows.Where(r => r.GetInt(nameof(OrderOutFlow.IDDoc)) == idDoc))
 			order.FlowCollection.Add(order.Track(Loaded(new OrderOutFlow(), line)));
+		foreach (var item in db["OrderOutFlowStoreExternal"].Rows.Where(r => r.GetInt(nameof(OrderOutFlowStoreExternal.IDDoc)) == idDoc))
+			order.OrderOutFlowStoreExternalCollection.Add(order.Track(Loaded(new OrderOutFlowStoreExternal(), item)));
 		order.SetLinesReadOnly();
+		order.MarkOld();
 		return Task.FromResult(order);
 	}
 
@@ -126,9 +139,17 @@ public class OrderOut : StoredObject
 	/// <summary>The alternative name and code of a main line can be set while the order can be changed.</summary>
 	public bool CanItemDescrAlt(OrderOutFlow flow) => flow.IsMainFlow && CanWriteProperty(nameof(FlowCollection));
 
+	/// <summary>Adds a tyre or wheel to store.</summary>
+	public OrderOutFlowStoreExternal AddStoreExternal(OrderOutFlowStoreExternal item)
+	{
+		OrderOutFlowStoreExternalCollection.Add(Track(item));
+		return item;
+	}
+
 	private void SetLinesReadOnly()
 	{
 		foreach (var line in FlowCollection) line.IsReadOnly = IDState != StateOpen;
+		foreach (var item in OrderOutFlowStoreExternalCollection) item.IsReadOnly = IDState != StateOpen;
 	}
 
 	/// <summary>Makes the contact the order's customer.</summary>
@@ -186,6 +207,7 @@ public class OrderOut : StoredObject
 		}
 		foreach (var line in FlowCollection.Removed) db["OrderOutFlow"].Delete(line.ID);
 		FlowCollection.Removed.Clear();
+		SaveStoreExternal(db);
 		if (VehicleData?.IsDirty == true) VehicleData.Save();
 		// The parts took the order's ID above; that is no change of the stored order.
 		MarkOld();
@@ -227,6 +249,36 @@ public class OrderOut : StoredObject
 		item.Load(row);
 		return item;
 	}
+
+	/// <summary>Stores the tyres and wheels (discarded ones are deleted) and makes them the vehicle's stored wheel sets
+	/// of this order: alike pieces at one location are one set, with the lowest tread depth measured.</summary>
+	private void SaveStoreExternal(Database db)
+	{
+		foreach (var item in OrderOutFlowStoreExternalCollection)
+		{
+			item.IDDoc = IDDoc;
+			item.Save(db["OrderOutFlowStoreExternal"]);
+		}
+		foreach (var item in OrderOutFlowStoreExternalCollection.Discarded.Where(i => !i.IsNew)) db["OrderOutFlowStoreExternal"].Delete(item.ID);
+		OrderOutFlowStoreExternalCollection.Discarded.Clear();
+		var sets = db["VehicleWheelStore"];
+		foreach (var set in sets.Rows.Where(r => r.GetInt(nameof(IDDoc)) == IDDoc).ToList()) sets.Delete(set.ID);
+		if (!HasDocContactRoleVehicle) return;
+		foreach (var set in OrderOutFlowStoreExternalCollection.GroupBy(i => (i.PneuDimension, i.PneuBrandModel, i.IDSeason, i.DiscTypeCode, i.HasWheelCover, i.IDContactLocation)))
+		{
+			var depths = set.Select(i => i.TreadDepth).Where(d => d != decimal.MinValue).ToList();
+			sets.Insert(new Row
+			{
+				["IDVehicle"] = IDContactVehicle, [nameof(IDDoc)] = IDDoc, ["StoreDate"] = DocDate, ["AmountFree"] = (decimal)set.Count(),
+				["PneuDimension"] = set.Key.PneuDimension, ["PneuBrandModel"] = set.Key.PneuBrandModel, ["IDSeason"] = set.Key.IDSeason,
+				["DiscTypeCode"] = set.Key.DiscTypeCode, ["HasWheelCover"] = set.Key.HasWheelCover, ["IDContactLocation"] = set.Key.IDContactLocation,
+				["TreadDepth"] = depths.Count > 0 ? depths.Min() : decimal.MinValue,
+				["PneuDescription"] = Descriptions(set.Select(i => i.PneuDescription)), ["DiscDescription"] = Descriptions(set.Select(i => i.DiscDescription)),
+			});
+		}
+	}
+
+	private static string Descriptions(IEnumerable<string> texts) => string.Join("; ", texts.Where(t => !string.IsNullOrWhiteSpace(t)).Distinct());
 
 	private static string NextNumber(Database db, DateTime date)
 	{

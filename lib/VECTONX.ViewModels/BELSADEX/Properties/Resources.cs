@@ -7,4 +7,5 @@ public static class Resources
 
 	public static string ContactCompanyViewModel_VATNumVerify_Vies => Manager.GetString(nameof(ContactCompanyViewModel_VATNumVerify_Vies));
 	public static string ContactCompanyViewModel_VATNumVerify_User => Manager.GetString(nameof(ContactCompanyViewModel_VATNumVerify_User));
+	public static string OrderOutViewModel_OrderOutFlowStoreExternalCount => Manager.GetString(nameof(OrderOutViewModel_OrderOutFlowStoreExternalCount));
 }

@@ -16,7 +16,7 @@ using VECTONX.ViewModels.BELSADEX.Models;
 namespace VECTONX.ViewModels.BELSADEX.Sale;
 
 /// <summary>An order with its commands: save, refresh, close, delete, its customer and vehicle, stored tyres.</summary>
-public class OrderOutViewModel : ViewModelBase<OrderOut>
+public partial class OrderOutViewModel : ViewModelBase<OrderOut>
 {
 	private const int CzechRepublic = 53;
 	private readonly IViewService _viewService;
@@ -32,8 +32,12 @@ public class OrderOutViewModel : ViewModelBase<OrderOut>
 		RefreshCommand = CreateCommand("Refresh", async _ => SetModel(Model.IsNew ? OrderOut.New() : await OrderOut.GetAsync(Model.IDDoc)), _ => Model != null);
 		CloseDocCommand = CreateCommand("Close document", _ => Model.CloseAsync(), _ => Model is { IsNew: false, IsDirty: false, IDState: OrderOut.StateOpen });
 		DeleteDocCommand = CreateCommand("Delete document", _ => Model.DeleteAsync(), _ => Model is { IsNew: false, IDState: OrderOut.StateOpen });
+		// The dialog works on this view model, so the command does not wait for it (a waiting command keeps the view model busy).
 		OpenOrderOutFlowStoreExternalCommand = CreateCommand("Stored tyres", _ =>
-			_viewService.ShowView(new ViewCriteria("OrderOutFlowStoreExternal", new ParameterMap { { "ViewModel", this } })), _ => Model != null);
+		{
+			_ = _viewService.ShowView(new ViewCriteria("OrderOutFlowStoreExternal", new ParameterMap { { "ViewModel", this } }));
+			return Task.CompletedTask;
+		}, _ => Model != null);
 		SetOrderOutDocContactRoleCustomerCommand = CreateCommand("Set customer", p =>
 		{
 			Model.SetCustomer(((DocContactRoleCustomerData)p).IDContact);
@@ -112,6 +116,7 @@ public class OrderOutViewModel : ViewModelBase<OrderOut>
 			await _viewService.ShowView(new ViewCriteria("OrderOutFlowItemDescrAlt", new ParameterMap { { "OrderOut", Model }, { "OrderOutFlow", CurrentOrderOutFlow } }));
 			if (Model.IsDirty) await SaveModelAsync();
 		}, _ => CurrentOrderOutFlow != null);
+		CreateStoreExternalCommands();
 		CreateSupplierExternalStoreInCommand = CreateCommand("Receive in store", async p =>
 		{
 			Model.ReceiveInStore((OrderOutFlow)p);
@@ -165,6 +170,7 @@ public class OrderOutViewModel : ViewModelBase<OrderOut>
 		_workTypeDial = await CodeTable.GetAsync<DialEntry>("WorkTypeDialX");
 		ContactWebShopSettingDial = new(await CodeTable.GetAsync<WebShopEntry>("ContactWebShopSettingX"));
 		OrderOutWorkFlagFullDial = await CodeTable.GetAsync<DialEntry>("OrderOutWorkFlagX");
+		await InitializeStoreExternalAsync();
 		int idDoc = parameters.Get("IDDoc", int.MinValue);
 		SetModel(idDoc == int.MinValue ? OrderOut.New() : await OrderOut.GetAsync(idDoc));
 	}
