@@ -58,6 +58,7 @@ public class DxFormLayoutItem : ComponentBase
 	[Parameter] public bool BeginRow { get; set; }
 	[Parameter] public string Field { get; set; }
 	[Parameter] public bool ReadOnly { get; set; }
+	[Parameter] public string CssClass { get; set; }
 	[Parameter] public RenderFragment<object> Template { get; set; }
 	[Parameter] public RenderFragment<object> ChildContent { get; set; }
 
@@ -81,7 +82,7 @@ public class DxFormLayoutItem : ComponentBase
 			builder.CloseElement();
 		}
 		builder.OpenElement(2, "div");
-		builder.AddAttribute(3, "class", $"dx-formlayout-item col-md-{ColSpanMd}");
+		builder.AddAttribute(3, "class", $"dx-formlayout-item col-md-{ColSpanMd} {CssClass}");
 		if (!string.IsNullOrEmpty(Caption))
 		{
 			builder.OpenElement(4, "label");

@@ -94,6 +94,9 @@ public partial class DxGrid
 		if (!string.IsNullOrWhiteSpace(searchText))
 			items = items.Where(item => dataColumns.Concat(groupColumns).Any(c =>
 				DisplayText(item, -1, c, ValueOf(item, c)).Contains(searchText.Trim(), StringComparison.CurrentCultureIgnoreCase)));
+		// Until a header is clicked, the columns with a SortIndex sort the rows.
+		foreach (var column in sortColumn == null ? columns.Where(c => c.SortIndex >= 0).OrderByDescending(c => c.SortIndex) : Enumerable.Empty<DxGridDataColumn>())
+			items = column.SortOrder == GridColumnSortOrder.Descending ? items.OrderByDescending(i => ValueOf(i, column), ValueComparer.Instance) : items.OrderBy(i => ValueOf(i, column), ValueComparer.Instance);
 		if (sortColumn != null)
 			items = sortAscending ? items.OrderBy(i => ValueOf(i, sortColumn), ValueComparer.Instance) : items.OrderByDescending(i => ValueOf(i, sortColumn), ValueComparer.Instance);
 		rows = new List<GridRow>();

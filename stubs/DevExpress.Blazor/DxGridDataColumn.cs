@@ -18,6 +18,8 @@ public class DxGridDataColumn : ComponentBase, IDisposable
 	[Parameter] public GridTextAlignment TextAlignment { get; set; }
 	/// <summary>The order of the column's groups.</summary>
 	[Parameter] public GridColumnSortOrder SortOrder { get; set; }
+	/// <summary>The column's place among the columns that sort the rows at first; -1 for none.</summary>
+	[Parameter] public int SortIndex { get; set; } = -1;
 	[Parameter] public GridFilterMenuButtonDisplayMode FilterMenuButtonDisplayMode { get; set; }
 	[Parameter] public bool ReadOnly { get; set; }
 	[Parameter] public bool DataRowEditorVisible { get; set; } = true;

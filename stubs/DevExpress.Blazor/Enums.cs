@@ -21,6 +21,7 @@ public enum SizeMode { Small, Medium, Large }
 public enum ButtonRenderStyle { Primary, Secondary, Danger, Tertiary }
 public enum ButtonRenderStyleMode { Contained, Outline }
 public enum ListSearchMode { Default, AutoSearch }
+public enum EditorButtonPosition { Left, Right }
 
 /// <summary>What a popup hands the templates of its parts.</summary>
 public interface IPopupElementInfo { }

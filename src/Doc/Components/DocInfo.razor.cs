@@ -7,7 +7,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Doc.Components;
 /// Blazor denies rendering this component to unauthenticated users.
 /// </summary>
 [Authorize]
-public class DocInfo : DocInfoBase
+public partial class DocInfo : DocInfoBase
 {
 
 }

@@ -12,8 +12,6 @@ using System.Linq.Expressions;
 using System.Xml.Linq;
 using VECTONX;
 using VECTONX.Library.BELSADEX.Doc;
-using VECTONX.Library.BELSADEX.Extensions;
-using VECTONX.ViewModels.BELSADEX.Configuration;
 using VECTONX.ViewModels.BELSADEX.Doc;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Doc.Components;
@@ -78,7 +76,7 @@ public class DocInfoBase : FormBase<DocInfoViewModel>
 		// The type and creation date in the tuple are not used.
 		string xml =
 			new XDocument(
-				new XElement("Docs", new XElement("Doc", new XAttribute(nameof(DocInfo.IDDoc), docResult.IDDoc))))
+				new XElement("Docs", new XElement("Doc", new XAttribute(nameof(VECTONX.Library.BELSADEX.Doc.DocInfo.IDDoc), docResult.IDDoc))))
 			.ToString();
 
 		var collection = await DocInfoCollection.GetAsync(xml);
@@ -97,7 +95,7 @@ public class DocInfoBase : FormBase<DocInfoViewModel>
 
 	protected void DocInfoCollectionGrid_CustomizeFilterMenu(GridCustomizeFilterMenuEventArgs e)
 	{
-		if (e.DataColumn.FieldName == nameof(DocInfo.IDObjectType))
+		if (e.DataColumn.FieldName == nameof(VECTONX.Library.BELSADEX.Doc.DocInfo.IDObjectType))
 		{
 			foreach (var item in e.DataItems)
 			{
@@ -115,9 +113,9 @@ public class DocInfoBase : FormBase<DocInfoViewModel>
 
 	protected void DocInfoCollectionGrid_UnboundColumnData(GridUnboundColumnDataEventArgs e)
 	{
-		if (e.FieldName == nameof(DocInfo.StateName))
+		if (e.FieldName == "StateName")
 		{
-			var item = (DocInfo)e.DataItem;
+			var item = (VECTONX.Library.BELSADEX.Doc.DocInfo)e.DataItem;
 
 			e.Value = ViewModel.GetStateName(item.IDState);
 		}

@@ -1,10 +1,8 @@
 using AvalancheX;
 using AvalancheX.Client;
 using AvalancheX.Client.Components;
-using AvalancheX.Client.ViewModels;
 using AvalancheX.Components;
 using AvalancheX.Enum;
-using AvalancheX.Model;
 using AvalancheX.Threading;
 using AvalancheX.Tools;
 using AvalancheX.WasmClient.Components;
