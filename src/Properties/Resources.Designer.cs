@@ -41,6 +41,13 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string by its name.
+        /// </summary>
+        public static string GetString(string name) {
+            return ResourceManager.GetString(name, resourceCulture);
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Company.
         /// </summary>
         public static string ContactCompany_Company {

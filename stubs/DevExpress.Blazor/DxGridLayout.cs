@@ -78,14 +78,16 @@ public class DxGridLayoutItem : ComponentBase
 	[Parameter] public int ColumnSpan { get; set; } = 1;
 	[Parameter] public int RowSpan { get; set; } = 1;
 	[Parameter] public bool Visible { get; set; } = true;
+	[Parameter] public string CssClass { get; set; }
 	[Parameter] public RenderFragment Template { get; set; }
 
 	protected override void BuildRenderTree(RenderTreeBuilder builder)
 	{
 		if (!Visible) return;
 		builder.OpenElement(0, "div");
-		builder.AddAttribute(1, "style", $"grid-column:{Column + 1} / span {ColumnSpan};grid-row:{Row + 1} / span {RowSpan};min-width:0;min-height:0");
-		builder.AddContent(2, Template);
+		builder.AddAttribute(1, "class", CssClass);
+		builder.AddAttribute(2, "style", $"grid-column:{Column + 1} / span {ColumnSpan};grid-row:{Row + 1} / span {RowSpan};min-width:0;min-height:0");
+		builder.AddContent(3, Template);
 		builder.CloseElement();
 	}
 }

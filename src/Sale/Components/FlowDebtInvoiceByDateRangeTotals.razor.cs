@@ -3,8 +3,8 @@ using AvalancheX.Tools;
 using AvalancheX.WasmClient.Components;
 using DevExpress.Blazor;
 using Microsoft.AspNetCore.Components;
-using VECTONX.Library.GPD.Sale;
-using VECTONX.ViewModels.GPD.Sale;
+using VECTONX.Library.BELSADEX.Sale;
+using VECTONX.ViewModels.BELSADEX.Sale;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 
@@ -34,7 +34,7 @@ public partial class FlowDebtInvoiceByDateRangeTotalsBase :
             // A fresh culture is built from the UI culture so the currency symbol can be replaced
             // for this cell only, without touching the shared culture.
             var culture = new CultureInfo(CultureInfo.CurrentUICulture.LCID);
-            FlowDebtInvoiceByDateRangeTotals item = (FlowDebtInvoiceByDateRangeTotals)e.DataItem;
+            VECTONX.Library.BELSADEX.Sale.FlowDebtInvoiceByDateRangeTotals item = (VECTONX.Library.BELSADEX.Sale.FlowDebtInvoiceByDateRangeTotals)e.DataItem;
             Decimal value = (Decimal)e.Value;
 
             culture.NumberFormat.CurrencySymbol = ViewModel.GetCurrencySymbol(item.IDCurrency);
@@ -59,7 +59,7 @@ public partial class FlowDebtInvoiceByDateRangeTotalsBase :
                 case "TotalPrice":
                     // Decimal.MinValue marks a price with no value, so those rows are left out of
                     // the sum rather than driving it toward the minimum.
-                    IEnumerable<FlowDebtInvoiceByDateRangeTotals> flowCollectionTemp =
+                    IEnumerable<VECTONX.Library.BELSADEX.Sale.FlowDebtInvoiceByDateRangeTotals> flowCollectionTemp =
                         ViewModel.Model.FlowDebtInvoiceByDateRangeTotalsCollection.
                         Where(i => i.IDCurrency == idCurrency && i.TotalPrice != Decimal.MinValue);
                     // An empty filtered set yields 0 so a currency with no valued rows still shows
@@ -68,7 +68,7 @@ public partial class FlowDebtInvoiceByDateRangeTotalsBase :
                     break;
 
                 case "Count":
-                    IEnumerable<FlowDebtInvoiceByDateRangeTotals> flowCollectionEnlisted =
+                    IEnumerable<VECTONX.Library.BELSADEX.Sale.FlowDebtInvoiceByDateRangeTotals> flowCollectionEnlisted =
                         ViewModel.Model.FlowDebtInvoiceByDateRangeTotalsCollection.
                         Where(i => i.IDCurrency == idCurrency && i.Count != Int32.MinValue);
                     e.TotalValue = flowCollectionEnlisted.Any() ? flowCollectionEnlisted.Sum(i => i.Count) : 0;

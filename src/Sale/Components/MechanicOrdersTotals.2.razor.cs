@@ -3,7 +3,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using BRATEREX.WebClient.Views.BELSADEX.Properties;
-using VECTONX.Library.GPD.Sale;
+using VECTONX.Library.BELSADEX.Sale;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components
 {
@@ -61,7 +61,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components
                 {
                     // Fully qualified because this component's own class name is the same as the
                     // data type.
-                    content.OpenComponent<DxPivotGrid<VECTONX.Library.GPD.Sale.MechanicOrdersTotals>>(22);
+                    content.OpenComponent<DxPivotGrid<VECTONX.Library.BELSADEX.Sale.MechanicOrdersTotals>>(22);
                     content.AddComponentParameter(23, "Data", data);
                     // Grand totals are off in both directions, so only per-mechanic, per-month
                     // sums are shown.

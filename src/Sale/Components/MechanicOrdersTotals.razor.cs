@@ -1,6 +1,6 @@
 using AvalancheX.WasmClient.Components;
 using Microsoft.AspNetCore.Components;
-using VECTONX.ViewModels.GPD.Sale;
+using VECTONX.ViewModels.BELSADEX.Sale;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 

@@ -1,7 +1,7 @@
 using AvalancheX.WasmClient.Components;
 using DevExpress.Blazor;
 using Microsoft.AspNetCore.Components;
-using VECTONX.ViewModels.GPD.Sale;
+using VECTONX.ViewModels.BELSADEX.Sale;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 

@@ -6,6 +6,6 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 /// Only authorized users can render this tile; all behavior comes from the base.
 /// </summary>
 [Authorize()]
-public class OrderOutOpenedByFlagTotals : OrderOutOpenedByFlagTotalsBase
+public partial class OrderOutOpenedByFlagTotals : OrderOutOpenedByFlagTotalsBase
 {
 }

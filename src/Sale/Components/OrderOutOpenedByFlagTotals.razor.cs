@@ -49,7 +49,7 @@ public class OrderOutOpenedByFlagTotalsBase : FormBase
     {
         if (e.ElementType == GridElementType.DataRow)
         {
-            var item = (OrderOutOpenedByFlagTotals)e.Grid.GetDataItem(e.VisibleIndex);
+            var item = (VECTONX.Library.BELSADEX.Sale.OrderOutOpenedByFlagTotals)e.Grid.GetDataItem(e.VisibleIndex);
 
             if (ViewModel.GetWorkFlagCode(item.DocFlag) == "OrderOutWorkUnchecked") 
                 e.CssClass += " fw-bold";            

@@ -5,8 +5,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using System;
 using System.Threading.Tasks;
-using VECTONX.Library.Admin;
-using VECTONX.ViewModels.GPD.Sale;
+using VECTONX.ViewModels.BELSADEX.Sale;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
 {

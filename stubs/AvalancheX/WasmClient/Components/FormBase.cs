@@ -22,9 +22,13 @@ public abstract class FormBase : ComponentBase
 	public string AcceptButtonIconCssClass { get; set; } = "fa-solid fa-check";
 	public string CancelButtonIconCssClass { get; set; } = "fa-solid fa-xmark";
 	public string CancelButtonText { get; set; } = Properties.Resources.Cancel;
+	/// <summary>Whether the form's work is running (its view model is busy).</summary>
+	public BusyHandler BusyHandler { get; } = new();
 
 	public override Task SetParametersAsync(ParameterView parameters)
 	{
+		// Work the form starts later (timers included) can come back to the form's context.
+		AvalancheX.Threading.Async.CaptureContext();
 		parameters.SetParameterProperties(this);
 		Host?.Attach(this);
 		return base.SetParametersAsync(parameters);
@@ -48,6 +52,8 @@ public abstract class FormBase<TViewModel> : FormBase where TViewModel : INotify
 
 	[Inject] private IServiceProvider Services { get; set; }
 
+	protected FormBase() => BusyHandler.Source = () => ViewModel is AvalancheX.Client.ViewModelBase { IsBusy: true };
+
 	public TViewModel ViewModel
 	{
 		get
@@ -66,6 +72,12 @@ public abstract class FormBase<TViewModel> : FormBase where TViewModel : INotify
 	}
 
 	protected virtual void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e) { }
+}
+
+public sealed class BusyHandler
+{
+	internal Func<bool> Source { get; set; }
+	public bool IsBusy => Source?.Invoke() == true;
 }
 
 /// <summary>Wraps an object so editors can bind converted views of its properties.</summary>
