@@ -59,6 +59,7 @@ public class DxFormLayoutItem : ComponentBase
 	[Parameter] public string Field { get; set; }
 	[Parameter] public bool ReadOnly { get; set; }
 	[Parameter] public string CssClass { get; set; }
+	[Parameter] public bool Visible { get; set; } = true;
 	[Parameter] public RenderFragment<object> Template { get; set; }
 	[Parameter] public RenderFragment<object> ChildContent { get; set; }
 
@@ -75,6 +76,7 @@ public class DxFormLayoutItem : ComponentBase
 
 	protected override void BuildRenderTree(RenderTreeBuilder builder)
 	{
+		if (!Visible) return;
 		if (BeginRow)
 		{
 			builder.OpenElement(0, "div");

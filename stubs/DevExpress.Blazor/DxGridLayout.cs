@@ -11,6 +11,7 @@ public class DxGridLayout : ComponentBase
 	[Parameter] public RenderFragment Items { get; set; }
 	[Parameter] public string ColumnSpacing { get; set; }
 	[Parameter] public string RowSpacing { get; set; }
+	[Parameter] public string CssClass { get; set; }
 
 	internal readonly List<DxGridLayoutColumn> ColumnList = new();
 	internal readonly List<DxGridLayoutRow> RowList = new();
@@ -39,7 +40,7 @@ public class DxGridLayout : ComponentBase
 			b.AddContent(0, Columns);
 			b.AddContent(1, Rows);
 			b.OpenElement(2, "div");
-			b.AddAttribute(3, "class", "dx-gridlayout");
+			b.AddAttribute(3, "class", "dx-gridlayout " + CssClass);
 			b.AddAttribute(4, "style", renderedStyle);
 			b.AddContent(5, Items);
 			b.CloseElement();

@@ -33,6 +33,8 @@ public class DxToolbarItem : ComponentBase, IToolbarItemInfo
 	[Parameter] public string Tooltip { get; set; }
 	[Parameter] public bool Enabled { get; set; } = true;
 	[Parameter] public bool BeginGroup { get; set; }
+	/// <summary>A toggle item that is on.</summary>
+	[Parameter] public bool Checked { get; set; }
 	[Parameter] public ToolbarItemAlignment Alignment { get; set; }
 	[Parameter] public EventCallback<ToolbarItemClickEventArgs> Click { get; set; }
 	[Parameter] public RenderFragment<IToolbarItemInfo> Template { get; set; }
@@ -50,7 +52,7 @@ public class DxToolbarItem : ComponentBase, IToolbarItemInfo
 		{
 			builder.OpenElement(3, "button");
 			builder.AddAttribute(4, "type", "button");
-			builder.AddAttribute(5, "class", "btn btn-sm btn-outline-secondary " + CssClass);
+			builder.AddAttribute(5, "class", "btn btn-sm btn-outline-secondary " + (Checked ? "active " : null) + CssClass);
 			builder.AddAttribute(6, "disabled", !Enabled);
 			builder.AddAttribute(7, "title", Tooltip ?? Text);
 			builder.AddAttribute(8, "onclick", EventCallback.Factory.Create(this, () => Click.InvokeAsync(new ToolbarItemClickEventArgs())));

@@ -14,11 +14,11 @@ public class DocTests : TestBase
 		Insert("Contact", new { ID = 1, IDObjectType = 3, Name = "Jan Novak" });
 		Insert("Contact", new { ID = 2, IDObjectType = 1, Name = "Auto Trans" });
 		Insert("Vehicle", new { ID = 10, SPZ = "5T5 5555", IDContactOwner = 1, DriverName = "Jan" });
-		Insert("Doc", new { ID = 80, IDObjectType = 10003, DocNumber = "OV26-00080", IDState = 0, DocDate = Today, IDContactCustomer = 1, IDContactVehicle = 10, WorkFlag = 2, KMState = 1200, PriceTotalInclVAT = 484m });
+		Insert("Doc", new { ID = 80, IDObjectType = 10003, DocNumber = "OV26-00080", IDState = 0, DocDate = Today, IDContactCustomer = 1, IDContactVehicle = 10, WorkFlag = 5, KMState = 1200, PriceTotalInclVAT = 484m });
 		Insert("Doc", new { ID = 81, IDObjectType = 10003, DocNumber = "OV26-00081", IDState = 1, DocDate = Today, IDContactCustomer = 2, IDWebShop = 1 });
 		Insert("Doc", new { ID = 82, IDObjectType = 10003, DocNumber = "OV26-00082", IDState = 0, DocDate = Today, IDContactCustomer = 2, IDWebShop = 2 });
 		Insert("Doc", new { ID = 83, IDObjectType = 10003, DocNumber = "OV26-00083", IDState = -1, DocDate = DateTime.Today.AddMonths(-5).ToString("yyyy-MM-dd"), IDContactCustomer = 2 });
-		Insert("FlowWork", new { IDDoc = 82, IDWorkSource = 1, DateTimeFrom = $"{Today}T09:30:00" });
+		Insert("WorkPlan", new { IDDoc = 82, IDWorkSource = 1, DateTimeFrom = $"{Today}T09:30:00", DateTimeTill = $"{Today}T10:30:00" });
 	}
 
 	private IRenderedComponent<AvalancheX.WasmClient.Components.ViewHost> Dialogs() => Render<AvalancheX.WasmClient.Components.ViewHost>();

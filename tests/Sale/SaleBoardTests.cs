@@ -16,7 +16,7 @@ public class SaleBoardTests : TestBase
 		JSInterop.SetupVoid("tyreservice.unsubscribeDocumentVisibilityChange", _ => true);
 		Insert("Contact", new { ID = 1, IDObjectType = 3, Name = "Jan Novak" });
 		Insert("Contact", new { ID = 2, IDObjectType = 1, Name = "Auto Trans" });
-		Order(60, 0, workFlag: 2, date: Today.AddDays(-40));
+		Order(60, 0, workFlag: 5, date: Today.AddDays(-40));
 		Order(61, 0, webShop: 2, pickup: true, date: Today);
 		Order(62, 1, customer: 2, date: new DateTime(2026, 11, 3), total: 1500m);
 		Order(63, -1, date: Today);

@@ -23,5 +23,10 @@ window.tyreservice = (function () {
 		isDocumentHidden() {
 			return document.hidden;
 		},
+
+		// Closes the work plan's appointment tooltip (through its own close button) before the plans are reloaded.
+		hideWorkPlanTooltip() {
+			document.querySelector(".dx-scheduler-tooltip .dx-scheduler-close")?.click();
+		},
 	};
 })();

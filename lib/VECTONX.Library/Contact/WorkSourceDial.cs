@@ -18,3 +18,18 @@ public class WorkSourceDial : BusinessListBase<WorkSourceEntry>
 
 	public WorkSourceEntry GetEntry(string field, object value) => this.FirstOrDefault(e => Equals(typeof(WorkSourceEntry).GetProperty(field).GetValue(e), value));
 }
+
+/// <summary>The work types (WorkTypeDialX).</summary>
+public class WorkTypeDial : BusinessListBase<WorkTypeEntry>
+{
+	public WorkTypeDial(IEnumerable<WorkTypeEntry> entries) : base(entries) { }
+}
+
+public static class WorkType
+{
+	public static class ID
+	{
+		/// <summary>Work done by a partner; not planned on the work plan's own.</summary>
+		public const int PartnerWork = 50;
+	}
+}

@@ -37,7 +37,7 @@ public class DocExtData : BusinessBase
 			CreateTime = row.GetDateTime("CreateTime"),
 			ModifyTime = row.GetDateTime("ModifyTime"),
 			WorkPlanDateTimeFrom = DocInfo.GetWorkPlanDate(db, row.ID),
-			DocFlag = row.GetInt("WorkFlag") is var flag && flag != int.MinValue ? flag : 1,
+			DocFlag = row.GetInt("WorkFlag") is var flag && flag != int.MinValue ? flag : (int)BRATEREX.Library.BELSADEX.Doc.DocFlag.OrderOutWorkUnchecked,
 			VehicleName = vehicle?.GetString("SPZ"),
 			VehicleKMState = row.GetInt("KMState"),
 			ContactName = db["Contact"].Get(row.GetInt("IDContactCustomer"))?.GetString("Name"),

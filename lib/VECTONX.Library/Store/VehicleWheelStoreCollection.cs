@@ -31,8 +31,14 @@ public class VehicleWheelStoreCollection : BusinessListBase<VehicleWheelStore>
 		return Task.FromResult(new VehicleWheelStoreCollection(items));
 	}
 
+	/// <summary>The stored sets of one vehicle in the owner's (tenant's) branch; the stand-in server keeps one tenant.</summary>
+	public static Task<VehicleWheelStoreCollection> GetAsync(int idOwner, int idBranch, int idContactVehicle) => GetByVehicleAsync(idContactVehicle);
+
 	/// <summary>The sets still in store, one per line: location, dimension, amount.</summary>
-	public string GetStoreLocationSummary() => string.Join(Environment.NewLine, this.Where(i => i.AmountFree > 0)
+	public string GetStoreLocationSummary() => GetStoreLocationSummary(int.MaxValue);
+
+	/// <summary>The first count of the sets still in store, one per line.</summary>
+	public string GetStoreLocationSummary(int count) => string.Join(Environment.NewLine, this.Where(i => i.AmountFree > 0).Take(count)
 		.Select(i => $"{Database.Current["ContactLocationX"].Get(i.IDContactLocation)?.GetString("Code")}: {i.PneuDimension}: {i.AmountFree:N0}x"));
 
 	private static bool Contains(string value, string filter) =>

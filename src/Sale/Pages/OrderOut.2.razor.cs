@@ -86,6 +86,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
                     }));
                     toolbarBuilder.CloseComponent();
                     toolbarBuilder.AddContent(7, Render(this, viewModel.OpenOrderOutFlowStoreExternalCommand, null, true, null, "fa-solid fa-warehouse"));
+                    toolbarBuilder.AddContent(8, Render(this, viewModel.OpenWorkPlanCommand, null, false, null, "fa-solid fa-calendar-days"));
                 };
 
                 RenderFragment headerTemplate = builder =>

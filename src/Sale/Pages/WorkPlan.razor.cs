@@ -2,11 +2,12 @@ using AvalancheX;
 using AvalancheX.Client.Components;
 using AvalancheX.Client.Interfaces;
 using AvalancheX.Data;
-using AvalancheX.Threading.Async;
+using AvalancheX.Threading;
 using AvalancheX.Tools;
 using DevExpress.Blazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
+using System.Xml;
 using BRATEREX.Library.Core;
 using BRATEREX.Library.BELSADEX.Doc;
 using BRATEREX.WebClient.Views.BELSADEX.Properties;
@@ -376,7 +377,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
             // Without a flow work the document id is int.MinValue, meaning the appointment is not
             // tied to an order.
             appointment.CustomFields["IDDoc"] = ViewModel.FlowWorkCollection?.IDDoc ?? int.MinValue;
-            if (ViewModel.FlowWorkCollection?.TryGetParent<OrderOut>(out var orderOut) ?? false)
+            if (ViewModel.FlowWorkCollection?.TryGetParent<VECTONX.Library.BELSADEX.Sale.OrderOut>(out var orderOut) ?? false)
             {
                 appointment.CustomFields["DocNumber"] = orderOut.DocNumber;
                 appointment.CustomFields["DocNote"] = orderOut.DocNote;
@@ -446,7 +447,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
                 {
                     _timer.Start();
                     StateHasChanged();
-                }, SynchronizationContextTaskScheduler.FromCurrentSynchronizationContext()).HandleException();
+                }, Async.SynchronizationContextTaskScheduler).HandleException();
             }
             else
             {

@@ -3,11 +3,11 @@ namespace BRATEREX.Library.BELSADEX.Doc;
 /// <summary>The work flag of an order, as the work flag code list (OrderOutWorkFlagX) numbers it.</summary>
 public enum DocFlag
 {
-	OrderOutWorkUnchecked = 1,
-	OrderOutWorkReady = 2,
-	OrderOutWorkStarted = 3,
-	OrderOutWorkFinished = 4,
-	OrderOutWorkDeferred = 5,
+	OrderOutWorkUnchecked = 0,
+	OrderOutWorkDeferred = 2,
+	OrderOutWorkReady = 5,
+	OrderOutWorkStarted = 7,
+	OrderOutWorkFinished = 10,
 }
 
 public static class DocFlagExtensions

@@ -37,9 +37,9 @@ public class DocInfo : BusinessBase
 		return item;
 	}
 
-	/// <summary>The start of the document's first planned work; DateTime.MinValue when none is planned.</summary>
-	public static DateTime GetWorkPlanDate(Database db, int idDoc) => db["FlowWork"].Rows
-		.Where(w => w.GetInt("IDDoc") == idDoc && w.GetDateTime("DateTimeFrom") != DateTime.MinValue).Select(w => w.GetDateTime("DateTimeFrom")).DefaultIfEmpty(DateTime.MinValue).Min();
+	/// <summary>The start of the document's first plan in the work plan; DateTime.MinValue when none is planned.</summary>
+	public static DateTime GetWorkPlanDate(Database db, int idDoc) => db["WorkPlan"].Rows
+		.Where(w => w.GetInt("IDDoc") == idDoc).Select(w => w.GetDateTime("DateTimeFrom")).DefaultIfEmpty(DateTime.MinValue).Min();
 }
 
 public class DocInfoCollection : BusinessListBase<DocInfo>

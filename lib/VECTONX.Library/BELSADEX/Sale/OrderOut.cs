@@ -10,7 +10,7 @@ namespace VECTONX.Library.BELSADEX.Sale;
 
 /// <summary>A sale order: its state, customer and vehicle, works, lines and notes. Open orders (state 0) can be
 /// changed; closing (1) and deleting (-1) end that.</summary>
-public class OrderOut : StoredObject
+public class OrderOut : StoredObject, BRATEREX.Library.Core.IObjectFlag
 {
 	public const int StateDeleted = -1, StateOpen = 0, StateClosed = 1;
 
@@ -44,6 +44,7 @@ public class OrderOut : StoredObject
 	public int IDContactVehicle { get => GetProperty(int.MinValue); private set => SetProperty(value); }
 	public int KMState { get => GetProperty(int.MinValue); set => SetProperty(value); }
 	public DocFlag WorkFlag { get => (DocFlag)GetProperty((int)DocFlag.OrderOutWorkUnchecked); set => SetProperty((int)value); }
+	int BRATEREX.Library.Core.IObjectFlag.Flag => (int)WorkFlag;
 	public string ReceivedNumber { get => GetProperty<string>(); set => SetProperty(value); }
 	public string DocNote { get => GetProperty<string>(); set => SetProperty(value); }
 	public string NoteInternal { get => GetProperty<string>(); set => SetProperty(value); }

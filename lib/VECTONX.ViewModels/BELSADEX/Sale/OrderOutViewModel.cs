@@ -38,6 +38,12 @@ public partial class OrderOutViewModel : ViewModelBase<OrderOut>
 			_ = _viewService.ShowView(new ViewCriteria("OrderOutFlowStoreExternal", new ParameterMap { { "ViewModel", this } }));
 			return Task.CompletedTask;
 		}, _ => Model != null);
+		// The order's first work is planned in the work plan; accepting it takes the plan's time into the work.
+		OpenWorkPlanCommand = CreateCommand("Work plan", async _ =>
+		{
+			if (await _viewService.ShowView(new ViewCriteria("WorkPlan", new ParameterMap { { "FlowWorkCollection", Model.FlowWorkCollection } })) is true)
+				await SaveModelAsync();
+		}, _ => Model is { IsNew: false, IDState: OrderOut.StateOpen });
 		SetOrderOutDocContactRoleCustomerCommand = CreateCommand("Set customer", p =>
 		{
 			Model.SetCustomer(((DocContactRoleCustomerData)p).IDContact);
@@ -131,6 +137,7 @@ public partial class OrderOutViewModel : ViewModelBase<OrderOut>
 	public AsyncCommand CloseDocCommand { get; }
 	public AsyncCommand DeleteDocCommand { get; }
 	public AsyncCommand OpenOrderOutFlowStoreExternalCommand { get; }
+	public AsyncCommand OpenWorkPlanCommand { get; }
 	public AsyncCommand SetOrderOutDocContactRoleCustomerCommand { get; }
 	public AsyncCommand SetOrderOutDocContactRoleVehicleCommand { get; }
 	public AsyncCommand CreatePartnerVehicleCommand { get; }

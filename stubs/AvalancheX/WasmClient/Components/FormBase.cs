@@ -24,6 +24,8 @@ public abstract class FormBase : ComponentBase
 	public string CancelButtonText { get; set; } = Properties.Resources.Cancel;
 	/// <summary>Whether the form's work is running (its view model is busy).</summary>
 	public BusyHandler BusyHandler { get; } = new();
+	/// <summary>Reports failures of the form's work to the user.</summary>
+	public ExceptionHandler ExceptionHandler { get; } = new();
 
 	public override Task SetParametersAsync(ParameterView parameters)
 	{
@@ -72,6 +74,12 @@ public abstract class FormBase<TViewModel> : FormBase where TViewModel : INotify
 	}
 
 	protected virtual void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e) { }
+}
+
+public sealed class ExceptionHandler
+{
+	public void HandleException(Exception exception) =>
+		_ = AvalancheX.Client.Components.MessageSupport.AddMessageAsync(AvalancheX.Client.Components.MessageType.Error, exception.Message);
 }
 
 public sealed class BusyHandler
