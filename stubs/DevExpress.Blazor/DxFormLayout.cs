@@ -7,12 +7,13 @@ namespace DevExpress.Blazor;
 public class DxFormLayout : ComponentBase
 {
 	[Parameter] public object Data { get; set; }
+	[Parameter] public string CssClass { get; set; }
 	[Parameter] public RenderFragment ChildContent { get; set; }
 
 	protected override void BuildRenderTree(RenderTreeBuilder builder)
 	{
 		builder.OpenElement(0, "div");
-		builder.AddAttribute(1, "class", "dx-formlayout row g-2 mb-2");
+		builder.AddAttribute(1, "class", "dx-formlayout row g-2 mb-2 " + CssClass);
 		builder.OpenComponent<CascadingValue<DxFormLayout>>(2);
 		builder.AddComponentParameter(3, "Value", this);
 		builder.AddComponentParameter(4, "ChildContent", ChildContent);
@@ -59,6 +60,7 @@ public class DxFormLayoutItem : ComponentBase
 	[Parameter] public string Field { get; set; }
 	[Parameter] public bool ReadOnly { get; set; }
 	[Parameter] public string CssClass { get; set; }
+	[Parameter] public string CaptionCssClass { get; set; }
 	[Parameter] public bool Visible { get; set; } = true;
 	[Parameter] public RenderFragment<object> Template { get; set; }
 	[Parameter] public RenderFragment<object> ChildContent { get; set; }
@@ -88,7 +90,7 @@ public class DxFormLayoutItem : ComponentBase
 		if (!string.IsNullOrEmpty(Caption))
 		{
 			builder.OpenElement(4, "label");
-			builder.AddAttribute(5, "class", "form-label small mb-0");
+			builder.AddAttribute(5, "class", "form-label small mb-0 " + CaptionCssClass);
 			builder.AddContent(6, Caption);
 			builder.CloseElement();
 		}

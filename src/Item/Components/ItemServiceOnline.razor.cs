@@ -1,15 +1,11 @@
 #nullable disable
 using AvalancheX.Extensions;
 using AvalancheX.Tools;
-using AvalancheX.WasmClient.Components.Base;
 using DevExpress.Blazor;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
-using BRATEREX.WebClient.Views.Helpers;
-using VECTONX.Library.GPD.Item;
 using VECTONX.Library.Item;
-using VECTONX.ViewModels.GPD.Item;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Item.Components
 {

@@ -12,6 +12,12 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Item.Components
         [Microsoft.AspNetCore.Components.Parameter]
         public ServiceItemLiteEditViewModel ViewModel { get; set; }
 
+        /// <summary>The items shown, each edited through the view model.</summary>
+        [Microsoft.AspNetCore.Components.Parameter]
+        public IEnumerable<ServiceItemLite> ServiceItemLiteList { get; set; }
+
+        protected ServiceItemLiteEditViewModel GetEditViewModel(ServiceItemLite item) => ViewModel;
+
         /// <summary>
         /// Exposes the item's four prices as nullable decimals so the form's editors can bind to
         /// them and show an unset price as a blank field.

@@ -8,11 +8,8 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Web;
-using BRATEREX.WebClient.Shared.Client;
 using BRATEREX.WebClient.Views.BELSADEX.Data;
 using VECTONX.Library.Core;
-using VECTONX.Library.Extensions;
-using VECTONX.Library.BELSADEX.Extensions;
 using VECTONX.Library.BELSADEX.Item;
 using VECTONX.ViewModels.BELSADEX.Item;
 

@@ -9,6 +9,6 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Item.Pages;
 /// </summary>
 [Authorize]
 [Route("/item/serviceitemlite")]
-public class ServiceItemLite : ServiceItemLiteBase
+public partial class ServiceItemLite : ServiceItemLiteBase
 {
 }

@@ -38,6 +38,10 @@ namespace AvalancheX.Tools
 	public class Dial : Dial<DialEntry>
 	{
 		public Dial(IEnumerable<DialEntry> entries) : base(entries) { }
+
+		/// <summary>A new list of the same entries, with an empty entry (ID int.MinValue) first when asked.</summary>
+		public Dial GetShallowCopy(bool withEmptyEntry) =>
+			new((withEmptyEntry ? new[] { new DialEntry { ID = int.MinValue, Name = string.Empty, DisplayText = string.Empty } } : Enumerable.Empty<DialEntry>()).Concat(this));
 	}
 
 	/// <summary>A print template of an object type.</summary>

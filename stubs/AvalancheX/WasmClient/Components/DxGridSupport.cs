@@ -1,4 +1,4 @@
-// Stand-in for the AvalancheX framework: the grid texts every grid shares.
+// Stand-in for the AvalancheX framework: the grid and tree list texts every grid shares.
 using DevExpress.Blazor;
 
 namespace AvalancheX.WasmClient.Components;
@@ -7,6 +7,12 @@ public static class DxGridSupport
 {
 	/// <summary>A MinValue (the "no value" mark) shows as an empty cell.</summary>
 	public static void CustomizeCellDisplayText(GridCustomizeCellDisplayTextEventArgs e)
+	{
+		if (IsBlank(e.Value)) e.DisplayText = string.Empty;
+	}
+
+	/// <summary>A MinValue shows as an empty tree list cell too.</summary>
+	public static void CustomizeCellDisplayText(TreeListCustomizeCellDisplayTextEventArgs e)
 	{
 		if (IsBlank(e.Value)) e.DisplayText = string.Empty;
 	}
@@ -33,4 +39,10 @@ public static class DxGridSupport
 		string s => s.Length == 0,
 		_ => false,
 	};
+}
+
+/// <summary>The tree list texts every tree list shares.</summary>
+public static class DxTreeListSupport
+{
+	public static void CustomizeCellDisplayText(TreeListCustomizeCellDisplayTextEventArgs e) => DxGridSupport.CustomizeCellDisplayText(e);
 }
