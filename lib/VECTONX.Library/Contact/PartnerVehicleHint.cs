@@ -1,5 +1,6 @@
 using AvalancheX.Business;
 using Server;
+using VECTONX.Library.GPD.Contact;
 
 namespace VECTONX.Library.Contact;
 
@@ -21,23 +22,16 @@ public class PartnerVehicleHintCollection : BusinessListBase<PartnerVehicleHint>
 	public static PartnerVehicleHintCollection Empty() => new(Enumerable.Empty<PartnerVehicleHint>());
 
 	/// <summary>The vehicles whose plate contains the text (case and spaces ignored).</summary>
-	public static Task<PartnerVehicleHintCollection> GetAsync(string spz)
-	{
-		var db = Database.Current;
-		var text = (spz ?? string.Empty).Replace(" ", string.Empty);
-		return Task.FromResult(new PartnerVehicleHintCollection(db["Vehicle"].Rows
-			.Where(r => (r.GetString("SPZ") ?? string.Empty).Replace(" ", string.Empty).Contains(text, StringComparison.OrdinalIgnoreCase))
-			.OrderBy(r => r.GetString("SPZ"))
-			.Select(r => new PartnerVehicleHint
-			{
-				IDContact = r.ID,
-				IDContactOwner = r.GetInt("IDContactOwner"),
-				SPZ = r.GetString("SPZ"),
-				BrandName = db["VehicleBrandX"].Get(r.GetInt("IDVehicleBrand"))?.GetString("Name") ?? r.GetString("BrandName"),
-				OwnerName = db["Contact"].Get(r.GetInt("IDContactOwner"))?.GetString("Name"),
-				DriverName = r.GetString("DriverName"),
-			})));
-	}
+	public static async Task<PartnerVehicleHintCollection> GetAsync(string spz) =>
+		new((await PartnerVehicleInfoCollection.SearchAsync(spz)).Select(v => new PartnerVehicleHint
+		{
+			IDContact = v.IDContact,
+			IDContactOwner = v.IDContactOwner,
+			SPZ = v.SPZ,
+			BrandName = v.BrandName,
+			OwnerName = v.OwnerName,
+			DriverName = v.DriverName,
+		}));
 }
 
 /// <summary>A link of a partner to another contact; type 3201 links the partner's vehicles.</summary>
@@ -71,14 +65,14 @@ public class ContactVehicleInfo
 	public static Task<ContactVehicleInfo> GetAsync(int idContactVehicle, int idOwner)
 	{
 		var db = Database.Current;
-		var hint = db["Vehicle"].Get(idContactVehicle);
-		return Task.FromResult(hint == null ? null : new ContactVehicleInfo
+		var vehicle = db["Vehicle"].Get(idContactVehicle) is { } row ? PartnerVehicleInfo.Fetch(db, row) : null;
+		return Task.FromResult(vehicle == null ? null : new ContactVehicleInfo
 		{
-			IDContact = hint.ID,
-			BrandName = db["VehicleBrandX"].Get(hint.GetInt("IDVehicleBrand"))?.GetString("Name") ?? hint.GetString("BrandName"),
-			OwnerName = db["Contact"].Get(hint.GetInt("IDContactOwner"))?.GetString("Name"),
-			DriverName = hint.GetString("DriverName"),
-			DriverPhone = hint.GetString("DriverPhone"),
+			IDContact = vehicle.IDContact,
+			BrandName = vehicle.BrandName,
+			OwnerName = vehicle.OwnerName,
+			DriverName = vehicle.DriverName,
+			DriverPhone = vehicle.DriverPhone,
 		});
 	}
 }

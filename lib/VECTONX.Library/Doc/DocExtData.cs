@@ -37,7 +37,7 @@ public class DocExtData : BusinessBase
 			CreateTime = row.GetDateTime("CreateTime"),
 			ModifyTime = row.GetDateTime("ModifyTime"),
 			WorkPlanDateTimeFrom = DocInfo.GetWorkPlanDate(db, row.ID),
-			DocFlag = row.GetInt("WorkFlag") is var flag && flag != int.MinValue ? flag : (int)BRATEREX.Library.BELSADEX.Doc.DocFlag.OrderOutWorkUnchecked,
+			DocFlag = VECTONX.Library.BELSADEX.Sale.OrderOut.WorkFlagOf(row),
 			VehicleName = vehicle?.GetString("SPZ"),
 			VehicleKMState = row.GetInt("KMState"),
 			ContactName = db["Contact"].Get(row.GetInt("IDContactCustomer"))?.GetString("Name"),
@@ -66,16 +66,13 @@ public class DocExtDataCollection : BusinessListBase<DocExtData>
 	{
 		var db = Database.Current;
 		var states = filter.IDStateList;
-		var text = Normalize(filter.SearchedText);
 		var items = db["Doc"].Rows.Where(r => idObjectTypeList.Contains(r.GetInt("IDObjectType")) && states.Contains(r.GetInt("IDState")))
 			.Select(r => DocExtData.Fetch(db, r))
 			.Where(d => (filter.DocDateFrom == DateTime.MinValue || d.DocDate >= filter.DocDateFrom.Date)
 				&& (filter.DocDateTo == DateTime.MinValue || d.DocDate < filter.DocDateTo.Date.AddDays(1))
-				&& new[] { d.DocNum, d.ContactName, d.VehicleName, d.VehicleDriverName, d.DocNote }.Any(t => Normalize(t).Contains(text, StringComparison.OrdinalIgnoreCase)));
+				&& new[] { d.DocNum, d.ContactName, d.VehicleName, d.VehicleDriverName, d.DocNote }.Any(t => TextSearch.Contains(t, filter.SearchedText)));
 		return Task.FromResult(new DocExtDataCollection(items));
 	}
-
-	private static string Normalize(string text) => (text ?? string.Empty).Replace(" ", string.Empty);
 }
 
 /// <summary>What the document browser looks for: a text, the states (deleted, open, closed) and a date range.</summary>

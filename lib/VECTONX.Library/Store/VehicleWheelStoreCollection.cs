@@ -15,8 +15,8 @@ public class VehicleWheelStoreCollection : BusinessListBase<VehicleWheelStore>
 	{
 		var db = Database.Current;
 		var items = db["VehicleWheelStore"].Rows.Select(r => VehicleWheelStore.Fetch(db, r))
-			.Where(i => Contains(i.VehicleSPZ, filter.SPZFilter)
-				&& Contains(i.VehicleOwnerName, filter.VehicleOwnerName)
+			.Where(i => TextSearch.Contains(i.VehicleSPZ, filter.SPZFilter)
+				&& TextSearch.Contains(i.VehicleOwnerName, filter.VehicleOwnerName)
 				&& (filter.TreadDepthLessThen == int.MinValue || i.TreadDepth != decimal.MinValue && i.TreadDepth < filter.TreadDepthLessThen))
 			.OrderBy(i => i.VehicleSPZ).ThenBy(i => i.StoreDate);
 		return Task.FromResult(new VehicleWheelStoreCollection(items));
@@ -40,9 +40,4 @@ public class VehicleWheelStoreCollection : BusinessListBase<VehicleWheelStore>
 	/// <summary>The first count of the sets still in store, one per line.</summary>
 	public string GetStoreLocationSummary(int count) => string.Join(Environment.NewLine, this.Where(i => i.AmountFree > 0).Take(count)
 		.Select(i => $"{Database.Current["ContactLocationX"].Get(i.IDContactLocation)?.GetString("Code")}: {i.PneuDimension}: {i.AmountFree:N0}x"));
-
-	private static bool Contains(string value, string filter) =>
-		string.IsNullOrWhiteSpace(filter) || Normalize(value).Contains(Normalize(filter), StringComparison.OrdinalIgnoreCase);
-
-	private static string Normalize(string text) => (text ?? string.Empty).Replace(" ", string.Empty);
 }

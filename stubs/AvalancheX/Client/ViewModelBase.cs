@@ -28,6 +28,9 @@ public abstract class ViewModelBase : INotifyPropertyChanged
 
 	public virtual Task InitializeAsync(ParameterMap parameters) => Task.CompletedTask;
 
+	/// <summary>Initializes a view model that takes no parameters.</summary>
+	public Task InitializeAsync() => InitializeAsync(new ParameterMap());
+
 	/// <summary>A command that runs while the view model is marked busy and is disabled while it is busy.</summary>
 	protected AsyncCommand CreateCommand(string name, Func<object, Task> execute, Func<object, bool> canExecute = null)
 	{
@@ -42,6 +45,10 @@ public abstract class ViewModelBase : INotifyPropertyChanged
 		try { await action(); }
 		finally { IsBusy = false; }
 	}
+
+	/// <summary>Runs the action busy on the UI context of the form that started the work, also when a timer calls.</summary>
+	protected Task RunBusyOnFormContextAsync(Func<Task> action) => Task.Factory.StartNew(() => RunBusyAsync(action),
+		CancellationToken.None, TaskCreationOptions.None, AvalancheX.Threading.Async.SynchronizationContextTaskScheduler).Unwrap();
 
 	protected bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
 	{

@@ -59,11 +59,10 @@ public class DocInfoCollection : BusinessListBase<DocInfo>
 	public static Task<DocInfoCollection> SearchAsync(string text, int[] idObjectTypeList, int[] idStateList, bool hasWorkPlan)
 	{
 		var db = Database.Current;
-		var search = Normalize(text);
 		var items = db["Doc"].Rows
 			.Where(r => (idObjectTypeList.Length == 0 || idObjectTypeList.Contains(r.GetInt("IDObjectType"))) && (idStateList.Length == 0 || idStateList.Contains(r.GetInt("IDState"))))
 			.Select(r => DocInfo.Fetch(db, r))
-			.Where(d => new[] { d.DocNumber, d.PartnerName, d.VehicleSPZ }.Any(t => Normalize(t).Contains(search, StringComparison.OrdinalIgnoreCase)))
+			.Where(d => new[] { d.DocNumber, d.PartnerName, d.VehicleSPZ }.Any(t => TextSearch.Contains(t, text)))
 			.Where(d => !hasWorkPlan || d.WorkPlanDate != DateTime.MinValue)
 			.OrderByDescending(d => d.DocDate).ThenByDescending(d => d.DocNumber);
 		return Task.FromResult(new DocInfoCollection(items));
@@ -71,6 +70,4 @@ public class DocInfoCollection : BusinessListBase<DocInfo>
 
 	/// <summary>The documents as the XML list GetAsync takes.</summary>
 	public string ToXml() => new XElement("Docs", this.Select(d => new XElement("Doc", new XAttribute(nameof(DocInfo.IDDoc), d.IDDoc)))).ToString();
-
-	private static string Normalize(string text) => (text ?? string.Empty).Replace(" ", string.Empty);
 }

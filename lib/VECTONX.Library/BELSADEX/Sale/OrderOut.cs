@@ -45,6 +45,9 @@ public class OrderOut : StoredObject, BRATEREX.Library.Core.IObjectFlag
 	public int KMState { get => GetProperty(int.MinValue); set => SetProperty(value); }
 	public DocFlag WorkFlag { get => (DocFlag)GetProperty((int)DocFlag.OrderOutWorkUnchecked); set => SetProperty((int)value); }
 	int BRATEREX.Library.Core.IObjectFlag.Flag => (int)WorkFlag;
+
+	/// <summary>The work flag of a stored order row (not checked while none is stored), as WorkFlag reads it.</summary>
+	public static int WorkFlagOf(Row order) => order.GetInt(nameof(WorkFlag)) is var flag && flag != int.MinValue ? flag : (int)DocFlag.OrderOutWorkUnchecked;
 	public string ReceivedNumber { get => GetProperty<string>(); set => SetProperty(value); }
 	public string DocNote { get => GetProperty<string>(); set => SetProperty(value); }
 	public string NoteInternal { get => GetProperty<string>(); set => SetProperty(value); }

@@ -1,7 +1,6 @@
 using System.Globalization;
 using AvalancheX.Business;
 using BRATEREX.Enumerations;
-using BRATEREX.Library.BELSADEX.Doc;
 using Server;
 using VECTONX.Library.Sale;
 
@@ -31,7 +30,7 @@ public class SaleBoard
 		var webShopLines = open.Where(o => o.GetInt("IDWebShop") != int.MinValue).SelectMany(o => lines[o.ID].Select(l => OrderOutFlowOpenedByWebShop.Fetch(db, o, l))).ToList();
 		return Task.FromResult(new SaleBoard
 		{
-			OrderOutOpenedByFlagTotalsCollection = new(open.GroupBy(DocFlagOf).OrderBy(g => g.Key).Select(g => new OrderOutOpenedByFlagTotals { DocFlag = g.Key, Count = g.Count() })),
+			OrderOutOpenedByFlagTotalsCollection = new(open.GroupBy(OrderOut.WorkFlagOf).OrderBy(g => g.Key).Select(g => new OrderOutOpenedByFlagTotals { DocFlag = g.Key, Count = g.Count() })),
 			OrderOutFlowOpenedByWebShopCollection = new(webShopLines),
 			IDWebShopOrderOutFlowOpenedTotals = webShopLines.GroupBy(l => l.IDWebShop).OrderByDescending(g => g.Count()).ThenBy(g => g.Key).Select(g => g.Key).DefaultIfEmpty(int.MinValue).First(),
 			OrderOutOutputCollection = new(orders.Where(o => o.GetInt("IDState") == OrderOut.StateClosed).Select(o => OrderOutOutput.Fetch(db, o))),
@@ -40,8 +39,6 @@ public class SaleBoard
 			SaleStatisticsByObjectTypeCollection = new(orders.OrderBy(o => o.GetDateTime("DocDate")).SelectMany(o => lines[o.ID].Select(l => SaleStatisticsByObjectType.Fetch(o, l)))),
 		});
 	}
-
-	internal static int DocFlagOf(Row order) => order.GetInt("WorkFlag") is var flag && flag != int.MinValue ? flag : (int)DocFlag.OrderOutWorkUnchecked;
 }
 
 /// <summary>How many open orders have a work flag.</summary>
@@ -91,7 +88,7 @@ public class OrderOutFlowOpenedByWebShop
 			Description = line.GetString(nameof(OrderOutFlow.ItemNameAlt)) is { Length: > 0 } alt ? alt : line.GetString(nameof(OrderOutFlow.ItemName)),
 			B2CFlowStateCode = line.GetString(nameof(OrderOutFlow.B2CFlowStateCode)),
 			Date = order.GetDateTime("DeliveryDate") is var delivery && delivery != DateTime.MinValue ? delivery : order.GetDateTime("DocDate"),
-			DocFlag = SaleBoard.DocFlagOf(order),
+			DocFlag = OrderOut.WorkFlagOf(order),
 			IsPickup = order.GetInt("IDAttribute") == (int)OrderOutIDAttribute.Pickup,
 			Reward = rewardUnit == decimal.MinValue ? decimal.MinValue : Math.Round(amount * rewardUnit, 2),
 		};

@@ -69,7 +69,7 @@ public class WorkPlan : StoredObject
 				[nameof(DocUserCreateName)] = doc.GetString("CreateUserName"),
 				[nameof(DocCreateTime)] = doc.GetDateTime("CreateTime"),
 			});
-			plan.DocFlag = SaleBoard.DocFlagOf(doc);
+			plan.DocFlag = OrderOut.WorkFlagOf(doc);
 			plan.IsReadOnly = doc.GetInt("IDState") != OrderOut.StateOpen;
 		}
 		return plan;

@@ -86,9 +86,8 @@ public class PartnerVehicleInfoCollection : BusinessListBase<PartnerVehicleInfo>
 	/// <summary>The vehicles whose plate contains the text (spaces and case ignored); all vehicles for an empty text.</summary>
 	public static Task<PartnerVehicleInfoCollection> SearchAsync(string text)
 	{
-		static string Key(string s) => (s ?? string.Empty).Replace(" ", string.Empty).ToUpperInvariant();
 		var db = Database.Current;
-		var rows = db["Vehicle"].Rows.Where(r => Key(r.GetString("SPZ")).Contains(Key(text)))
+		var rows = db["Vehicle"].Rows.Where(r => TextSearch.Contains(r.GetString("SPZ"), text))
 			.OrderBy(r => r.GetString("SPZ")).Select(r => PartnerVehicleInfo.Fetch(db, r));
 		return Task.FromResult(new PartnerVehicleInfoCollection(rows));
 	}

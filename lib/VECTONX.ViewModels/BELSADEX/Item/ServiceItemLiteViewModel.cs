@@ -12,8 +12,6 @@ public class ServiceItemLiteViewModel : ViewModelBase<ServiceItemLiteCollection>
 {
 	private List<DialEntry> _unitDial = new();
 
-	public Task InitializeAsync() => InitializeAsync(new ParameterMap());
-
 	public override async Task InitializeAsync(ParameterMap parameters)
 	{
 		_unitDial = await CodeTable.GetAsync<DialEntry>("UnitX");

@@ -1,6 +1,5 @@
 using AvalancheX;
 using AvalancheX.Client;
-using AvalancheX.Threading;
 using AvalancheX.Tools;
 using VECTONX.Library;
 using VECTONX.Library.BELSADEX.Sale;
@@ -19,8 +18,6 @@ public class SaleBoardViewModel : ViewModelBase<SaleBoard>
 	public FlowDebtInvoiceByDateRangeTotalsCollection FlowDebtInvoiceByDateRangeTotalsCollection =>
 		Model?.FlowDebtInvoiceByDateRangeTotalsCollection ?? FlowDebtInvoiceByDateRangeTotalsCollection.Empty();
 
-	public Task InitializeAsync() => InitializeAsync(new ParameterMap());
-
 	public override async Task InitializeAsync(ParameterMap parameters)
 	{
 		_workFlagDial = await CodeTable.GetAsync<DialEntry>("OrderOutWorkFlagX");
@@ -32,8 +29,7 @@ public class SaleBoardViewModel : ViewModelBase<SaleBoard>
 	}
 
 	/// <summary>Computes the figures again, on the context of the board that asked for them first.</summary>
-	public Task RefreshModelAsync() => Task.Factory.StartNew(() => RunBusyAsync(async () => Model = await SaleBoard.GetAsync()),
-		CancellationToken.None, TaskCreationOptions.None, Async.SynchronizationContextTaskScheduler).Unwrap();
+	public Task RefreshModelAsync() => RunBusyOnFormContextAsync(async () => Model = await SaleBoard.GetAsync());
 
 	public string GetWorkFlagName(int docFlag) => _workFlagDial.FirstOrDefault(f => f.ID == docFlag)?.Name;
 	public string GetWorkFlagCode(int docFlag) => _workFlagDial.FirstOrDefault(f => f.ID == docFlag)?.Code;

@@ -4,7 +4,6 @@ using AvalancheX;
 using AvalancheX.Client;
 using AvalancheX.Client.Components;
 using AvalancheX.Client.Interfaces;
-using AvalancheX.Threading;
 using AvalancheX.Tools;
 using VECTONX.Library;
 using VECTONX.Library.BELSADEX.Sale;
@@ -63,8 +62,7 @@ public class WorkPlanViewModel : ViewModelBase<WorkPlanCollection>
 	}
 
 	/// <summary>Loads the shown range again, on the context of the page that asked first.</summary>
-	public Task RefreshModelAsync() => Task.Factory.StartNew(() => RunBusyAsync(LoadAsync),
-		CancellationToken.None, TaskCreationOptions.None, Async.SynchronizationContextTaskScheduler).Unwrap();
+	public Task RefreshModelAsync() => RunBusyOnFormContextAsync(LoadAsync);
 
 	private async Task LoadAsync()
 	{
