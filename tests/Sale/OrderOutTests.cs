@@ -2,6 +2,7 @@ using BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Sections;
 using Microsoft.AspNetCore.Components.Web;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace BRATEREX.WebClient.Tests.Sale;
 
@@ -44,8 +45,11 @@ public class OrderOutTests : TestBase
 		Assert.Equal($"OV{DateTime.Today:yy}-00051", row.GetString("DocNumber"));
 		Assert.Equal((1, 10, 1500), (row.GetInt("IDContactCustomer"), row.GetInt("IDContactVehicle"), row.GetInt("KMState")));
 		Assert.Equal(1500, Db["Vehicle"].Get(10).GetInt("KMState"));
+		page.WaitForAssertion(() => Assert.EndsWith($"/sale/orderout/{row.ID}", Services.GetRequiredService<NavigationManager>().Uri));
 		var reloaded = Render<OrderOut>(p => p.Add(o => o.IDDoc, row.ID));
 		Assert.Contains(row.GetString("DocNumber"), reloaded.Find(".state-panel").TextContent);
+		// The browser lists open orders from the stored rows.
+		Assert.Contains(row.GetString("DocNumber"), Render<OrderOutBrowser>().Find("tbody").TextContent);
 	}
 
 	[Fact]

@@ -113,7 +113,7 @@ public class DocInfoBase : FormBase<DocInfoViewModel>
 
 	protected void DocInfoCollectionGrid_UnboundColumnData(GridUnboundColumnDataEventArgs e)
 	{
-		if (e.FieldName == "StateName")
+		if (e.FieldName == nameof(VECTONX.Library.BELSADEX.Doc.DocInfo.StateName))
 		{
 			var item = (VECTONX.Library.BELSADEX.Doc.DocInfo)e.DataItem;
 

@@ -13,6 +13,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages;
 public class OrderOutBase : FormBase<OrderOutViewModel>
 {
 	[Inject] protected DxDateEditLocalizer DxDateEditLocalizer { get; set; }
+	[Inject] protected NavigationManager NavigationManager { get; set; }
 
 	[Parameter] public int? IDDoc { get; set; }
 
@@ -29,6 +30,13 @@ public class OrderOutBase : FormBase<OrderOutViewModel>
 		// reloads the page data.
 		await ViewModel.InitializeAsync(parameters);
 		await base.OnParametersSetAsync();
+	}
+
+	/// <summary>A new order, once saved, stands at its own address.</summary>
+	protected override void OnAfterRender(bool firstRender)
+	{
+		if (this.IDDoc == null && ViewModel.Model is { IsNew: false } orderOut && !ViewModel.IsBusy)
+			NavigationManager.NavigateTo($"/sale/orderout/{orderOut.IDDoc}", replace: true);
 	}
 
 	protected async Task CustomerFound((int idContact, int idContactType, string name) customer)

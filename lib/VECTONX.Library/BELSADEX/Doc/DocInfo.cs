@@ -11,6 +11,7 @@ public class DocInfo : BusinessBase
 	public int IDDoc { get; private set; }
 	public int IDObjectType { get; private set; }
 	public int IDState { get; private set; }
+	public string StateName { get; private set; }
 	public string DocNumber { get; private set; }
 	public DateTime DocDate { get; private set; }
 	public string PartnerName { get; private set; }
@@ -25,6 +26,7 @@ public class DocInfo : BusinessBase
 			IDDoc = row.ID,
 			IDObjectType = row.GetInt("IDObjectType"),
 			IDState = row.GetInt("IDState"),
+			StateName = db["StateX"].Get(row.GetInt("IDState"))?.GetString("Name"),
 			DocNumber = row.GetString("DocNumber"),
 			DocDate = row.GetDateTime("DocDate"),
 			PartnerName = db["Contact"].Get(row.GetInt("IDContactCustomer"))?.GetString("Name"),

@@ -198,6 +198,7 @@ public class OrderOut : StoredObject, BRATEREX.Library.Core.IObjectFlag
 		}
 		var row = ToRow();
 		row["IDObjectType"] = IDDocType;
+		row["IDState"] = IDState;
 		Store(db["Doc"], row);
 		foreach (var work in FlowWorkCollection)
 		{
