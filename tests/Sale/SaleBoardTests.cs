@@ -67,6 +67,16 @@ public class SaleBoardTests : TestBase
 	}
 
 	[Fact]
+	public void ARefreshThatFailsOnceTheBrowserHasGoneIsNotThrown()
+	{
+		JSInterop.Setup<bool>("tyreservice.isDocumentHidden").SetException(new TaskCanceledException());
+		var board = Render<SaleBoard>();
+		// xunit fails the test when an async void method it calls throws.
+		board.Instance.Document_VisibilityChanged();
+		Assert.Equal(4, board.FindAll("h5").Count);
+	}
+
+	[Fact]
 	public void OpenOrdersAreCountedByWorkFlag()
 	{
 		var panel = Panel<OrderOutOpenedByFlagTotals>();

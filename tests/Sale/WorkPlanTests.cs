@@ -53,6 +53,16 @@ public class WorkPlanTests : TestBase
 	}
 
 	[Fact]
+	public void ARefreshThatFailsOnceTheBrowserHasGoneIsNotThrown()
+	{
+		JSInterop.Setup<bool>("tyreservice.isDocumentHidden").SetException(new TaskCanceledException());
+		var page = Render<WorkPlan>();
+		// xunit fails the test when an async void method it calls throws.
+		page.Instance.Document_VisibilityChanged();
+		Assert.Single(page.FindAll(".dx-apt[data-id='700']"));
+	}
+
+	[Fact]
 	public void NewPlanTakesTheVehicleItsOwnerAndDriverAndIsStored()
 	{
 		var page = Render<WorkPlan>();

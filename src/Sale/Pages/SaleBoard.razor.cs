@@ -49,11 +49,11 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
         /// The timer is stopped until the refresh finishes, so slow refreshes never overlap.
         /// TryRefreshModel restarts it on every path.
         /// </summary>
-        private async void _timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+        private void _timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             _timer.Stop();
 
-            await TryRefreshModel();
+            TryRefreshModel().HandleException();
         }
 
         /// <summary>
@@ -61,9 +61,9 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
         /// refreshed without waiting for the next tick.
         /// </summary>
         [JSInvokable]
-        public async void Document_VisibilityChanged()
+        public void Document_VisibilityChanged()
         {
-            await TryRefreshModel();
+            TryRefreshModel().HandleException();
         }
 
         private async Task TryRefreshModel()
@@ -85,6 +85,9 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
 
         public async ValueTask DisposeAsync()
         {
+            _timer?.Dispose();
+            _timer = null;
+
             // The reference is only set after OnInitializedAsync starts, so this skips the
             // unsubscribe if it never ran.
             if (_objectReference != null)
@@ -92,9 +95,6 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
                 await JsRuntime.InvokeVoidAsync("tyreservice.unsubscribeDocumentVisibilityChange", _objectReferenceID);
                 _objectReference.Dispose();
             }
-
-            _timer?.Dispose();
-            _timer = null;
         }
     }
 }

@@ -145,19 +145,19 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
             return await base.OnAcceptButtonClickAsync();
         }
 
-        private async void _timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+        private void _timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             // The timer is stopped before the refresh so ticks cannot pile up while a refresh
             // runs; TryRefreshModel restarts it on every path, either after the reload finishes or
             // at once when the refresh is skipped.
             _timer.Stop();
-            await TryRefreshModel();
+            TryRefreshModel().HandleException();
         }
 
         [JSInvokable]
-        public async void Document_VisibilityChanged()
+        public void Document_VisibilityChanged()
         {
-            await TryRefreshModel();
+            TryRefreshModel().HandleException();
         }
 
         protected async Task DocQuickSearch_ResultFound((int idDoc, int idGroup, DateTime dateTime) result)
@@ -460,6 +460,8 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
 
         public async ValueTask DisposeAsync()
         {
+            _timer?.Dispose();
+            _timer = null;
             if (_objectReference != null)
             {
                 // Unsubscribing before disposing the reference prevents the script from calling
@@ -467,8 +469,6 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
                 await JsRuntime.InvokeVoidAsync("tyreservice.unsubscribeDocumentVisibilityChange", _objectReferenceID);
                 _objectReference.Dispose();
             }
-            _timer?.Dispose();
-            _timer = null;
         }
 
         #region Nested types
