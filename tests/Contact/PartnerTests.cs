@@ -1,8 +1,12 @@
 using AngleSharp.Dom;
+using AvalancheX.WasmClient.Components;
 using BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Components;
+using BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Pages;
+using BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages;
 using BRATEREX.WebClient.Views.BELSADEX.Areas.Core.Components;
 using Microsoft.AspNetCore.Components;
 using AvalancheX.Client.Interfaces;
+using Microsoft.AspNetCore.Components.Sections;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.DependencyInjection;
 using Core = VECTONX.Library.Core;
@@ -141,19 +145,43 @@ public class PartnerTests : TestBase
 		Assert.Equal(("Novakova", int.MinValue, 7, 1, "P123"), (person.LastName, person.BornDay, person.BornMonth, person.IDGenderType, person.PassportNumber));
 	}
 
+	/// <summary>The company editor page as its route opens it, with its OK in the layout's page section.</summary>
+	private (IRenderedComponent<PageFrame> Page, Func<IElement> Accept) CompanyEditPage(int idContact)
+	{
+		var accept = Render<SectionOutlet>(p => p.Add(o => o.SectionName, "PageAccept"));
+		var page = Render<PageFrame>(p => p.AddChildContent<PartnerCompanyEdit>(c => c.Add(e => e.IDContact, idContact)));
+		return (page, () => accept.Find(".av-accept"));
+	}
+
 	[Fact]
-	public async Task CompanyEditorFillsANewCompanyFromTheRegisterAndSavesIt()
+	public void CompanyMadeOnTheEditorPageFromTheRegisterIsACustomerThatANewOrderFinds()
 	{
 		Insert("CompanyRegister", new { NumID = "99887766", Name = "Register Co", City = "Ostrava", IDLegalForm = 2 });
-		var (host, result) = ShowView("PartnerCompanyEdit", new() { { "IDContact", int.MinValue }, { "IDCountry", 53 }, { "IDPartnerType", 1001 }, { "NumID", "99887766" } });
+		var (page, accept) = CompanyEditPage(int.MinValue);
+		Item(page, "Country").QuerySelector("select").Change("1");
+		Item(page, "Company ID").QuerySelector("input").Input("99887766");
+		page.FindAll("button").First(b => b.TextContent.Contains("Find by company ID")).Click();
+		Assert.Equal("Register Co", Item(page, "Name").QuerySelector("input").GetAttribute("value"));
+		accept().Click();
+		var row = Db["Contact"].Rows.Single(r => r.GetString("Name") == "Register Co");
+		Assert.Equal(("Ostrava", 2, 1001), (row.GetString("City"), row.GetInt("IDLegalForm"), row.GetInt("IDPartnerType")));
 
-		host.FindAll("button").First(b => b.TextContent.Contains("Find by company ID")).Click();
-		Assert.Equal("Register Co", Item(host, "Name").QuerySelector("input").GetAttribute("value"));
-		host.Find(".av-accept").Click();
+		var order = Render<OrderOut>();
+		var customerSearch = order.FindAll(".dx-gridlayout div").Last(d => d.QuerySelector(".fa-user") != null);
+		customerSearch.QuerySelector("input").Input("register");
+		customerSearch.QuerySelector("button.dx-editor-button").Click();
+		Assert.Contains("Register Co, Ostrava", order.Markup);
+	}
 
-		var company = Assert.IsType<Core.ContactCompany>(await result);
-		var row = Db["Contact"].Get(company.IDContact);
-		Assert.Equal(("Register Co", "Ostrava", 2, 1001), (row.GetString("Name"), row.GetString("City"), row.GetInt("IDLegalForm"), row.GetInt("IDPartnerType")));
+	[Fact]
+	public void VatCheckOfASavedCompanyIsSaved()
+	{
+		Insert("Contact", new { ID = 5, IDObjectType = 1, Name = "Pneu Servis", NumTax = "CZ27082440", IDCountry = 53, IDPartnerType = 1001, IDRoleList = new[] { 3010 } });
+		var (page, accept) = CompanyEditPage(5);
+		page.FindAll("button").First(b => b.TextContent.Contains("VIES")).Click();
+		Assert.False(accept().HasAttribute("disabled"));
+		accept().Click();
+		Assert.True(Db["Contact"].Get(5).GetBool("VATNumIsVerified"));
 	}
 
 	[Fact]

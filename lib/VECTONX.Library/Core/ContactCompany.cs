@@ -10,6 +10,12 @@ public class ContactCompany : Contact
 	{
 		IDObjectType = (int)ObjectType.ContactCompany;
 		CheckRules();
+		// A change of the VAT number's verification is a change of the company.
+		VATNumData.PropertyChanged += (_, _) =>
+		{
+			IsDirty = true;
+			OnPropertyChanged(nameof(VATNumData));
+		};
 	}
 
 	public int IDLegalForm { get => GetProperty(int.MinValue); set => SetProperty(value); }

@@ -38,7 +38,8 @@ public class PartnerCompanyEditViewModel : ViewModelBase<ContactCompany>
 		}
 		var company = new ContactCompany
 		{
-			IDPartnerType = parameters.Get("IDPartnerType", int.MinValue),
+			// A new customer company is a client unless the caller gives another partner type.
+			IDPartnerType = parameters.Get("IDPartnerType", int.MinValue) is var idPartnerType && idPartnerType != int.MinValue ? idPartnerType : (int)ObjectTypeEnum.Client,
 			IDRoleList = new[] { (int)ContactRoleEnum.Customer },
 			NumID = parameters.Get<string>("NumID"),
 		};
