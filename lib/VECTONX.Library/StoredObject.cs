@@ -9,7 +9,7 @@ public abstract class StoredObject : BusinessBase
 	protected int StoredID => GetProperty(int.MinValue, "ID");
 
 	/// <summary>The stored values of the properties this type declares, with the row's ID.</summary>
-	protected internal Row ToRow() => new(StoredValues.Where(v => GetType().GetProperty(v.Key) != null || v.Key == "ID").ToDictionary(v => v.Key, v => v.Value));
+	protected internal virtual Row ToRow() => new(StoredValues.Where(v => GetType().GetProperty(v.Key) != null || v.Key == "ID").ToDictionary(v => v.Key, v => v.Value));
 
 	/// <summary>Takes the stored values of a row as the object's own.</summary>
 	protected internal void Load(Row row)

@@ -46,6 +46,23 @@ public class VehicleTests : TestBase
 	}
 
 	[Fact]
+	public void HistoryShowsTheTotalOfALineThatTheOrderSaved()
+	{
+		var order = VECTONX.Library.BELSADEX.Sale.OrderOut.New();
+		order.SetCustomer(1);
+		order.SetVehicle(11);
+		order.AddFlow(new VECTONX.Library.Sale.OrderOutFlow { ItemName = "Balancing", Amount = 2m, PriceUnitExclVATExternal = 100m });
+		order.SaveAsync().Wait();
+
+		var page = Render<PartnerVehicleInfoPage>();
+		page.Find(".dx-editor input").Input("1ab9999");
+		page.Find("button[type=submit]").Click();
+		page.FindAll(".dx-grid tbody tr")[0].Click();
+		page.FindAll(".dx-tabs button")[1].Click();
+		page.WaitForAssertion(() => Assert.Contains("200.00", page.FindAll("tbody tr").Single(r => r.TextContent.Contains("Balancing")).TextContent));
+	}
+
+	[Fact]
 	public async Task InfoPageAsSelectorReturnsTheSelectedRow()
 	{
 		var (host, result) = ShowView("PartnerVehicleInfoPage", new() { { "IDContactList", new[] { 10, 11 } } });

@@ -10,7 +10,7 @@ public class VehicleWheelStoreBrowserTests : TestBase
 		Insert("Contact", new { ID = 1, Name = "Jan Novak" });
 		Insert("Contact", new { ID = 3, Name = "Auto Trans" });
 		Insert("Vehicle", new { ID = 10, SPZ = "1AB 2345", IDContactOwner = 1, DriverName = "Petra Svobodova", IDVehicleBrand = 1, IDVehicleModelSerie = 2, Model = "Combi", KMState = 123456 });
-		Insert("Vehicle", new { ID = 11, SPZ = "2XY 9876", IDContactOwner = 3 });
+		Insert("Vehicle", new { ID = 11, SPZ = "2XY 9876", IDContactOwner = 3, IDVehicleBrand = 1, IDVehicleModelSerie = 2, IDVehicleModel = 1 });
 		Insert("Doc", new { ID = 100, DocNumber = "ZK-1" });
 		Insert("VehicleWheelStore", new { IDVehicle = 10, IDDoc = 100, StoreDate = "2026-04-02", AmountFree = 4m, PneuDimension = "205/55 R16", IDSeason = 2, DiscTypeCode = "A", TreadDepth = 6.5m, IDContactLocation = 1 });
 		Insert("VehicleWheelStore", new { IDVehicle = 10, IDDoc = 100, StoreDate = "2026-10-20", AmountFree = 0m, PneuDimension = "205/55 R16", IDSeason = 1, DiscTypeCode = "S", TreadDepth = 3.2m, IDContactLocation = 2 });
@@ -61,7 +61,10 @@ public class VehicleWheelStoreBrowserTests : TestBase
 	[Fact]
 	public void OwnerFilterFindsTheOwnersSetsAndAnUnknownOwnerLeavesTheGridEmpty()
 	{
-		Assert.Contains("2XY 9876", Search(owner: "auto").Find(".dx-grid-group-row").TextContent);
+		// The model chosen from the model list is named.
+		var group = Search(owner: "auto").Find(".dx-grid-group-row").TextContent;
+		Assert.Contains("2XY 9876", group);
+		Assert.Contains("Auto Trans, Skoda, Octavia, Octavia III", group);
 		Assert.Empty(DataRows(Search(owner: "Nobody")));
 	}
 }

@@ -57,6 +57,14 @@ public class OrderOutFlow : StoredObject
 	public string ItemDescription => string.IsNullOrEmpty(ItemNameAlt) ? ItemName : ItemNameAlt;
 	public string ItemCodeDescr => string.IsNullOrEmpty(ItemCodeAlt) ? ItemCode : ItemCodeAlt;
 
+	/// <summary>The stored line keeps its total excl. VAT, which the vehicle's order history reads.</summary>
+	protected internal override Server.Row ToRow()
+	{
+		var row = base.ToRow();
+		row[nameof(PriceTotalExclVAT)] = PriceTotalExclVAT;
+		return row;
+	}
+
 	protected override IEnumerable<string> ValidateProperty(string propertyName)
 	{
 		if (propertyName is nameof(Amount) or nameof(PriceUnitExclVATExternal) or nameof(PriceUnitInclVATExternal)

@@ -42,7 +42,7 @@ public class VehicleWheelStore : BusinessBase
 			VehicleDriverName = vehicle.GetString("DriverName"),
 			VehicleBrand = db["VehicleBrandX"].Get(vehicle.GetInt("IDVehicleBrand"))?.GetString("Name"),
 			VehicleModelSerie = db["VehicleModelSerieX"].Get(vehicle.GetInt("IDVehicleModelSerie"))?.GetString("Name"),
-			VehicleModel = vehicle.GetString("Model"),
+			VehicleModel = db["VehicleModelX"].Get(vehicle.GetInt("IDVehicleModel"))?.GetString("Name") ?? vehicle.GetString("Model"),
 			VehicleKMState = vehicle.GetInt("KMState"),
 			IDDoc = row.GetInt("IDDoc"),
 			DocNumber = db["Doc"].Get(row.GetInt("IDDoc"))?.GetString("DocNumber"),
