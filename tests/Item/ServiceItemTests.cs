@@ -30,6 +30,26 @@ public class ServiceItemTests : TestBase
 	}
 
 	[Fact]
+	public void ChoosingAnotherServiceEditsItsPropertiesAndTheTreeShowsTheSavedPrice()
+	{
+		var page = Render<BRATEREX.WebClient.Views.BELSADEX.Areas.Item.Pages.ServiceItemLite>();
+		AngleSharp.Dom.IElement Row(string name) => page.FindAll(".dx-treelist tbody tr").Single(r => r.TextContent.Contains(name));
+		page.WaitForAssertion(() => Row("Oil change"));
+		Row("Tyre change (car)").Click();
+		page.FindAll(".dx-grid tbody tr").Single(r => r.TextContent.Contains("Largest rim")).Click();
+		Row("Oil change").Click();
+		Assert.DoesNotContain("Largest rim", page.Markup);
+		page.FindAll(".dx-grid tbody tr").Single(r => r.TextContent.Contains("Oil amount")).Click();
+		page.FindAll(".dx-formlayout-item").Last().QuerySelector("input").Change("5");
+		page.FindAll(".dx-formlayout-item").First(i => i.QuerySelector("label")?.TextContent.StartsWith("List price (") == true).QuerySelector("input").Change("650");
+		page.Find(".service-item-save").Click();
+
+		Assert.Equal(5m, Db["ItemProp"].Get(8).GetDecimal("RValue"));
+		Assert.Equal(19, Db["ItemProp"].Get(2).GetInt("IValue"));
+		page.WaitForAssertion(() => Assert.Contains("650.00", Row("Oil change").TextContent));
+	}
+
+	[Fact]
 	public void EditorSavesPricesOnlineFlagAndServiceKind()
 	{
 		var editor = Render<ServiceItemLiteEdit>(p => p.Add(e => e.ServiceItemLite, Item(11)));

@@ -53,6 +53,8 @@ public class ServiceItemLiteBase : FormBase<ServiceItemLiteViewModel>
 		{
 			// A null model leaves nothing to expand.
 			_shouldExpandAll = ViewModel.Model != null;
+			// The tree shows the values its items are given in the editor.
+			foreach (var item in ViewModel.Model ?? Enumerable.Empty<VECTONX.Library.BELSADEX.Item.ServiceItemLite>()) item.PropertyChanged += (_, _) => InvokeAsync(StateHasChanged);
 		}
 	}
 }
