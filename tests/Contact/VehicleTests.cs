@@ -153,9 +153,8 @@ public class VehicleTests : TestBase
 		Item(host, "Licence plate").QuerySelector("input").Change("9z9 9999");
 		Item(host, "Brand").QuerySelector("select").Change("0");
 		Assert.Contains(Item(host, "Series").QuerySelectorAll("option"), o => o.TextContent == "Octavia");
-		var owner = Item(host, "Owner").QuerySelector("input");
-		owner.Focus();
-		owner.Input("nov");
+		Item(host, "Owner").QuerySelector("input").Focus();
+		Item(host, "Owner").QuerySelector("input").Input("nov");
 		host.Find(".dx-combobox-list li").MouseDown();
 		host.Find("textarea").Input("a\nb");
 		Assert.False(accept().HasAttribute("disabled"));
