@@ -36,8 +36,10 @@ public class ServiceItemLiteEditViewModel : ViewModelBase<ServiceItemLite>
 	public override async Task InitializeAsync(ParameterMap parameters)
 	{
 		ItemServiceKindDial = await CodeTable.GetAsync<DialEntry>("ItemServiceKindX");
-		Model = parameters.Get<ServiceItemLite>(nameof(ServiceItemLite));
-		if (Model != null) Model.PropertyChanged += (_, _) => CommandManager.InvalidateRequerySuggested();
+		var item = parameters.Get<ServiceItemLite>(nameof(ServiceItemLite));
+		// The editor is initialized again whenever its page draws; the item is watched once.
+		if (item != null && item != Model) item.PropertyChanged += (_, _) => CommandManager.InvalidateRequerySuggested();
+		Model = item;
 		CommandManager.InvalidateRequerySuggested();
 	}
 }
