@@ -15,7 +15,8 @@ public class OrderOutTests : TestBase
 	{
 		Insert("Contact", new { ID = 1, IDObjectType = 1, Name = "Auto Trans", City = "Brno", IDPartnerType = 1001, IDRoleList = new[] { 3010 } });
 		Insert("Contact", new { ID = 2, IDObjectType = 1, Name = "Supplier", IDPartnerType = 1001, IDRoleList = Array.Empty<int>() });
-		Insert("Vehicle", new { ID = 10, SPZ = "1AB 2345", IDContactOwner = 1, DriverName = "Petra", DriverPhone = "777", KMState = 1000 });
+		Insert("Vehicle", new { ID = 10, SPZ = "1AB 2345", IDContactOwner = 1, DriverName = "Petra", DriverPhone = "777", KMState = 1000,
+			IDVehicleBrand = 1, IDVehicleModelSerie = 2, IDVehicleModel = 1 });
 		Insert("Vehicle", new { ID = 11, SPZ = "1AB 9999", IDContactOwner = 1 });
 		Insert("Doc", new { ID = 50, IDObjectType = 10003, DocNumber = $"OV{DateTime.Today:yy}-00050", IDState = 0, DocDate = "2026-12-01", IDContactCustomer = 1, IDContactVehicle = 10, DocNote = "stored" });
 		Insert("FlowWork", new { IDDoc = 50, IDWorkSource = 1, IDWorkType = 1, Description = "tyres" });
@@ -34,6 +35,7 @@ public class OrderOutTests : TestBase
 		page.FindAll(".spz-edit-box input")[0].Input("1ab 2345");
 		page.FindAll(".spz-edit-box button.dx-editor-button")[0].Click();
 		Assert.Contains("Auto Trans, Brno", page.Markup);
+		Assert.Contains("1AB 2345, Skoda Octavia Octavia III", page.Markup);
 		Assert.Contains("Petra, 777", page.Markup);
 		Assert.Contains("Last mileage: 1,000", page.Markup);
 

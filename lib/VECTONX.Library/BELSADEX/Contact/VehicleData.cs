@@ -31,7 +31,8 @@ public class VehicleData : StoredObject
 		{
 			SPZ = row.GetString("SPZ"),
 			FullModelName = string.Join(" ", new[] { db["VehicleBrandX"].Get(row.GetInt("IDVehicleBrand"))?.GetString("Name") ?? row.GetString("BrandName"),
-				db["VehicleModelSerieX"].Get(row.GetInt("IDVehicleModelSerie"))?.GetString("Name") ?? row.GetString("ModelSerieName"), row.GetString("Model") }
+				db["VehicleModelSerieX"].Get(row.GetInt("IDVehicleModelSerie"))?.GetString("Name") ?? row.GetString("ModelSerieName"),
+				db["VehicleModelX"].Get(row.GetInt("IDVehicleModel"))?.GetString("Name") ?? row.GetString("Model") }
 				.Where(s => !string.IsNullOrEmpty(s))),
 			ContactName = row.GetString("DriverName"),
 			ContactPhone = row.GetString("DriverPhone"),
