@@ -32,6 +32,16 @@ public abstract class TestBase : BunitContext
 		return (host, result);
 	}
 
+	/// <summary>Runs one tick of a page's refresh timer and gives the timer.</summary>
+	protected static System.Timers.Timer Tick(object page)
+	{
+		var type = page.GetType().BaseType;
+		var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		var timer = (System.Timers.Timer)type.GetField("_timer", flags).GetValue(page);
+		type.GetMethod("_timer_Elapsed", flags).Invoke(page, new object[] { null, null });
+		return timer;
+	}
+
 	protected static int Insert(string table, object values)
 	{
 		var row = new Row();

@@ -55,6 +55,10 @@ public class PartnerTests : TestBase
 		Assert.Equal(string.Empty, cut.Find("input").GetAttribute("value"));
 		Assert.Null(several);
 		Assert.NotNull(cut.Find(".input-group button.caller"));
+
+		// A partner the parent binds at the start can be removed.
+		var bound = Render<PartnerQuickSearch>(p => p.Add(c => c.AllowRemoveContact, true).Add(c => c.IDContact, 1).Add(c => c.IDContactType, 1001));
+		Assert.False(bound.FindAll("button.dx-editor-button")[1].HasAttribute("disabled"));
 	}
 
 	[Fact]
@@ -91,6 +95,11 @@ public class PartnerTests : TestBase
 
 		host.FindAll(".av-view .dx-grid tbody tr")[1].Click();
 		host.WaitForAssertion(() => Assert.Equal("Anna", Item(host, "First name").QuerySelector("input").GetAttribute("value")));
+		// A cleared selection clears the contact and disables Accept.
+		await host.InvokeAsync(() => host.FindComponent<DevExpress.Blazor.DxGrid>().Instance.SelectedDataItemChanged.InvokeAsync(null));
+		Assert.Empty(host.FindAll(".dx-formlayout-item"));
+		Assert.True(host.Find(".av-accept").HasAttribute("disabled"));
+		host.FindAll(".av-view .dx-grid tbody tr")[1].Click();
 		host.Find(".av-accept").Click();
 		Assert.Equal(3, Assert.IsType<Partners.PartnerInfo>(await result).IDContact);
 	}

@@ -23,12 +23,18 @@ public class VehicleTests : TestBase
 	private static IElement Item(IRenderedComponent<IComponent> cut, string caption) =>
 		cut.FindAll(".dx-formlayout-item").First(i => i.QuerySelector("label")?.TextContent == caption);
 
+	private static IElement SearchButton(IRenderedComponent<IComponent> cut) => cut.FindAll("button").Single(b => b.TextContent.Trim() == "Search");
+
+	/// <summary>The first grid (the vehicle list) reports that its selection was cleared.</summary>
+	private static Task ClearSelection(IRenderedComponent<IComponent> cut) =>
+		cut.InvokeAsync(() => cut.FindComponents<DevExpress.Blazor.DxGrid>()[0].Instance.SelectedDataItemChanged.InvokeAsync(null));
+
 	[Fact]
-	public void InfoPageSearchesByPlateAndShowsTheSelectedVehicle()
+	public async Task InfoPageSearchesByPlateAndShowsTheSelectedVehicle()
 	{
 		var page = Render<PartnerVehicleInfoPage>();
 		page.Find(".dx-editor input").Input("1ab");
-		page.Find("button[type=submit]").Click();
+		SearchButton(page).Click();
 
 		var rows = page.FindAll(".dx-grid tbody tr");
 		Assert.Equal(2, rows.Count);
@@ -43,6 +49,9 @@ public class VehicleTests : TestBase
 		Assert.Contains("; Note: winter; Internal note: call; Km: 900", group.TextContent);
 		page.FindAll(".dx-tabs button")[2].Click();
 		page.WaitForAssertion(() => Assert.Contains(page.FindAll("tbody tr"), r => r.TextContent.Contains("Make") && r.TextContent.Contains("SKODA")));
+
+		await ClearSelection(page);
+		Assert.DoesNotContain(page.FindAll("tbody tr"), r => r.TextContent.Contains("Make"));
 	}
 
 	[Fact]
@@ -56,7 +65,7 @@ public class VehicleTests : TestBase
 
 		var page = Render<PartnerVehicleInfoPage>();
 		page.Find(".dx-editor input").Input("1ab9999");
-		page.Find("button[type=submit]").Click();
+		SearchButton(page).Click();
 		page.FindAll(".dx-grid tbody tr")[0].Click();
 		page.FindAll(".dx-tabs button")[1].Click();
 		page.WaitForAssertion(() => Assert.Contains("200.00", page.FindAll("tbody tr").Single(r => r.TextContent.Contains("Balancing")).TextContent));
@@ -136,6 +145,16 @@ public class VehicleTests : TestBase
 		cut.FindAll("button.dx-editor-button")[1].Click();
 		Assert.Equal(int.MinValue, idContact);
 		Assert.Equal(string.Empty, cut.Find("input").GetAttribute("value"));
+
+		// A vehicle the parent binds at the start is the chosen one too.
+		idContact = 12;
+		var bound = Render<PartnerVehicleQuickSearch>(p => p
+			.Add(c => c.AllowRemoveContact, true)
+			.Add(c => c.IDContact, 12)
+			.Add(c => c.SPZ, "7XY 0001")
+			.Add(c => c.IDContactChanged, id => idContact = id));
+		bound.FindAll("button.dx-editor-button")[1].Click();
+		Assert.Equal(int.MinValue, idContact);
 	}
 
 	[Fact]
@@ -177,6 +196,9 @@ public class VehicleTests : TestBase
 		Assert.Equal(12, Assert.IsType<Vehicles.PartnerVehicleInfo>(await single).IDContact);
 
 		var (host2, chosen) = ShowView("PartnerVehicleInfo", new() { { "IDContactList", new[] { 10, 11 } } });
+		host2.FindAll(".av-view .dx-grid tbody tr")[0].Click();
+		await ClearSelection(host2);
+		Assert.True(host2.Find(".av-accept").HasAttribute("disabled"));
 		host2.FindAll(".av-view .dx-grid tbody tr")[0].Click();
 		host2.Find(".av-accept").Click();
 		Assert.Equal(10, Assert.IsType<Vehicles.PartnerVehicleInfo>(await chosen).IDContact);

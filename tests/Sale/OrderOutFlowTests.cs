@@ -62,6 +62,11 @@ public class OrderOutFlowTests : TestBase
 		// A sub line does not open an editor.
 		Cell(page, "Valve", "Amount").Click();
 		Assert.Empty(page.FindAll(".dx-grid-cell-editor"));
+
+		// An order without a currency shows its totals with no symbol.
+		Insert("Doc", new { ID = 61, IDObjectType = 10003, DocNumber = "OV26-00061", IDState = 0, DocDate = "2026-12-01", IDContactCustomer = 1, IDCurrency = int.MinValue });
+		Insert("OrderOutFlow", new { ID = 610, IDDoc = 61, ItemName = "Valve", Amount = 1m, VATRate = 21m, PriceUnitExclVATExternal = 50m, PriceUnitInclVATExternal = 60.5m });
+		Assert.Equal("50.00|60.50|0.00", Footer(Order(61)));
 	}
 
 	[Fact]
@@ -142,6 +147,10 @@ public class OrderOutFlowTests : TestBase
 		dialogs.FindAll("button").Single(b => b.TextContent.Contains("Cancel")).Click();
 		dialogs.WaitForAssertion(() => Assert.Empty(dialogs.FindAll(".av-view")));
 		Assert.Equal(new[] { 2 }, (int[])Db["OrderOutFlow"].Get(603)["IDWorkSourceList"]);
+
+		// Opened without a list, the dialog shows its buttons and adds nothing.
+		var (empty, _) = ShowView("OrderOutFlowWorkSource", new AvalancheX.ParameterMap { { "TargetList", new[] { "All" } } });
+		Assert.True(empty.FindAll("button").Single(b => b.TextContent.Contains("Add all lines")).HasAttribute("disabled"));
 	}
 
 	[Fact]

@@ -67,13 +67,34 @@ public class SaleBoardTests : TestBase
 	}
 
 	[Fact]
-	public void ARefreshThatFailsOnceTheBrowserHasGoneIsNotThrown()
+	public async Task ARefreshThatFailsOnceTheBrowserHasGoneIsNotThrown()
 	{
 		JSInterop.Setup<bool>("tyreservice.isDocumentHidden").SetException(new TaskCanceledException());
 		var board = Render<SaleBoard>();
 		// xunit fails the test when an async void method it calls throws.
 		board.Instance.Document_VisibilityChanged();
 		Assert.Equal(4, board.FindAll("h5").Count);
+		// A tick (on a thread of its own, as the timer's) whose check fails starts the timer again.
+		var timer = await Task.Run(() => Tick(board.Instance));
+		board.WaitForAssertion(() => Assert.True(timer.Enabled));
+	}
+
+	[Fact]
+	public async Task PanelsLetGoOfTheBoardsViewModelWhenTheyAreRemoved()
+	{
+		var vm = Services.GetRequiredService<SaleBoardViewModel>();
+		await vm.InitializeAsync();
+		var panels = new[] { typeof(OrderOutOpenedByFlagTotals), typeof(OrderOutFlowOpenedByWebShop), typeof(OrderOutFlowOpenedByWebShopTotals), typeof(OrderOutOutput),
+			typeof(MechanicOrdersTotals), typeof(FlowDebtInvoiceByDateRangeTotals), typeof(SaleStatisticsByObjectType) };
+		var board = Render<CascadingValue<SaleBoardViewModel>>(p => p.Add(c => c.Value, vm).AddChildContent(b =>
+		{
+			foreach (var panel in panels) { b.OpenComponent(0, panel); b.CloseComponent(); }
+		}));
+		var handlers = typeof(AvalancheX.Client.ViewModelBase).GetField("PropertyChanged", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		Assert.Equal(panels.Length, ((Delegate)handlers.GetValue(vm)).GetInvocationList().Length);
+
+		board.Render(p => p.Add(c => c.Value, vm).AddChildContent(""));
+		Assert.Null(handlers.GetValue(vm));
 	}
 
 	[Fact]

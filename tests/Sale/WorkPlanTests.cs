@@ -1,3 +1,4 @@
+using System.Globalization;
 using BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages;
 using Microsoft.AspNetCore.Components.Sections;
 using Microsoft.AspNetCore.Components.Web;
@@ -53,13 +54,40 @@ public class WorkPlanTests : TestBase
 	}
 
 	[Fact]
-	public void ARefreshThatFailsOnceTheBrowserHasGoneIsNotThrown()
+	public async Task ARefreshThatFailsOnceTheBrowserHasGoneIsNotThrown()
 	{
 		JSInterop.Setup<bool>("tyreservice.isDocumentHidden").SetException(new TaskCanceledException());
 		var page = Render<WorkPlan>();
 		// xunit fails the test when an async void method it calls throws.
 		page.Instance.Document_VisibilityChanged();
 		Assert.Single(page.FindAll(".dx-apt[data-id='700']"));
+		// A tick (on a thread of its own, as the timer's) whose check fails starts the timer again.
+		var timer = await Task.Run(() => Tick(page.Instance));
+		page.WaitForAssertion(() => Assert.True(timer.Enabled));
+	}
+
+	[Fact]
+	public void WeekThatStartsOnMondayShowsThePlansOfItsSunday()
+	{
+		var culture = CultureInfo.CurrentUICulture;
+		var monday = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		monday.DateTimeFormat.FirstDayOfWeek = DayOfWeek.Monday;
+		CultureInfo.CurrentUICulture = monday;
+		try
+		{
+			var sunday = Today.AddDays(21 - (int)Today.DayOfWeek);
+			Insert("Doc", new { ID = 92, IDObjectType = 10003, DocNumber = "OV26-00092", IDState = 0, DocDate = Today.ToString("yyyy-MM-dd"), IDContactCustomer = 2 });
+			Plan(703, 92, source: 1, from: sunday.AddHours(10));
+			var page = Render<WorkPlan>();
+			page.Find("[data-view=Week]").Click();
+			toolbar.Find("input.form-control").Input("00092");
+			toolbar.Find("form").Submit();
+			page.WaitForAssertion(() => Assert.Equal("703", page.Find(".dx-apt-selected").GetAttribute("data-id")));
+		}
+		finally
+		{
+			CultureInfo.CurrentUICulture = culture;
+		}
 	}
 
 	[Fact]

@@ -74,8 +74,10 @@ public partial class PartnerInfoBase : FormBase<PartnerInfoViewModel>
 
       ViewModel.CurrentPartnerInfo = partnerInfo;
       // The row is selected before its contact is loaded, so the grid selection updates even while
-      // the contact detail is still loading.
-      Contact = await partnerInfo.EnsureContactLoaded();
+      // the contact detail is still loading; a cleared selection clears the detail, and the load of
+      // a row that is no longer selected is dropped.
+      var contact = partnerInfo is null ? null : await partnerInfo.EnsureContactLoaded();
+      if (ViewModel.CurrentPartnerInfo == partnerInfo) Contact = contact;
    }
 
    protected async Task PartnerFound((int IDContact, int IDContactType, string ContactName) partner)

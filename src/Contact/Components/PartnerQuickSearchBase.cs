@@ -77,6 +77,9 @@ public partial class PartnerQuickSearchBase : FormBase<PartnerQuickSearchViewMod
          { nameof(AllowedObjectTypes), AllowedObjectTypes },
          { nameof(AllowedRoles), AllowedRoles },
          { nameof(AllowRemoveContact), AllowRemoveContact },
+         { nameof(ContactName), ContactName },
+         { nameof(IDContact), IDContact },
+         { nameof(IDContactType), IDContactType },
          { nameof(IsInFilteringMode), IsInFilteringMode },
          { nameof(NumIDExcludedList), NumIDExcludedList },
          { nameof(SearchedText), SearchedText }

@@ -58,7 +58,9 @@ public partial class PartnerVehicleInfoBase : FormBase<PartnerVehicleInfoViewMod
       var partnerVehicleInfo = (VECTONX.Library.GPD.Contact.PartnerVehicleInfo)obj;
 
       ViewModel.CurrentPartnerVehicleInfo = partnerVehicleInfo;
-      ContactVehicle = await partnerVehicleInfo.EnsureContactLoaded();
+      // A cleared selection clears the detail; the load of a row that is no longer selected is dropped.
+      var contactVehicle = partnerVehicleInfo is null ? null : await partnerVehicleInfo.EnsureContactLoaded();
+      if (ViewModel.CurrentPartnerVehicleInfo == partnerVehicleInfo) ContactVehicle = contactVehicle;
    }
 
    protected void PartnerVehicleInfoCollectionGrid_UnboundColumnData(GridUnboundColumnDataEventArgs e)

@@ -298,9 +298,9 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Components
 							__builder5.OpenComponent<DevExpress.Blazor.DxButton>(61);
 							__builder5.AddComponentParameter(62, "IconCssClass", "fa-solid fa-magnifying-glass me-2");
 							__builder5.AddComponentParameter(63, "CssClass", "h-100 ms-2");
-							// This button also submits the form, which triggers OnValidSubmit in
-							// addition to its own Click handler.
-							__builder5.AddComponentParameter(64, "SubmitFormOnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(true));
+							// The button runs the search through its own Click handler only; submitting
+							// the form as well would run it a second time through OnValidSubmit.
+							__builder5.AddComponentParameter(64, "SubmitFormOnClick", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(false));
 							__builder5.AddComponentParameter(65, "Text", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(
 #nullable restore
 #line 47 "D:\Projekty\github\BRATEREX\BRATEREXWebClientViews\Views\GPD\Areas\Contact\Components\PartnerVehicleQuickSearch.razor"
@@ -310,9 +310,9 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Components
 #line hidden
 #nullable disable
 							));
-							// The standalone button's enabled state follows only the command's
-							// CanExecute, not the component's Enabled flag.
-							__builder5.AddComponentParameter(66, "Enabled", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(
+							// Like the inline search, the standalone button is clickable only when the
+							// component is enabled and the command can run.
+							__builder5.AddComponentParameter(66, "Enabled", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(Enabled &&
 #nullable restore
 #line 48 "D:\Projekty\github\BRATEREX\BRATEREXWebClientViews\Views\GPD\Areas\Contact\Components\PartnerVehicleQuickSearch.razor"
                        cmd.CanExecute(null).Equals(true)

@@ -84,9 +84,11 @@ public class PartnerVehicleQuickSearchBase : FormBase<PartnerVehicleQuickSearchV
         {
             { nameof(AllowEmptySearchText), AllowEmptySearchText },
             { nameof(AllowRemoveContact), AllowRemoveContact },
+            { nameof(IDContact), IDContact },
             { nameof(IsInFilteringMode), IsInFilteringMode },
             { nameof(SearchedText), SearchedText },
-            { nameof(SelectorViewCode), SelectorViewCode }
+            { nameof(SelectorViewCode), SelectorViewCode },
+            { nameof(SPZ), SPZ }
         };
 
         // Handlers are attached before InitializeAsync, so an outcome raised while it runs still

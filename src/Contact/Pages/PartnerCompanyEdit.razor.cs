@@ -34,7 +34,8 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Pages
 			IsAcceptButtonEnabled = false;
 			await ViewModel.InitializeAsync(criteriaValues);
 			await base.OnParametersSetAsync();
-			// The handler is attached again on every parameter set.
+			// The handler is taken off before it is attached, so a repeated parameter set keeps one.
+			ViewModel.CommandManager.RequerySuggested -= CommandManager_RequerySuggested;
 			ViewModel.CommandManager.RequerySuggested += CommandManager_RequerySuggested;
 		}
 

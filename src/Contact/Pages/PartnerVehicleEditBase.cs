@@ -87,6 +87,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Pages
 			// vehicle editor callback.
 			IDRegistrationCountry = ViewModel.Model.IDRegistrationCountry;
 			//Register event for handling request for requery suggested.
+			ViewModel.CommandManager.RequerySuggested -= CommandManager_RequerySuggested;
 			ViewModel.CommandManager.RequerySuggested += CommandManager_RequerySuggested;
 		}
 

@@ -74,13 +74,18 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Pages
 
 		protected async Task PartnerVehicleInfoCollectionGrid_SelectedDataItemChanged(object obj)
 		{
-			// Grid rows are PartnerVehicleInfo items; any other row type throws here.
+			// Grid rows are PartnerVehicleInfo items, or null when the selection is cleared; any
+			// other row type throws here.
 			PartnerVehicleInfo partnerVehicleInfo = (PartnerVehicleInfo)obj;
 			ViewModel.CurrentPartnerVehicleInfo = partnerVehicleInfo;
 			// Partner details and stored wheels are loaded for the selected row on demand, in this
-			// order, before the detail panels show them.
-			PartnerVehicleEdit = await partnerVehicleInfo.EnsurePartnerLoadedAsync();
-			VehicleWheelStoreCollection = await partnerVehicleInfo.EnsureVehicleWheelStoreCollectionLoaded();
+			// order, before the detail panels show them; no row clears them, and the loads of a row
+			// that is no longer selected are dropped.
+			var partnerVehicleEdit = partnerVehicleInfo is null ? null : await partnerVehicleInfo.EnsurePartnerLoadedAsync();
+			var vehicleWheelStoreCollection = partnerVehicleInfo is null ? null : await partnerVehicleInfo.EnsureVehicleWheelStoreCollectionLoaded();
+			if (ViewModel.CurrentPartnerVehicleInfo != partnerVehicleInfo) return;
+			PartnerVehicleEdit = partnerVehicleEdit;
+			VehicleWheelStoreCollection = vehicleWheelStoreCollection;
 		}
 
 		protected void PartnerVehicleInfoCollectionGrid_UnboundColumnData(GridUnboundColumnDataEventArgs e)

@@ -9,7 +9,7 @@ using VECTONX.ViewModels.BELSADEX.Sale;
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 
 public partial class FlowDebtInvoiceByDateRangeTotalsBase :
-        FormBase {
+        FormBase, IDisposable {
     //    #region Properties
 
     [CascadingParameter]
@@ -22,8 +22,9 @@ public partial class FlowDebtInvoiceByDateRangeTotalsBase :
     protected override void OnParametersSet() {
         base.OnParametersSet();
 
-        // This handler is added on every parameter set and never removed, so repeated parameter
-        // changes add further subscriptions.
+        // The handler is taken off before it is added, so repeated parameter sets keep one
+        // subscription; Dispose takes it off for good.
+        ViewModel.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(ViewModel_PropertyChanged);
         ViewModel.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ViewModel_PropertyChanged);
     }
 
@@ -117,4 +118,6 @@ public partial class FlowDebtInvoiceByDateRangeTotalsBase :
     //        #endregion
 
     //    #endregion
+
+    public void Dispose() => ViewModel.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(ViewModel_PropertyChanged);
 }

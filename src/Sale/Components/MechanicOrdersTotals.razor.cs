@@ -5,7 +5,7 @@ using VECTONX.ViewModels.BELSADEX.Sale;
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 
 public partial class MechanicOrdersTotalsBase :
-    FormBase {
+    FormBase, IDisposable {
     #region Properties
 
     [CascadingParameter]
@@ -17,8 +17,9 @@ public partial class MechanicOrdersTotalsBase :
     protected override void OnParametersSet() {
         base.OnParametersSet();
 
-        // Subscribed on every parameter set without unsubscribing, so repeated parameter changes
-        // add duplicate handlers.
+        // Unsubscribed before subscribing, so repeated parameter changes keep one handler; Dispose
+        // unsubscribes for good.
+        ViewModel.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(ViewModel_PropertyChanged);
         ViewModel.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ViewModel_PropertyChanged);
     }
 
@@ -36,4 +37,6 @@ public partial class MechanicOrdersTotalsBase :
     #endregion
 
     #endregion
+
+    public void Dispose() => ViewModel.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(ViewModel_PropertyChanged);
 }

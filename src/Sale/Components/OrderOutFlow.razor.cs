@@ -73,7 +73,8 @@ public partial class OrderOutFlowBase :
                     break;
 
                 case "ID":
-                    e.DisplayText = ((object)e.Value).ToString();
+                    // No currency symbol (no currency, or none in the dial) leaves the cell empty.
+                    e.DisplayText = Convert.ToString((object)e.Value);
                     break;
             }
         }

@@ -6,7 +6,7 @@ using VECTONX.ViewModels.BELSADEX.Sale;
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 
 public partial class OrderOutFlowOpenedByWebShopBase :
-        FormBase {
+        FormBase, IDisposable {
     //    #region Properties
 
     [CascadingParameter]
@@ -17,9 +17,10 @@ public partial class OrderOutFlowOpenedByWebShopBase :
     //    #region Methods
 
     protected override void OnParametersSet() {
-        // Each parameter set adds another subscription, and none is ever removed.
+        // Each parameter set replaces the subscription, and Dispose removes it.
         base.OnParametersSet();
 
+        ViewModel.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(ViewModel_PropertyChanged);
         ViewModel.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ViewModel_PropertyChanged);
     }
 
@@ -74,4 +75,6 @@ public partial class OrderOutFlowOpenedByWebShopBase :
     //        #endregion
 
     //    #endregion
+
+    public void Dispose() => ViewModel.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(ViewModel_PropertyChanged);
 }

@@ -5,7 +5,7 @@ using VECTONX.ViewModels.BELSADEX.Sale;
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 
 public partial class OrderOutFlowOpenedByWebShopTotalsBase :
-    FormBase {
+    FormBase, IDisposable {
     #region Properties
 
     [CascadingParameter]
@@ -15,10 +15,11 @@ public partial class OrderOutFlowOpenedByWebShopTotalsBase :
 
     #region Methods
     protected override void OnParametersSet() {
-        // The handler is added on every parameter set and never removed, so repeated sets stack
-        // subscriptions.
+        // The handler is removed before it is added, so repeated sets keep one subscription;
+        // Dispose removes it.
         base.OnParametersSet();
 
+        ViewModel.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(ViewModel_PropertyChanged);
         ViewModel.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ViewModel_PropertyChanged);
     }
 
@@ -36,4 +37,6 @@ public partial class OrderOutFlowOpenedByWebShopTotalsBase :
     #endregion
 
     #endregion
+
+    public void Dispose() => ViewModel.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(ViewModel_PropertyChanged);
 }

@@ -15,8 +15,10 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 /// Edit form for the current stored tyre or wheel; Accept stays disabled until the item is valid
 /// and the count is in range.
 /// </summary>
-public class OrderOutFlowStoreExternalEditBase : FormBase
+public class OrderOutFlowStoreExternalEditBase : FormBase, IDisposable
 {
+	private VECTONX.Library.Sale.OrderOutFlowStoreExternal _editedItem;
+
 	[Parameter]
 	public OrderOutViewModel ViewModel { get; set; }
 
@@ -32,7 +34,8 @@ public class OrderOutFlowStoreExternalEditBase : FormBase
 		base.OnInitialized();
 
 		// The handler is attached to the current item, so Accept follows its validity as it
-		// changes.
+		// changes; Dispose detaches it from that item.
+		_editedItem = ViewModel.CurrentOrderOutFlowStoreExternal;
 		ViewModel.CurrentOrderOutFlowStoreExternal.PropertyChanged += new PropertyChangedEventHandler(CurrentOrderOutFlowStoreExternal_PropertyChanged);
 	}
 
@@ -57,6 +60,8 @@ public class OrderOutFlowStoreExternalEditBase : FormBase
 			IsAcceptButtonEnabled = item.IsValid && p >= 1 && p <= 20;
 
 	}
+
+	public void Dispose() => _editedItem.PropertyChanged -= new PropertyChangedEventHandler(CurrentOrderOutFlowStoreExternal_PropertyChanged);
 
 	protected async Task PneuBrandModel_OnInput(ChangeEventArgs e) => await ViewModel.UpdateItemBrandModelListAsync(e.Value as string ?? string.Empty);
 

@@ -36,8 +36,8 @@ public class OrderOutFlowWorkSourceBase : FormBase
     {
         IsAcceptButtonVisible = IsCancelButtonVisible = false;
 
-        // The selection starts from the entries already flagged as selected.
-        SelectedWorkSourceList = WorkSourceList.Where(i => i.IsSelected).ToArray();
+        // The selection starts from the entries already flagged as selected; without a list it is empty.
+        SelectedWorkSourceList = WorkSourceList?.Where(i => i.IsSelected).ToArray() ?? Array.Empty<object>();
 
         Text = Title;
 

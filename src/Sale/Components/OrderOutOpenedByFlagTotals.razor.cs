@@ -20,7 +20,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 /// <summary>
 /// Dashboard panel of open orders grouped by work flag.
 /// </summary>
-public class OrderOutOpenedByFlagTotalsBase : FormBase
+public class OrderOutOpenedByFlagTotalsBase : FormBase, IDisposable
 {
     [CascadingParameter]
     public SaleBoardViewModel ViewModel { get; set; }
@@ -30,7 +30,9 @@ public class OrderOutOpenedByFlagTotalsBase : FormBase
     {
         base.OnParametersSet();
 
-        // The handler is attached on every parameter set, so repeated calls add it again.
+        // The handler is detached before it is attached, so repeated calls keep one; Dispose
+        // detaches it.
+        ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
         ViewModel.PropertyChanged += ViewModel_PropertyChanged;
     }
 
@@ -68,4 +70,6 @@ public class OrderOutOpenedByFlagTotalsBase : FormBase
         // and ends.
         if (e.PropertyName == "IsBusy") StateHasChanged();
     }
+
+    public void Dispose() => ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
 }

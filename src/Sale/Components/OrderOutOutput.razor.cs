@@ -21,7 +21,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 /// Panel bound to the shared sale board view model; it only redraws when that model's busy state
 /// changes.
 /// </summary>
-public class OrderOutOutputBase : FormBase
+public class OrderOutOutputBase : FormBase, IDisposable
 {
     [CascadingParameter]
     public SaleBoardViewModel ViewModel { get; set; }
@@ -30,7 +30,9 @@ public class OrderOutOutputBase : FormBase
     {
         base.OnParametersSet();
 
-        // Subscribes on every parameter set, so a repeated set adds a second handler.
+        // Unsubscribes before subscribing, so a repeated set keeps one handler; Dispose
+        // unsubscribes.
+        ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
         ViewModel.PropertyChanged += ViewModel_PropertyChanged;
     }
 
@@ -39,4 +41,6 @@ public class OrderOutOutputBase : FormBase
     {
         if (e.PropertyName == "IsBusy") StateHasChanged();
     }
+
+    public void Dispose() => ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
 }

@@ -19,7 +19,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 /// <summary>
 /// Chart panel of sales statistics by object type.
 /// </summary>
-public class SaleStatisticsByObjectTypeBase : FormBase
+public class SaleStatisticsByObjectTypeBase : FormBase, IDisposable
 {
     [CascadingParameter]
     public SaleBoardViewModel ViewModel { get; set; }
@@ -29,6 +29,7 @@ public class SaleStatisticsByObjectTypeBase : FormBase
     {
         base.OnParametersSet();
 
+        ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
         ViewModel.PropertyChanged += ViewModel_PropertyChanged;
     }
 
@@ -44,4 +45,6 @@ public class SaleStatisticsByObjectTypeBase : FormBase
         // Redraws only when IsBusy changes.
         if (e.PropertyName == "IsBusy") StateHasChanged();
     }
+
+    public void Dispose() => ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
 }

@@ -47,13 +47,16 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
 
         /// <summary>
         /// The timer is stopped until the refresh finishes, so slow refreshes never overlap.
-        /// TryRefreshModel restarts it on every path.
+        /// TryRefreshModel restarts it on every path, and a check that fails (the page torn down,
+        /// the browser away) restarts it here.
         /// </summary>
         private void _timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             _timer.Stop();
 
-            TryRefreshModel().HandleException();
+            var refresh = TryRefreshModel();
+            refresh.HandleException();
+            refresh.ContinueWith(_ => _timer?.Start(), CancellationToken.None, TaskContinuationOptions.NotOnRanToCompletion, Async.SynchronizationContextTaskScheduler);
         }
 
         /// <summary>
@@ -92,8 +95,14 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
             // unsubscribe if it never ran.
             if (_objectReference != null)
             {
-                await JsRuntime.InvokeVoidAsync("tyreservice.unsubscribeDocumentVisibilityChange", _objectReferenceID);
-                _objectReference.Dispose();
+                try
+                {
+                    await JsRuntime.InvokeVoidAsync("tyreservice.unsubscribeDocumentVisibilityChange", _objectReferenceID);
+                }
+                finally
+                {
+                    _objectReference.Dispose();
+                }
             }
         }
     }

@@ -149,9 +149,11 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
         {
             // The timer is stopped before the refresh so ticks cannot pile up while a refresh
             // runs; TryRefreshModel restarts it on every path, either after the reload finishes or
-            // at once when the refresh is skipped.
+            // at once when the refresh is skipped, and a check that fails restarts it here.
             _timer.Stop();
-            TryRefreshModel().HandleException();
+            var refresh = TryRefreshModel();
+            refresh.HandleException();
+            refresh.ContinueWith(_ => _timer?.Start(), CancellationToken.None, TaskContinuationOptions.NotOnRanToCompletion, Async.SynchronizationContextTaskScheduler);
         }
 
         [JSInvokable]
@@ -341,13 +343,12 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
                     var lastDay = new DateTime(startDate.Year, startDate.Month, DateTime.DaysInMonth(startDate.Year, startDate.Month));
                     return (firstDay, lastDay);
                 case SchedulerViewType.Week:
-                    // Week range starts on the scheduler's first day of the week. Example:
-                    // firstDayOfWeek Monday (1) and start Thursday (4) gives an offset of -3, so
-                    // Monday to Sunday. If the start day comes before firstDayOfWeek in the enum
-                    // (Sunday is 0), the offset is positive and the range begins after the start
-                    // date.
-                    return (startDate.AddDays((int)firstDayOfWeek - (int)startDate.DayOfWeek),
-                        startDate.AddDays(((int)firstDayOfWeek - (int)startDate.DayOfWeek) + 6));
+                    // Week range starts on the scheduler's first day of the week on or before the
+                    // start date. Example: firstDayOfWeek Monday (1) and start Thursday (4) gives an
+                    // offset of -3, so Monday to Sunday; a Sunday start (0) gives -6, so the Monday
+                    // before it.
+                    return (startDate.AddDays(-((7 + (int)startDate.DayOfWeek - (int)firstDayOfWeek) % 7)),
+                        startDate.AddDays(-((7 + (int)startDate.DayOfWeek - (int)firstDayOfWeek) % 7) + 6));
                 case SchedulerViewType.WorkWeek:
                     // Work week always starts on Monday (offset 1 - DayOfWeek) and spans five
                     // days. Example: Wednesday (3) gives -2, so Monday to Friday. A Sunday start
@@ -445,7 +446,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
                 // keeps refreshes at least five minutes apart.
                 ViewModel.RefreshModelAsync().ContinueWith(t =>
                 {
-                    _timer.Start();
+                    _timer?.Start();
                     StateHasChanged();
                 }, Async.SynchronizationContextTaskScheduler).HandleException();
             }
@@ -454,7 +455,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
                 // The timer exists only in standalone mode, so it is restarted only there;
                 // otherwise _timer is null.
                 if (ViewModel.IsStandalone)
-                    _timer.Start();
+                    _timer?.Start();
             }
         }
 
@@ -466,8 +467,14 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
             {
                 // Unsubscribing before disposing the reference prevents the script from calling
                 // into a released .NET object.
-                await JsRuntime.InvokeVoidAsync("tyreservice.unsubscribeDocumentVisibilityChange", _objectReferenceID);
-                _objectReference.Dispose();
+                try
+                {
+                    await JsRuntime.InvokeVoidAsync("tyreservice.unsubscribeDocumentVisibilityChange", _objectReferenceID);
+                }
+                finally
+                {
+                    _objectReference.Dispose();
+                }
             }
         }
 

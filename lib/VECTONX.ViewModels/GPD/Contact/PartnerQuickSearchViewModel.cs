@@ -51,7 +51,13 @@ public class PartnerQuickSearchViewModel : ViewModelBase<PartnerQuickSearchViewM
 		_numIDExcludedList = parameters.Get("NumIDExcludedList", Array.Empty<string>());
 		_allowRemoveContact = parameters.Get<bool>("AllowRemoveContact");
 		_isInFilteringMode = parameters.Get<bool>("IsInFilteringMode");
-		Model = new QuickSearchModel { SearchedText = parameters.Get("SearchedText", string.Empty) };
+		Model = new QuickSearchModel
+		{
+			SearchedText = parameters.Get("SearchedText", string.Empty),
+			IDContact = parameters.Get("IDContact", int.MinValue),
+			IDContactType = parameters.Get("IDContactType", int.MinValue),
+			ContactName = parameters.Get("ContactName", string.Empty),
+		};
 		Model.PropertyChanged += (_, _) => CommandManager.InvalidateRequerySuggested();
 		if (SearchCommand.CanExecute()) await SearchCommand.ExecuteAsync();
 	}

@@ -49,7 +49,12 @@ public class PartnerVehicleQuickSearchViewModel : ViewModelBase<PartnerVehicleQu
 		_allowRemoveContact = parameters.Get<bool>("AllowRemoveContact");
 		_isInFilteringMode = parameters.Get<bool>("IsInFilteringMode");
 		_selectorViewCode = parameters.Get<string>("SelectorViewCode");
-		Model = new QuickSearchModel { SearchedText = parameters.Get("SearchedText", string.Empty) };
+		Model = new QuickSearchModel
+		{
+			SearchedText = parameters.Get("SearchedText", string.Empty),
+			IDContact = parameters.Get("IDContact", int.MinValue),
+			SPZ = parameters.Get("SPZ", string.Empty),
+		};
 		Model.PropertyChanged += (_, _) => CommandManager.InvalidateRequerySuggested();
 		return Task.CompletedTask;
 	}
