@@ -347,8 +347,8 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
                     // start date. Example: firstDayOfWeek Monday (1) and start Thursday (4) gives an
                     // offset of -3, so Monday to Sunday; a Sunday start (0) gives -6, so the Monday
                     // before it.
-                    return (startDate.AddDays(-((7 + (int)startDate.DayOfWeek - (int)firstDayOfWeek) % 7)),
-                        startDate.AddDays(-((7 + (int)startDate.DayOfWeek - (int)firstDayOfWeek) % 7) + 6));
+                    var weekStart = startDate.AddDays(-((7 + (int)startDate.DayOfWeek - (int)firstDayOfWeek) % 7));
+                    return (weekStart, weekStart.AddDays(6));
                 case SchedulerViewType.WorkWeek:
                     // Work week always starts on Monday (offset 1 - DayOfWeek) and spans five
                     // days. Example: Wednesday (3) gives -2, so Monday to Friday. A Sunday start
