@@ -32,6 +32,10 @@ public abstract class TestBase : BunitContext
 		return (host, result);
 	}
 
+	/// <summary>The first grid (the list) reports that its selection was cleared.</summary>
+	protected static Task ClearSelection(IRenderedComponent<Microsoft.AspNetCore.Components.IComponent> cut) =>
+		cut.InvokeAsync(() => cut.FindComponent<DevExpress.Blazor.DxGrid>().Instance.SelectedDataItemChanged.InvokeAsync(null));
+
 	/// <summary>Runs one tick of a page's refresh timer and gives the timer.</summary>
 	protected static System.Timers.Timer Tick(object page)
 	{

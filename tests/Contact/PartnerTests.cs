@@ -96,7 +96,7 @@ public class PartnerTests : TestBase
 		host.FindAll(".av-view .dx-grid tbody tr")[1].Click();
 		host.WaitForAssertion(() => Assert.Equal("Anna", Item(host, "First name").QuerySelector("input").GetAttribute("value")));
 		// A cleared selection clears the contact and disables Accept.
-		await host.InvokeAsync(() => host.FindComponent<DevExpress.Blazor.DxGrid>().Instance.SelectedDataItemChanged.InvokeAsync(null));
+		await ClearSelection(host);
 		Assert.Empty(host.FindAll(".dx-formlayout-item"));
 		Assert.True(host.Find(".av-accept").HasAttribute("disabled"));
 		host.FindAll(".av-view .dx-grid tbody tr")[1].Click();

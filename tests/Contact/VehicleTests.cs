@@ -25,10 +25,6 @@ public class VehicleTests : TestBase
 
 	private static IElement SearchButton(IRenderedComponent<IComponent> cut) => cut.FindAll("button").Single(b => b.TextContent.Trim() == "Search");
 
-	/// <summary>The first grid (the vehicle list) reports that its selection was cleared.</summary>
-	private static Task ClearSelection(IRenderedComponent<IComponent> cut) =>
-		cut.InvokeAsync(() => cut.FindComponents<DevExpress.Blazor.DxGrid>()[0].Instance.SelectedDataItemChanged.InvokeAsync(null));
-
 	[Fact]
 	public async Task InfoPageSearchesByPlateAndShowsTheSelectedVehicle()
 	{
