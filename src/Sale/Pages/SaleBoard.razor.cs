@@ -1,109 +1,80 @@
-using AvalancheX.Client.Components;
-using AvalancheX.Threading;
-using AvalancheX.WasmClient.Components;
+using DevExpress.Blazor;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
-using Microsoft.JSInterop;
-using System;
-using System.Threading.Tasks;
+using Microsoft.AspNetCore.Components.Rendering;
+using BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 using VECTONX.ViewModels.BELSADEX.Sale;
 
-namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
-{
-    /// <summary>
-    /// Dashboard that refreshes every minute, but only while the browser tab is visible and the
-    /// page is not busy.
-    /// </summary>
-    public class SaleBoardBase : FormBase<SaleBoardViewModel>, IAsyncDisposable
-    {
-        [Inject]
-        private IJSRuntime JsRuntime { get; set; }
+namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages;
 
-        private DotNetObjectReference<SaleBoardBase> _objectReference;
-        private int _objectReferenceID;
-        private System.Timers.Timer _timer;
+[Authorize]
+[Route("/")]
+public class SaleBoard : SaleBoardBase {
+	protected override void BuildRenderTree(RenderTreeBuilder __builder) {
+		var viewModel = this.ViewModel;
+		var model = this.ViewModel?.Model;
+		// Renders nothing until both the view model and its model exist.
+		if (viewModel is null || model is null) { return; }
+		__builder.OpenComponent<CascadingValue<SaleBoardViewModel>>(0);
+		__builder.AddComponentParameter(1, "Value", viewModel);
+		// With IsFixed the panels receive this instance once and are not re-rendered when the
+		// cascaded value changes.
+		__builder.AddComponentParameter(2, "IsFixed", true);
+		__builder.AddAttribute(3, "ChildContent", (RenderFragment)(layout => {
+			layout.OpenComponent<DxGridLayout>(4);
+			layout.AddComponentParameter(5, "ColumnSpacing", "8px");
+			layout.AddComponentParameter(6, "RowSpacing", "8px");
+			layout.AddAttribute(7, "Columns", (RenderFragment)(columns => {
+				AddColumn(columns, 8, "1fr");
+				AddColumn(columns, 11, "1fr");
+				// The auto-width third column holds only the web-shop totals panel in row 0; row 1
+				// leaves it empty.
+				AddColumn(columns, 14, "auto");
+			}));
+			layout.AddAttribute(16, "Rows", (RenderFragment)(rows => {
+				AddRow(rows, 17, "1fr");
+				AddRow(rows, 20, "1fr");
+			}));
+			layout.AddAttribute(22, "Items", (RenderFragment)(items => {
+				AddItem<OrderOutOpenedByFlagTotals>(items, 23, 0, 0);
+				AddItem<OrderOutFlowOpenedByWebShop>(items, 29, 1, 0);
+				AddItem<OrderOutFlowOpenedByWebShopTotals>(items, 35, 2, 0);
+				AddItem<OrderOutOutput>(items, 41, 0, 1);
+				AddItem<MechanicOrdersTotals>(items, 47, 1, 1);
+			}));
+			layout.CloseComponent();
+		}));
+		__builder.CloseComponent();
+	}
 
-        protected override async Task OnInitializedAsync()
-        {
-            _objectReference = DotNetObjectReference.Create<SaleBoardBase>(this);
+	/// <summary>
+	/// Uses sequence and sequence+1, so columns are spaced three apart (8, 11, 14) and rows start
+	/// after them at 17 and 20.
+	/// </summary>
+	private static void AddColumn(RenderTreeBuilder builder, int sequence, string width) {
+		builder.OpenComponent<DxGridLayoutColumn>(sequence);
+		builder.AddComponentParameter(sequence + 1, "Width", width);
+		builder.CloseComponent();
+	}
 
-            // The returned ID is kept because unsubscribing goes by this ID, not by the object
-            // reference.
-            int objectReferenceID = await JsRuntime.InvokeAsync<int>("tyreservice.subscribeDocumentVisibilityChange", _objectReference);
-            _objectReferenceID = objectReferenceID;
+	private static void AddRow(RenderTreeBuilder builder, int sequence, string height) {
+		builder.OpenComponent<DxGridLayoutRow>(sequence);
+		builder.AddComponentParameter(sequence + 1, "Height", height);
+		builder.CloseComponent();
+	}
 
-            await ViewModel.InitializeAsync();
-
-            InitTimer();
-
-            await base.OnInitializedAsync();
-        }
-
-        private void InitTimer()
-        {
-            _timer = new System.Timers.Timer(TimeSpan.FromMinutes(1).TotalMilliseconds);
-            _timer.Elapsed += _timer_Elapsed;
-            _timer.Start();
-        }
-
-        /// <summary>
-        /// The timer is stopped until the refresh finishes, so slow refreshes never overlap.
-        /// TryRefreshModel restarts it on every path, and a check that fails (the page torn down,
-        /// the browser away) restarts it here.
-        /// </summary>
-        private void _timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
-        {
-            _timer.Stop();
-
-            var refresh = TryRefreshModel();
-            refresh.HandleException();
-            refresh.ContinueWith(_ => _timer?.Start(), CancellationToken.None, TaskContinuationOptions.NotOnRanToCompletion, Async.SynchronizationContextTaskScheduler);
-        }
-
-        /// <summary>
-        /// Called from JavaScript when the tab's visibility changes, so a tab that comes back is
-        /// refreshed without waiting for the next tick.
-        /// </summary>
-        [JSInvokable]
-        public void Document_VisibilityChanged()
-        {
-            TryRefreshModel().HandleException();
-        }
-
-        private async Task TryRefreshModel()
-        {
-            if (!BusyHandler.IsBusy && !await JsRuntime.InvokeAsync<bool>("tyreservice.isDocumentHidden"))
-            {
-                ViewModel.RefreshModelAsync().
-                    ContinueWith((t) =>
-                    {
-                        // The continuation runs on the synchronization context, so StateHasChanged
-                        // is called on the UI thread.
-                        _timer?.Start();
-                        StateHasChanged();
-                    }, Async.SynchronizationContextTaskScheduler).HandleException();
-            }
-            else
-                _timer?.Start();
-        }
-
-        public async ValueTask DisposeAsync()
-        {
-            _timer?.Dispose();
-            _timer = null;
-
-            // The reference is only set after OnInitializedAsync starts, so this skips the
-            // unsubscribe if it never ran.
-            if (_objectReference != null)
-            {
-                try
-                {
-                    await JsRuntime.InvokeVoidAsync("tyreservice.unsubscribeDocumentVisibilityChange", _objectReferenceID);
-                }
-                finally
-                {
-                    _objectReference.Dispose();
-                }
-            }
-        }
-    }
+	/// <summary>
+	/// Each item uses sequence to sequence+4, so callers space items six apart (23, 29, 35, 41, 47)
+	/// to keep sequence numbers unique and unchanged between renders.
+	/// </summary>
+	private static void AddItem<TComponent>(RenderTreeBuilder builder, int sequence, int column, int row) where TComponent : IComponent {
+		builder.OpenComponent<DxGridLayoutItem>(sequence);
+		builder.AddComponentParameter(sequence + 1, "Column", column);
+		builder.AddComponentParameter(sequence + 2, "Row", row);
+		builder.AddAttribute(sequence + 3, "Template", (RenderFragment)(template => {
+			template.OpenComponent<TComponent>(sequence + 4);
+			template.CloseComponent();
+		}));
+		builder.CloseComponent();
+	}
 }
