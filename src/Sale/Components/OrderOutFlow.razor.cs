@@ -1,5 +1,3 @@
-#pragma warning disable 1591
-
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components
 {
 	/// <summary>
@@ -9,7 +7,6 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components
 	[Microsoft.AspNetCore.Authorization.Authorize]
 	public class OrderOutFlow : OrderOutFlowBase
 	{
-		#pragma warning disable 1998
 		protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
 		{
 			var vm = ViewModel;
@@ -310,7 +307,5 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components
 			});
 			__builder.CloseComponent();
 		}
-		#pragma warning restore 1998
 	}
 }
-#pragma warning restore 1591

@@ -16,8 +16,6 @@ using Resources = BRATEREX.WebClient.Views.BELSADEX.Properties.Resources;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 
-#pragma warning disable
-
 /// <summary>
 /// Code-behind for the grid of tyres and wheels stored for customers on an order; edits go through
 /// a clone so the stored row changes only on save.

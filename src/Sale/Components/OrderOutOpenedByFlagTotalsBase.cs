@@ -15,8 +15,6 @@ using Resources = BRATEREX.WebClient.Views.BELSADEX.Properties.Resources;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 
-#pragma warning disable
-
 /// <summary>
 /// Dashboard panel of open orders grouped by work flag.
 /// </summary>

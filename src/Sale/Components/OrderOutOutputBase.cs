@@ -15,8 +15,6 @@ using Resources = BRATEREX.WebClient.Views.BELSADEX.Properties.Resources;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 
-#pragma warning disable
-
 /// <summary>
 /// Panel bound to the shared sale board view model; it only redraws when that model's busy state
 /// changes.

@@ -14,8 +14,6 @@ using Resources = BRATEREX.WebClient.Views.BELSADEX.Properties.Resources;
 
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components;
 
-#pragma warning disable
-
 /// <summary>
 /// Chart panel of sales statistics by object type.
 /// </summary>
