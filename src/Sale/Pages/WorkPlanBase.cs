@@ -13,6 +13,7 @@ using BRATEREX.Library.BELSADEX.Doc;
 using BRATEREX.WebClient.Views.BELSADEX.Properties;
 using VECTONX.Library.Contact;
 using VECTONX.Library.Doc;
+using VECTONX.Library.Sale;
 using VECTONX.Library.BELSADEX.Contact;
 using VECTONX.Library.BELSADEX.Sale;
 using VECTONX.Library.Store;
@@ -305,15 +306,15 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
             switch (workFlag)
             {
                 case DocFlag.OrderOutWorkReady:
-                    return 5;
+                    return (int)DocFlag.OrderOutWorkReady;
                 case DocFlag.OrderOutWorkStarted:
-                    return 7;
+                    return (int)DocFlag.OrderOutWorkStarted;
                 case DocFlag.OrderOutWorkFinished:
-                    return 10;
+                    return (int)DocFlag.OrderOutWorkFinished;
                 case DocFlag.OrderOutWorkDeferred:
-                    return 2;
+                    return (int)DocFlag.OrderOutWorkDeferred;
                 default:
-                    return 0;
+                    return (int)DocFlag.OrderOutWorkUnchecked;
             }
         }
 
@@ -327,7 +328,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
                 ViewModel.Model.Where(i => i.IDDoc == idDoc).FirstOrDefault() : default;
             IObjectFlag orderFlow = ViewModel.FlowWorkCollection?.TryGetParent<IObjectFlag>(out var result) ?? false ?
                 result : default;
-            var curFlag = workPlan != null ? workPlan.DocFlag : (orderFlow != null ? (int)orderFlow.Flag : 0);
+            var curFlag = workPlan != null ? workPlan.DocFlag : (orderFlow != null ? (int)orderFlow.Flag : (int)DocFlag.OrderOutWorkUnchecked);
             var docFlag = curFlag.GetWorkFlag();
             return GetLabelId(docFlag);
         }
@@ -635,7 +636,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
                     .FirstOrDefault()?.IDPartner ?? int.MinValue;
                 var collPartnerLink = idPartner != int.MinValue ?
                     await PartnerLinkCollection.GetAsync(idPartner) : default;
-                int[] idVehicleList = collPartnerLink?.Where(i => i.IDPartnerLinkType == 3201)
+                int[] idVehicleList = collPartnerLink?.Where(i => i.IDPartnerLinkType == PartnerLink.VehicleLinkType)
                     .Select(i => i.IDContact).ToArray();
                 if (idVehicleList != null && idVehicleList.Length != 0)
                 {
@@ -703,8 +704,8 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
                 PartnerHintCollection = CustomerName.Length >= 2 ?
                     await PartnerHintCollection.GetAsync(
                     CustomerName,
-                    [3010],
-                    [1001, 1003],
+                    [(int)ContactRoleEnum.Customer],
+                    [(int)ObjectTypeEnum.Client, (int)ObjectTypeEnum.Lead],
                     default
                     ) : PartnerHintCollection.Empty();
             }
