@@ -10,19 +10,19 @@ public partial class FlowItemServiceInfoBase :
     //    #region Properties
 
     [Parameter]
-    public int IDItemSortiment { get; set; } = -2147483648;
+    public int IDItemSortiment { get; set; } = int.MinValue;
 
     [Parameter]
-    public int IDOrderingType { get; set; } = -2147483648;
+    public int IDOrderingType { get; set; } = int.MinValue;
 
     [Parameter]
-    public int IDCurrency { get; set; } = -2147483648;
+    public int IDCurrency { get; set; } = int.MinValue;
 
     [Parameter]
-    public int IDContactCustomer { get; set; } = -2147483648;
+    public int IDContactCustomer { get; set; } = int.MinValue;
 
     [Parameter]
-    public int IDTaxRule { get; set; } = -2147483648;
+    public int IDTaxRule { get; set; } = int.MinValue;
 
     [Parameter]
     public DateTime VATDate { get; set; } = DateTime.MinValue;

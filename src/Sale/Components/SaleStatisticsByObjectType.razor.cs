@@ -82,10 +82,10 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components
 						series.AddComponentParameter(29, "ArgumentField", (Expression<Func<VECTONX.Library.BELSADEX.Sale.SaleStatisticsByObjectType, string>>)(i => i.MonthName));
 						// Only rows with object type 2001 feed this series; rows of any other type
 						// appear in neither series.
-						series.AddComponentParameter(30, "Filter", (Expression<Func<VECTONX.Library.BELSADEX.Sale.SaleStatisticsByObjectType, bool>>)(i => i.IDObjectType == 2001));
+						series.AddComponentParameter(30, "Filter", (Expression<Func<VECTONX.Library.BELSADEX.Sale.SaleStatisticsByObjectType, bool>>)(i => i.IDObjectType == SaleBoard.ObjectTypeService));
 						// The legend name comes from the view model for the same id as the filter,
 						// and the two must be kept in step.
-						series.AddComponentParameter(31, "Name", vm.GetObjectTypeName(2001));
+						series.AddComponentParameter(31, "Name", vm.GetObjectTypeName(SaleBoard.ObjectTypeService));
 						// Rows with the same month name are summed into one bar segment, so two
 						// rows of 1,000 and 2,500 give 3,500.
 						series.AddComponentParameter(32, "SummaryMethod", (Func<IEnumerable<decimal>, decimal>)Enumerable.Sum);
@@ -105,8 +105,8 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components
 						series.AddComponentParameter(39, "ArgumentField", (Expression<Func<VECTONX.Library.BELSADEX.Sale.SaleStatisticsByObjectType, string>>)(i => i.MonthName));
 						// The second series takes object type 2020 with the same month axis, sum
 						// and label format as the first.
-						series.AddComponentParameter(40, "Filter", (Expression<Func<VECTONX.Library.BELSADEX.Sale.SaleStatisticsByObjectType, bool>>)(i => i.IDObjectType == 2020));
-						series.AddComponentParameter(41, "Name", vm.GetObjectTypeName(2020));
+						series.AddComponentParameter(40, "Filter", (Expression<Func<VECTONX.Library.BELSADEX.Sale.SaleStatisticsByObjectType, bool>>)(i => i.IDObjectType == SaleBoard.ObjectTypeGoods));
+						series.AddComponentParameter(41, "Name", vm.GetObjectTypeName(SaleBoard.ObjectTypeGoods));
 						series.AddComponentParameter(42, "SummaryMethod", (Func<IEnumerable<decimal>, decimal>)Enumerable.Sum);
 						series.AddComponentParameter(43, "ValueField", (Expression<Func<VECTONX.Library.BELSADEX.Sale.SaleStatisticsByObjectType, decimal>>)(i => i.SalesPrice));
 						series.AddAttribute(44, "ChildContent", (RenderFragment)(label =>

@@ -1,4 +1,5 @@
 using AvalancheX;
+using AvalancheX.Enum;
 using AvalancheX.Extensions;
 using AvalancheX.WasmClient.Components;
 using AvalancheX.WasmClient.Services;
@@ -71,11 +72,11 @@ public class OrderOutBase : FormBase<OrderOutViewModel>
 
 		switch (idState)
 		{
-			case 0:
+			case (int)StateEnum.Open:
 				stateClass = "bg-danger text-white";
 				break;
 
-			case 1:
+			case (int)StateEnum.Confirmed:
 				stateClass = "bg-info text-white";
 				break;
 
@@ -96,15 +97,15 @@ public class OrderOutBase : FormBase<OrderOutViewModel>
 
 		switch (idState)
 		{
-			case -1:
+			case (int)StateEnum.Closed:
 				stateClass = "fa-solid fa-xmark fa-fw";
 				break;
 
-			case 0:
+			case (int)StateEnum.Open:
 				stateClass = "fa-solid fa-pen fa-fw";
 				break;
 
-			case 1:
+			case (int)StateEnum.Confirmed:
 				stateClass = "fa-solid fa-check fa-fw";
 				break;
 

@@ -7,6 +7,7 @@ using AvalancheX.Threading;
 using AvalancheX.Tools;
 using AvalancheX.WasmClient.Components;
 using AvalancheX.WasmClient.Properties;
+using BRATEREX.Enumerations;
 using DevExpress.Blazor;
 using Microsoft.AspNetCore.Components;
 using System;
@@ -34,8 +35,8 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
                 new ParameterMap()
                 {
                     { "DocTypeCode", "SALE" },
-                    { "IDDocObjectTypeTable", new List<int>() { 10003 } },
-                    { "IDStateTable", new List<int>() { 0 } },
+                    { "IDDocObjectTypeTable", new List<int>() { (int)ObjectType.SaleFlowDocument } },
+                    { "IDStateTable", new List<int>() { (int)StateEnum.Open } },
                     { "DocDateFrom", DateTimeSupport.CESTToday.AddMonths(-3) },
                     { "DocDateTo", DateTimeSupport.CESTToday },
                     { "SearchOnStartUp", true }
