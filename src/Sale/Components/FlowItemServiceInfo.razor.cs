@@ -151,7 +151,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components
                     // One EditForm per row, so validation errors from NotifyDataErrorInfoValidator
                     // stay scoped to that item.
                     builder.OpenComponent<EditForm>(64);
-                    builder.AddComponentParameter(65, "Model", (object)item);
+                    builder.AddComponentParameter(65, "Model", item);
                     builder.AddAttribute(66, "ChildContent", (RenderFragment<EditContext>)(context => form =>
                     {
                         form.OpenComponent<NotifyDataErrorInfoValidator>(67);

@@ -67,14 +67,14 @@ public partial class OrderOutFlowBase :
                 case "SummablePriceTotalInclVAT":
                     // Decimal.MinValue means no total, so the footer is empty rather than showing
                     // the minimum value.
-                    e.DisplayText = ((object)e.Value) is decimal temp && temp != Decimal.MinValue ?
+                    e.DisplayText = e.Value is decimal temp && temp != Decimal.MinValue ?
                         temp.ToString(e.Item.ValueDisplayFormat) :
                         String.Empty;
                     break;
 
                 case "ID":
                     // No currency symbol (no currency, or none in the dial) leaves the cell empty.
-                    e.DisplayText = Convert.ToString((object)e.Value);
+                    e.DisplayText = Convert.ToString(e.Value);
                     break;
             }
         }

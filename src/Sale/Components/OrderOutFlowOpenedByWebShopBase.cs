@@ -35,7 +35,7 @@ public partial class OrderOutFlowOpenedByWebShopBase :
             case "Date":
                 // DateTime.MinValue shows as empty; a midnight time shows the date only, otherwise
                 // date and short time.
-                e.DisplayText = ((object)e.Value) is DateTime temp && temp != DateTime.MinValue ?
+                e.DisplayText = e.Value is DateTime temp && temp != DateTime.MinValue ?
                     temp.ToString(temp.TimeOfDay != TimeSpan.Zero ? "g" : "d") :
                     String.Empty;
                 break;

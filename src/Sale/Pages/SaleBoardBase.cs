@@ -28,8 +28,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
 
             // The returned ID is kept because unsubscribing goes by this ID, not by the object
             // reference.
-            int objectReferenceID = await JsRuntime.InvokeAsync<int>("tyreservice.subscribeDocumentVisibilityChange", _objectReference);
-            _objectReferenceID = objectReferenceID;
+            _objectReferenceID = await JsRuntime.InvokeAsync<int>("tyreservice.subscribeDocumentVisibilityChange", _objectReference);
 
             await ViewModel.InitializeAsync();
 
