@@ -60,19 +60,19 @@ public partial class FlowDebtInvoiceByDateRangeTotalsBase :
                 case "TotalPrice":
                     // Decimal.MinValue marks a price with no value, so those rows are left out of
                     // the sum rather than driving it toward the minimum.
-                    IEnumerable<VECTONX.Library.BELSADEX.Sale.FlowDebtInvoiceByDateRangeTotals> flowCollectionTemp =
+                    IEnumerable<VECTONX.Library.BELSADEX.Sale.FlowDebtInvoiceByDateRangeTotals> pricedCollection =
                         ViewModel.Model.FlowDebtInvoiceByDateRangeTotalsCollection.
                         Where(i => i.IDCurrency == idCurrency && i.TotalPrice != Decimal.MinValue);
                     // An empty filtered set yields 0 so a currency with no valued rows still shows
                     // a zero total.
-                    e.TotalValue = flowCollectionTemp.Any() ? flowCollectionTemp.Sum(i => i.TotalPrice) : 0.0M;
+                    e.TotalValue = pricedCollection.Any() ? pricedCollection.Sum(i => i.TotalPrice) : 0.0M;
                     break;
 
                 case "Count":
-                    IEnumerable<VECTONX.Library.BELSADEX.Sale.FlowDebtInvoiceByDateRangeTotals> flowCollectionEnlisted =
+                    IEnumerable<VECTONX.Library.BELSADEX.Sale.FlowDebtInvoiceByDateRangeTotals> countedCollection =
                         ViewModel.Model.FlowDebtInvoiceByDateRangeTotalsCollection.
                         Where(i => i.IDCurrency == idCurrency && i.Count != Int32.MinValue);
-                    e.TotalValue = flowCollectionEnlisted.Any() ? flowCollectionEnlisted.Sum(i => i.Count) : 0;
+                    e.TotalValue = countedCollection.Any() ? countedCollection.Sum(i => i.Count) : 0;
                     break;
             }
 

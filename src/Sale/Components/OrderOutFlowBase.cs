@@ -120,18 +120,18 @@ public partial class OrderOutFlowBase :
 
     protected async Task FlowCollectionGrid_EditModelSaving(GridEditModelSavingEventArgs e) {
         var obj = (VECTONX.Library.Sale.OrderOutFlow)e.DataItem;
-        var ss = (VECTONX.Library.Sale.OrderOutFlow)e.EditModel;
+        var editModel = (VECTONX.Library.Sale.OrderOutFlow)e.EditModel;
 
         // Only properties the business object allows to be written are copied, so read-only fields
         // keep their values.
         if (obj.CanWriteProperty("Amount"))
-            obj.Amount = ss.Amount;
+            obj.Amount = editModel.Amount;
 
         if (obj.CanWriteProperty("PriceUnitExclVATExternal"))
-            obj.PriceUnitExclVATExternal = ss.PriceUnitExclVATExternal;
+            obj.PriceUnitExclVATExternal = editModel.PriceUnitExclVATExternal;
 
         if (obj.CanWriteProperty("PriceUnitInclVATExternal"))
-            obj.PriceUnitInclVATExternal = ss.PriceUnitInclVATExternal;
+            obj.PriceUnitInclVATExternal = editModel.PriceUnitInclVATExternal;
 
         // Every accepted row edit saves the whole model at once.
         await ViewModel.SaveModelAsync();

@@ -174,7 +174,7 @@ public partial class OrderOutFlowStoreExternalEdit
 				};
 				AddFormLayoutItem(__builder3, 6, GetLabel("PneuBrandModel"), false, 4, pneuBrandModel);
 
-				RenderFragment set = __builder4 =>
+				RenderFragment contactLocation = __builder4 =>
 				{
 					var idStore = vm.Model.OrderOutFlowStoreExternalCollection.IDStore;
 					// Only locations linked to the collection's store are offered. The entry with
@@ -202,7 +202,7 @@ public partial class OrderOutFlowStoreExternalEdit
 					}));
 					__builder4.CloseComponent();
 				};
-				AddFormLayoutItem(__builder3, 7, GetLabel("IDContactLocation"), false, 2, set);
+				AddFormLayoutItem(__builder3, 7, GetLabel("IDContactLocation"), false, 2, contactLocation);
 
 				RenderFragment hasWheelCover = __builder4 =>
 				{

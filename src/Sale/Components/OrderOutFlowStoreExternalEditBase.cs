@@ -52,12 +52,12 @@ public class OrderOutFlowStoreExternalEditBase : FormBase, IDisposable
 	private void CurrentOrderOutFlowStoreExternal_PropertyChanged(object sender, PropertyChangedEventArgs e)
 	{
 		var item = ViewModel.CurrentOrderOutFlowStoreExternal;
-		var p = ViewModel.OrderOutFlowStoreExternalCount;
+		var count = ViewModel.OrderOutFlowStoreExternalCount;
 
 		// Only IsValid changes recheck Accept; the count must be 1 to 20 inclusive, so 0 or 21
 		// keeps it disabled.
 		if (e.PropertyName == "IsValid") 
-			IsAcceptButtonEnabled = item.IsValid && p >= 1 && p <= 20;
+			IsAcceptButtonEnabled = item.IsValid && count >= 1 && count <= 20;
 
 	}
 
