@@ -526,8 +526,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Pages
             {
                 get
                 {
-                    int idWorkType = IDWorkType;
-                    return idWorkType switch
+                    return IDWorkType switch
                     {
                         100 => true,
                         4000 => true,
