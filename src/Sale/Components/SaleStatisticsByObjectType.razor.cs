@@ -65,9 +65,7 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Sale.Components
 				items.AddAttribute(20, "Template", (RenderFragment)(content =>
 				{
 					content.OpenComponent<DxChart<VECTONX.Library.BELSADEX.Sale.SaleStatisticsByObjectType>>(21);
-					// The cast picks the IEnumerable of typed items that the generic chart needs
-					// for its Data parameter.
-					content.AddComponentParameter(22, "Data", (IEnumerable<VECTONX.Library.BELSADEX.Sale.SaleStatisticsByObjectType>)data);
+					content.AddComponentParameter(22, "Data", data);
 					content.AddComponentParameter(23, "CssClass", "mh-100");
 					content.AddComponentParameter(24, "Height", "100%");
 					content.AddComponentParameter(25, "Width", "100%");
