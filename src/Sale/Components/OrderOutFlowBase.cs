@@ -33,7 +33,7 @@ public partial class OrderOutFlowBase :
     }
 
     protected void FlowCollectionGrid_CustomizeElement(GridCustomizeElementEventArgs e) {
-        var focusedOrderOutFlow = (VECTONX.Library.Sale.OrderOutFlow)e.Grid.GetDataItem(e.VisibleIndex);
+        var orderOutFlow = (VECTONX.Library.Sale.OrderOutFlow)e.Grid.GetDataItem(e.VisibleIndex);
 
         switch (e.ElementType) {
             case GridElementType.DataCell: {
@@ -46,13 +46,13 @@ public partial class OrderOutFlowBase :
                         case "ItemDescription":
                             // When an item description replaces the name, the hidden name or code
                             // is shown as a tooltip.
-                            if (focusedOrderOutFlow.HasItemDescription)
-                                e.Attributes["title"] = focusedOrderOutFlow.ItemName;
+                            if (orderOutFlow.HasItemDescription)
+                                e.Attributes["title"] = orderOutFlow.ItemName;
                             break;
 
                         case "ItemCodeDescr":
-                            if (focusedOrderOutFlow.HasItemDescription)
-                                e.Attributes["title"] = focusedOrderOutFlow.ItemCode;
+                            if (orderOutFlow.HasItemDescription)
+                                e.Attributes["title"] = orderOutFlow.ItemCode;
                             break;
                     }
                     break;
@@ -67,8 +67,8 @@ public partial class OrderOutFlowBase :
                 case "SummablePriceTotalInclVAT":
                     // Decimal.MinValue means no total, so the footer is empty rather than showing
                     // the minimum value.
-                    e.DisplayText = e.Value is decimal temp && temp != Decimal.MinValue ?
-                        temp.ToString(e.Item.ValueDisplayFormat) :
+                    e.DisplayText = e.Value is decimal total && total != Decimal.MinValue ?
+                        total.ToString(e.Item.ValueDisplayFormat) :
                         String.Empty;
                     break;
 

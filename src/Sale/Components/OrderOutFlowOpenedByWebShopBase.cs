@@ -35,8 +35,8 @@ public partial class OrderOutFlowOpenedByWebShopBase :
             case "Date":
                 // DateTime.MinValue shows as empty; a midnight time shows the date only, otherwise
                 // date and short time.
-                e.DisplayText = e.Value is DateTime temp && temp != DateTime.MinValue ?
-                    temp.ToString(temp.TimeOfDay != TimeSpan.Zero ? "g" : "d") :
+                e.DisplayText = e.Value is DateTime date && date != DateTime.MinValue ?
+                    date.ToString(date.TimeOfDay != TimeSpan.Zero ? "g" : "d") :
                     String.Empty;
                 break;
 
