@@ -5,8 +5,6 @@ using LibraryResources = BRATEREX.Library.Properties.Resources;
 using VECTONX.Library.Contact;
 using Microsoft.AspNetCore.Authorization;
 
-#nullable disable
-
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Components;
 
 /// <summary>

@@ -1,5 +1,3 @@
-#pragma warning disable 1591
-
 namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Pages
 {
     using Microsoft.AspNetCore.Components;
