@@ -119,7 +119,7 @@ public class PartnerInfo : PartnerInfoBase
 								// conversion, so IDObjectType must stay an int field or the cast
 								// throws. The converter returns CSS classes, and the empty span
 								// shows the icon through them.
-								__builder5.AddAttribute(52, "class", DataConverterBase<ObjectTypeIconConverter, int, string>.Instance.ConvertSource((int)(System.Object)PartnerInfoIDObjectTypeContext.Value));
+								__builder5.AddAttribute(52, "class", DataConverterBase<ObjectTypeIconConverter, int, string>.Instance.ConvertSource((int)PartnerInfoIDObjectTypeContext.Value));
 								__builder5.CloseElement();
 							};
 						}
@@ -169,7 +169,7 @@ public class PartnerInfo : PartnerInfoBase
 					// must match parameters of that component type, or Blazor throws at render.
 					__builder3.OpenComponent<Microsoft.AspNetCore.Components.DynamicComponent>(80);
 					__builder3.AddComponentParameter(81, "Type", GetContactComponentType());
-					__builder3.AddComponentParameter(82, "Parameters", (System.Collections.Generic.IDictionary<string, object>)GetContactComponentParameters());
+					__builder3.AddComponentParameter(82, "Parameters", GetContactComponentParameters());
 					__builder3.CloseComponent();
 				}
 				));

@@ -63,6 +63,6 @@ public partial class PartnerVehicleLinkBase : FormBase<PartnerVehicleLinkViewMod
 
    protected void OwnerNameComboBox_ValueChanged(PartnerHint obj)
    {
-      ((CommandBase)ViewModel.SetOwnerCommand).Execute(obj);
+      ViewModel.SetOwnerCommand.Execute(obj);
    }
 }

@@ -243,7 +243,7 @@ public partial class VehicleWorkPlaceEdit : VehicleWorkPlaceEditBase
 					// The list box takes its selection from the drop-down's own Value rather
 					// than from obj, so the open list matches what the box shows; the cast
 					// assumes that Value is an int array or null.
-					bodyBuilder.AddComponentParameter(74, "Values", (IEnumerable<int>)(int[])DropDownContext.DropDownBox.Value);
+					bodyBuilder.AddComponentParameter(74, "Values", (int[])DropDownContext.DropDownBox.Value);
 					bodyBuilder.AddComponentParameter(75, "ValuesExpression", (Expression<Func<IEnumerable<int>>>)(() => obj.IDWorkTypeList));
 					bodyBuilder.AddComponentParameter(76, "ReadOnly", obj.CanWriteProperty("IDWorkTypeList") == false);
 					bodyBuilder.AddComponentParameter(77, "SelectionMode", ListBoxSelectionMode.Multiple);
@@ -277,7 +277,7 @@ public partial class VehicleWorkPlaceEdit : VehicleWorkPlaceEditBase
 					bodyBuilder.AddComponentParameter(95, "ValueFieldName", "ID");
 					// Same pattern as the work-type list: the selection comes from the
 					// drop-down's Value, and changes pass through ListBox_ValuesChanged.
-					bodyBuilder.AddComponentParameter(96, "Values", (IEnumerable<int>)(int[])DropDownContext.DropDownBox.Value);
+					bodyBuilder.AddComponentParameter(96, "Values", (int[])DropDownContext.DropDownBox.Value);
 					bodyBuilder.AddComponentParameter(97, "ValuesExpression", (Expression<Func<IEnumerable<int>>>)(() => obj.IDVehicleKindList));
 					// ReadOnly is set on the list box, so the drop-down can still open while
 					// the items can't be changed.
