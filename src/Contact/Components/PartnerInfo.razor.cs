@@ -66,10 +66,10 @@ public class PartnerInfo : PartnerInfoBase
 					__builder3.AddComponentParameter(22, "IsInFilteringMode", true);
 					__builder3.AddComponentParameter(23, "NumIDExcludedList", NumIDExcludedList);
 					__builder3.AddComponentParameter(24, "SearchedText", SearchedText);
-					// Two callbacks cover the two outcomes: ResultFound reports one match as type,
-					// ID and name, while ResultsFound reports an array of IDs when several
+					// Two callbacks cover the two outcomes: ResultFound reports one match as ID,
+					// type and name, while ResultsFound reports an array of IDs when several
 					// partners match.
-					__builder3.AddComponentParameter(25, "ResultFound", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<(int IDObjectType, int ItemID, string Name)>(this, PartnerFound));
+					__builder3.AddComponentParameter(25, "ResultFound", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<(int IDContact, int IDContactType, string ContactName)>(this, PartnerFound));
 					__builder3.AddComponentParameter(26, "ResultsFound", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<int[]>(this, PartnersFound));
 					__builder3.CloseComponent();
 				}

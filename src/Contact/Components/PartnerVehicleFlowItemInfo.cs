@@ -50,16 +50,16 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Contact.Components
 						// to the library type of the same name, so that both IDDoc and DocNumber
 						// are available. The fully qualified name is needed because this component
 						// has the same name.
-						var i = (VECTONX.Library.BELSADEX.Contact.PartnerVehicleFlowItemInfo)context.Grid.GetDataItem(context.VisibleIndex);
+						var flowItem = (VECTONX.Library.BELSADEX.Contact.PartnerVehicleFlowItemInfo)context.Grid.GetDataItem(context.VisibleIndex);
 
 						groupBuilder.OpenElement(20, "a");
 						// The link goes to the order by IDDoc, while the visible text is the
 						// DocNumber. For example, IDDoc 42 links to /sale/orderout/42.
-						groupBuilder.AddAttribute(21, "href", "/sale/orderout/" + i.IDDoc.ToString());
-						groupBuilder.AddContent(22, i.DocNumber);
+						groupBuilder.AddAttribute(21, "href", "/sale/orderout/" + flowItem.IDDoc.ToString());
+						groupBuilder.AddContent(22, flowItem.DocNumber);
 						groupBuilder.CloseElement();
 						// The rest of the group text from the handler follows the link, which shows the number.
-						groupBuilder.AddContent(23, context.GroupValueDisplayText?.Substring(Math.Min(i.DocNumber?.Length ?? 0, context.GroupValueDisplayText.Length)));
+						groupBuilder.AddContent(23, context.GroupValueDisplayText?.Substring(Math.Min(flowItem.DocNumber?.Length ?? 0, context.GroupValueDisplayText.Length)));
 					}));
 					columnsBuilder.CloseComponent();
 
