@@ -1,4 +1,3 @@
-#nullable disable
 using AvalancheX.Extensions;
 using AvalancheX.Tools;
 using DevExpress.Blazor;
