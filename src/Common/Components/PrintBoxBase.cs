@@ -44,8 +44,7 @@ public class PrintBoxBase : ComponentBase
 
 	protected override async Task OnInitializedAsync()
 	{
-		IDial obj = await ToolSupport.GetDialAsync("ObjectTypePrintX");
-		_objectTypePrintDial = (ObjectTypePrintDial)(object)obj;
+		_objectTypePrintDial = (ObjectTypePrintDial)await ToolSupport.GetDialAsync("ObjectTypePrintX");
 		await base.OnInitializedAsync();
 	}
 
@@ -73,13 +72,12 @@ public class PrintBoxBase : ComponentBase
 
 	protected async Task PrintButton_Click(MouseEventArgs e)
 	{
-		IViewService viewService = ViewService;
-		ParameterMap obj = new ParameterMap(2)
+		ParameterMap parameters = new ParameterMap(2)
 		{
 			{ "ID", IDObject },
 			{ "TemplateCode", SelectedTemplateCode }
 		};
-		await viewService.ShowView(new ViewCriteria("ReportViewer", obj));
+		await ViewService.ShowView(new ViewCriteria("ReportViewer", parameters));
 	}
 
 	public record TemplateItem(string Code, string Name);
