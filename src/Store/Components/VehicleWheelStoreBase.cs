@@ -31,11 +31,11 @@ public class VehicleWheelStoreBase : FormBase<VehicleWheelStoreViewModel>
 
 	protected void VehicleWheelStoreCollectionGrid_CustomizeElement(GridCustomizeElementEventArgs e)
 	{
-		var i = (VECTONX.Library.Store.VehicleWheelStore)e.Grid.GetDataItem(e.VisibleIndex);
+		var item = (VECTONX.Library.Store.VehicleWheelStore)e.Grid.GetDataItem(e.VisibleIndex);
 
 		// Only data rows are tinted, because group rows in this grid have no single wheel set
 		// behind them. A set is marked only when its free amount is exactly zero.
-		if (e.ElementType == GridElementType.DataRow && i.AmountFree == 0)
+		if (e.ElementType == GridElementType.DataRow && item.AmountFree == 0)
 		{
 			e.CssClass = "datagrid-row-danger";
 		}
@@ -47,18 +47,18 @@ public class VehicleWheelStoreBase : FormBase<VehicleWheelStoreViewModel>
 	/// </summary>
 	protected void VehicleWheelStoreCollectionGrid_UnboundColumnData(GridUnboundColumnDataEventArgs e)
 	{
-		var i = (VECTONX.Library.Store.VehicleWheelStore)e.DataItem;
+		var item = (VECTONX.Library.Store.VehicleWheelStore)e.DataItem;
 
 		switch (e.FieldName)
 		{
 			case "ContactLocationCode":
-				e.Value = ViewModel.GetContactLocationCode(i.IDContactLocation);
+				e.Value = ViewModel.GetContactLocationCode(item.IDContactLocation);
 				break;
 			case "DiscTypeName":
-				e.Value = ViewModel.GetDiscTypeName(i.DiscTypeCode);
+				e.Value = ViewModel.GetDiscTypeName(item.DiscTypeCode);
 				break;
 			case "SeasonName":
-				e.Value = ViewModel.GetSeasonName(i.IDSeason);
+				e.Value = ViewModel.GetSeasonName(item.IDSeason);
 				break;
 		}
 	}

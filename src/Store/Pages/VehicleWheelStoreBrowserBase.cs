@@ -13,8 +13,8 @@ namespace BRATEREX.WebClient.Views.BELSADEX.Areas.Store.Pages {
             await ViewModel.InitializeAsync(new ParameterMap(0));
             await base.OnInitializedAsync();
         }
-        protected sealed class VehicleWheelStoreBinder : BinderBase<VECTONX.Library.Store.VehicleWheelStoreBrowser> {
-            public VehicleWheelStoreBinder(VECTONX.Library.Store.VehicleWheelStoreBrowser source) : base(source) {}
+        protected sealed class VehicleWheelStoreBrowserBinder : BinderBase<VECTONX.Library.Store.VehicleWheelStoreBrowser> {
+            public VehicleWheelStoreBrowserBinder(VECTONX.Library.Store.VehicleWheelStoreBrowser source) : base(source) {}
             public int? TreadDepthLessThen {
                 // Exposes the tread-depth filter as a nullable int so an editor can leave it
                 // blank; ToNullable and ToValue convert between the stored value and null.
