@@ -70,10 +70,10 @@ public class DocInfoBase : FormBase<DocInfoViewModel>
 		}
 	}
 
-	protected async Task DocFound((int IDDoc, int IDObjectType, DateTime DocCreationDate) docResult)
+	protected async Task DocFound((int IDDoc, int IDObjectType, DateTime WorkPlanDate) docResult)
 	{
 		// Builds the one-document request, e.g. IDDoc 42 gives <Docs><Doc IDDoc="42" /></Docs>.
-		// The type and creation date in the tuple are not used.
+		// The type and work plan date in the tuple are not used.
 		string xml =
 			new XDocument(
 				new XElement("Docs", new XElement("Doc", new XAttribute(nameof(VECTONX.Library.BELSADEX.Doc.DocInfo.IDDoc), docResult.IDDoc))))
